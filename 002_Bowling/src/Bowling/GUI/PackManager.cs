@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Bowling.Models;
+using Client.ResourceSystem;
+using UnityEngine.Events;
+
+namespace Bowling.GUI
+{
+	/// <summary>
+	/// One carousel card holding both layouts; PackId selects which offer it shows.
+	/// </summary>
+	public class PackManager : MonoBehaviour
+	{
+		public ComplexPack complexpack;
+		public SimplePack simplepack;
+		public int PackId;
+		public PackManager() : base()
+		{
+		}
+	}
+}

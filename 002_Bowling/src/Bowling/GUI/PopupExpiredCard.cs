@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Models;
+using Bowling.UI;
+
+
+namespace Bowling.GUI
+{
+    /// <summary>
+    /// Fields are wired in the inspector.
+    /// </summary>
+    public class PopupExpiredCard : IPopup
+    {
+
+        public Button btnYes;
+        public Button btnNo;
+        public Text txt;
+        public Image Silver;
+        public Image Gold;
+    }
+}

@@ -1,0 +1,29 @@
+public enum FriendsWorkType
+{
+	/// <summary>
+	/// Values run upward from 1 by position, so inserting a member renumbers all later ones.
+	/// </summary>
+	GET_MY_FRIENDS = 1,
+	GET_FROM_REQ_FRIENDS,
+	ADD_TO_FRIENDS_TO,
+	ADD_TO_FRIENDS_FROM,
+	REM_FROM_FRIENDS,
+	GET_TO_REQ_FRIENDS,
+	ADD_TO_FRIENDS_APPROVE,
+	INV_TO_GAME,
+	GET_INV_TO_GAME,
+	SET_INV_TO_GAME,
+	INV_TO_TUR,
+	GET_INV_TUR,
+	SET_INV_TUR,
+	START_TUR,
+	LEAVE_TUR,
+	REMOVE_TUR,
+	TUR_ROOM_COUNT,
+	START_SERCH,
+	SEND_STATUS,
+	REM_FROM_FRIEND_ADD_QUERY,
+	UPDATE_MD5_FRIENDS_HASH,
+	SEND_FRIEND_LIST,
+	CANCEL_INV_TO_GAME
+}

@@ -1,0 +1,5 @@
+public enum GT_Msg_Type
+{
+	gr_MATCH = 0,
+	gr_TOUR_MATCH
+}

@@ -1,0 +1,1 @@
+public delegate void GameResulEventHandler(GameResult result, bool isFailEnd);

@@ -1,0 +1,1 @@
+public delegate void GameStatusReciverEventHandler(Game_Code code);

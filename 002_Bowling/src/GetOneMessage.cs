@@ -1,0 +1,3 @@
+using Models;
+
+public delegate void GetOneMessage(mdl_Message msg);

@@ -1,0 +1,7 @@
+public enum GlobalPlayerAction
+{
+	/// <summary>
+	/// This is the only member, so every default value equals it.
+	/// </summary>
+	FinalyLeaveGame
+}

@@ -1,0 +1,6 @@
+public interface IBottomScreen
+{
+	void OnOpen();
+
+	void OnClose();
+}

@@ -1,0 +1,4 @@
+public interface IParametrizedState<TContext>
+{
+	void SetParameters(TContext parameters);
+}

@@ -1,0 +1,6 @@
+public enum ITEM_GET_TYPE
+{
+	IGT_GET_ALL,
+	IGT_GET_ITEM,
+	IGT_GET_SERVICE
+}

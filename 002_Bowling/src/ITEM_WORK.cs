@@ -1,0 +1,38 @@
+public enum ITEM_WORK
+{
+	IW_BUY,
+	IW_CELL,
+	/// <summary>
+	/// IW_EQIP is forced to 3, which leaves 2 unused; later members count on from 3.
+	/// </summary>
+	IW_EQIP = 3,
+	IW_NO_MONEY,
+	IW_NO_EQIP,
+	IW_ERROR,
+	IW_NO_VALID_PAYMANT,
+	IW_GET,
+	IW_BUY_REAL,
+	IW_MSG,
+	IW_WEAR_ITEM,
+	IW_SERVICE_USE_Cleaning_Recover,
+	IW_SERVICE_USE_Drilling,
+	IW_SERVICE_USE_Resurfacing,
+	IW_SERVICE_USE_ReleaseTuning,
+	IW_SERVICES_MSG,
+	IW_DEFF,
+	IW_ONE_ITEM,
+	IW_GET_FREE_ITEM,
+	IW_DEEQIP,
+	IW_BUY1,
+	IW_PRESET,
+	IW_STYLE,
+	IW_SERVICE_CARD_EXPIRE,
+	IW_REPAIR,
+	IW_BUY_PACK,
+	IW_CHECK_PACK,
+	IW_PACK_VIEWED,
+	IW_PROMO,
+	IW_WEAR_ITEM_CUSTOM,
+	IW_GOLD_DAY_CARD_ON_THIRD_DAY,
+	IW_UPDATE_STYLE
+}

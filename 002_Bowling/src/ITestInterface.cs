@@ -1,0 +1,6 @@
+using System;
+
+public interface ITestInterface
+{
+	event Action<int> OnTestStaticEvent;
+}

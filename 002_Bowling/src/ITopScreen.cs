@@ -1,0 +1,6 @@
+public interface ITopScreen
+{
+	void OnOpen();
+
+	void OnClose();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class JalmeriaManager : MonoBehaviour {
+
+	/// <summary>
+	/// Hidden in the inspector but still public and serialized.
+	/// </summary>
+	[HideInInspector]
+	public float collisionTime;
+}

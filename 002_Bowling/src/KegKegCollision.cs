@@ -1,0 +1,9 @@
+public enum KegKegCollision
+{
+	TOP_TOP,
+	MIDDLE_TOP,
+	BUTTOM_TOP,
+	MIDLE_BUTTOM,
+	MIDDLE_MIDDLE,
+	BUTTOM_BUTTOM
+}

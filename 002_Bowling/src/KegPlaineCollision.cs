@@ -1,0 +1,6 @@
+public enum KegPlaineCollision
+{
+	TOP,
+	MIDDLE,
+	BUTTOM
+}

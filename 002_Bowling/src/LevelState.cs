@@ -1,0 +1,9 @@
+public enum LevelState
+{
+	/// <summary>
+	/// Complite is 0, so the default is the completed state.
+	/// </summary>
+	Complite,
+	Avalable,
+	NA
+}

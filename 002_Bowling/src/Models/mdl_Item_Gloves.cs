@@ -1,0 +1,37 @@
+using FSerialize;
+
+
+namespace Models
+{
+    /// <summary>
+    /// Модель перчаток в инвентаре
+    /// </summary>
+    public class mdl_Item_Gloves : mdl_Item
+    {
+        /// <summary>
+        /// Gloves in the inventory.
+        /// </summary>
+        public mdl_Item_Gloves()
+        {
+        }
+
+        /// <summary>
+        /// Купить перчатки
+        /// </summary>
+        /// <param name="msi"> Предмет с магазина</param>
+        public override void BuyItem(mdl_Shop_Item msi, int ply_id)
+        {
+            // Only the base purchase fields are set.
+            base.BuyItem(msi, ply_id);
+        }
+
+        /// <summary>
+        /// Износ перчаток
+        /// </summary>
+        /// <param name="is_restore_flag">Восстановить состояние</param>
+        public override void WearOf(int is_restore_flag = 0)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum NotifyType
+{
+	FRIEND,
+	INVITE
+}

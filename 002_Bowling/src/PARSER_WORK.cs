@@ -1,0 +1,15 @@
+public enum PARSER_WORK
+{
+	P_ACHIV,
+	P_ROOM,
+	P_SHOP,
+	P_TURN,
+	P_OIL,
+	p_LOCAL,
+	p_SPRIZE,
+	p_QUESTION,
+	p_STYLE,
+	p_STATS,
+	P_DAILY_REWARD,
+	P_EMOJI
+}

@@ -1,0 +1,9 @@
+public enum PLATFORM
+{
+	NONE,
+	IOS,
+	ANDROID,
+	FACEBOOK,
+	OTHER,
+	BOT
+}

@@ -1,0 +1,8 @@
+public enum PROMOTYPE
+{
+	ADMIN,
+	FRIENDS,
+	LEAGUE,
+	LEAGUE_ADMIN,
+	QUEST
+}

@@ -1,0 +1,6 @@
+public enum PackType
+{
+	NONE,
+	SIMPLE,
+	COMPLEX
+}

@@ -1,0 +1,7 @@
+namespace Parser {
+    /// <summary>
+    /// Empty type.
+    /// </summary>
+    public class ItemParser {
+    }
+}

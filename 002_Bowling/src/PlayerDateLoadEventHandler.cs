@@ -1,0 +1,3 @@
+using Models;
+
+public delegate void PlayerDateLoadEventHandler(mdl_Player_Data ply);

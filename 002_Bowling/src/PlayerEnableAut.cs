@@ -1,0 +1,1 @@
+public delegate void PlayerEnableAut(byte fb, byte google, byte email);

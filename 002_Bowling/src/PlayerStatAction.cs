@@ -1,0 +1,10 @@
+public enum PlayerStatAction
+{
+	PS_ADD,
+	PS_REMOVE,
+	PS_ERROR,
+	PS_NONE,
+	PS_UPDATE,
+	PS_ADD_POINTS,
+	PS_PROMO_UPDATE
+}

@@ -1,0 +1,7 @@
+public enum PlayerStatType
+{
+	STRENGTH,
+	SPEED,
+	TRACTION,
+	SMARTNESS
+}

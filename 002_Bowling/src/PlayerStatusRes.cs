@@ -1,0 +1,1 @@
+public delegate void PlayerStatusRes(int p_id, PlayerStatus status);

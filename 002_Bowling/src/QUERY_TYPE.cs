@@ -1,0 +1,4 @@
+public enum QUERY_TYPE
+{
+	RELEASE
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Empty type.
+/// </summary>
+public class mdl_STurnament {
+}
