@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Three-panel window: buttons and colliders follow the current frame, and panel animations run

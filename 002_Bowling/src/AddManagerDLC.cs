@@ -1,8 +1,8 @@
 using UnityEngine;
 
+using Common;
 using Managers;
 using Models;
-using Shop.Loader;
 
 public class AddManagerDLC : MonoBehaviour {
 	
@@ -16,7 +16,7 @@ public class AddManagerDLC : MonoBehaviour {
     {
         mdl_DLS_Item item = DLCManager.all_server_dlc[id];
 
-        if(item.dlc_type == TypeDLCItems.PREVIEW)
+        if(item.dlc_type == DLC_TYPE.DLC_Ad)
         {
         }
     }
@@ -25,7 +25,7 @@ public class AddManagerDLC : MonoBehaviour {
     {
         mdl_DLS_Item item = DLCManager.all_server_dlc[id];
 
-        if(item.dlc_type == TypeDLCItems.PREVIEW)
+        if(item.dlc_type == DLC_TYPE.DLC_Ad)
         {
 			// dlc_sub_type values start at 1 and map to AdMaterials index 0; a value outside the
 			// array throws.
@@ -45,7 +45,7 @@ public class AddManagerDLC : MonoBehaviour {
             mdl_DLS_Item item = DLCManager.all_server_dlc[id];
 
             // Only PREVIEW items are fetched; the texture arrives later through loadedTexForId.
-            if (item.dlc_type == TypeDLCItems.PREVIEW)
+            if (item.dlc_type == DLC_TYPE.DLC_Ad)
             {
                                   
                 Debug.Log("Getting DLC+" + item.dlc_url);

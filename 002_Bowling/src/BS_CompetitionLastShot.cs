@@ -1,7 +1,7 @@
 using Models;
-using SimpleGame;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 public class BS_CompetitionLastShot : MonoBehaviour, IBottomScreen
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Models;
 using UnityEngine.Events;
+using Common;
 public class BS_PlayNowLastShot : MonoBehaviour, IBottomScreen
 {
     public LoadDLCIconuGUI Ball;

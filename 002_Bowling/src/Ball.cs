@@ -7,11 +7,12 @@ public enum Polishing
 	GRIT1000 = 1,
 	GRIT2000 = 2,
 	GRIT3000 = 3,
-	GRIT4000 = 4
+	GRIT4000 = 4,
+	DUST = 5
 };
 
 [System.Serializable]
-public class Glove
+public partial class Glove
 {
 	/// <summary>
 	/// Array index serves as the style index.
@@ -45,5 +46,6 @@ public class Glove
 		
 		equiped = bool.Parse(curEq);
 		isAvailable = bool.Parse(curAv);
+		loadStrengths();
 	}
 };

@@ -32,7 +32,7 @@ public class BallDescription
     public float velocityPercent = 0.05f;
     [HideInInspector]
     public bool inited;
-    public SpinType spinType = SpinType.UP;
+    public SpinType spinType = SpinType.STROKER;
     public Vector3[] angularVelocityRotation;
     /// <summary>
     /// Edited angular velocity direction per spin type; it is created by loadState and read by
@@ -618,7 +618,7 @@ public class BallDescription
             //load stuff
             string isOnReturnerS = CrossPrefs.GetString("ball_" + id.ToString(), "false");
             string isAvailableS = CrossPrefs.GetString("ball_" + id.ToString() + "_available", "false");
-            spinType = (SpinType)CrossPrefs.GetInt("ball_" + id.ToString() + "_spin", (int)SpinType.UP);
+            spinType = (SpinType)CrossPrefs.GetInt("ball_" + id.ToString() + "_spin", (int)SpinType.STROKER);
             isOnReturner = bool.Parse(isOnReturnerS);
             isAvailable = bool.Parse(isAvailableS);
 

@@ -81,7 +81,7 @@ public class BallOnReturnerInfo : MonoBehaviour
                 this.updateValueTilt(ball, _selectedShopStyle);
                 this.updateValueRotation(ball, _selectedShopStyle);
                 this.updateValueRpm(ball, _selectedShopStyle);
-                style.text = styleNames[ball.spinType];
+                style.text = styleNames[(int)ball.spinType];
             }
         }
     }

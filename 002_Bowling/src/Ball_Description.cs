@@ -90,7 +90,7 @@ public class Ball_Description : MonoBehaviour
         this.updateValueTilt(ball, _selectedShopStyle);
         this.updateValueRotation(ball, _selectedShopStyle);
         this.updateValueRpm(ball, _selectedShopStyle);
-        ballStyle.text = styleNames[ball.spinType];
+        ballStyle.text = styleNames[(int)ball.spinType];
     }
 
     public void updateValueTilt(mdl_Item_Ball ballItem, mdl_Shop_Item_Style _selectedShopStyle)

@@ -1,6 +1,7 @@
 using Managers.Bowling;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 /// <summary>
 /// Swaps this Image's sprite each frame to match the current room's prize currency. Room id 0 means

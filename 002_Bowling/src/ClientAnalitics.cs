@@ -1,6 +1,5 @@
 using Client;
 using Client.Quality;
-using Data.Local;
 using Firebase.Analytics;
 using Models;
 using System;

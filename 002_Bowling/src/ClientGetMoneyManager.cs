@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data.Local;
 using Receiver;
 using Models;
 using Managers;

@@ -9,7 +9,6 @@ using Receiver;
 using System;
 using Models;
 
-using Stores;
 
 /// <summary>
 /// Persistent client-side hub: restores saved player and inventory, drives sign-in or guest

@@ -32,7 +32,7 @@ public class ProjectConfiguration
         }
     }
 
-    public ConfigurationData ConfigurationData {get; private set;}
+    public ConfigurationData ConfigurationData {get; set;}
 
     public static ProjectConfiguration Instance
     {
@@ -103,39 +103,39 @@ public class ConfigurationData
     }
 
     [XmlAttribute("DebugUIEnable")]
-    public bool DebugUIEnable {get; private set;}
+    public bool DebugUIEnable {get; set;}
 
     [XmlAttribute("DefaultLoggingLevel")]
-    public Logger.LoggingLevel DefaultLoggingLevel  {get; private set;}
+    public Logger.LoggingLevel DefaultLoggingLevel  {get; set;}
     [XmlAttribute("DefaultStackTraceLevel")]
-    public Logger.StackTraceLevel DefaultStackTraceLevel  {get; private set;}
+    public Logger.StackTraceLevel DefaultStackTraceLevel  {get; set;}
 
     [XmlAttribute("ServerAdress")]
-    public string ServerAdress  { get; private set; }
+    public string ServerAdress  { get; set; }
 
     [XmlAttribute("FacebookAppID")]
-    public string FacebookAppID { get; private set; }
+    public string FacebookAppID { get; set; }
 
     [XmlAttribute("YandexAppID")]
-    public string YandexAppID  { get; private set; }
+    public string YandexAppID  { get; set; }
 
     [XmlAttribute("ServerRelays")]
-    public string ServerRelays { get; private set; }
+    public string ServerRelays { get; set; }
 
     [XmlAttribute("ReplayDownload")]
-    public string ReplayDownload { get; private set; }
+    public string ReplayDownload { get; set; }
 
     [XmlAttribute("ReplayUpload")]
-    public string ReplayUpload { get; private set; }
+    public string ReplayUpload { get; set; }
 
     [XmlAttribute("CopyLocalBundles")]
-    public bool CopyLocalBundles { get; private set; }
+    public bool CopyLocalBundles { get; set; }
 
     [XmlAttribute("RemoteBundlesURL")]
-    public string RemoteBundlesURL { get; private set; }
+    public string RemoteBundlesURL { get; set; }
 
     [XmlAttribute("AppsFlayerDevKey")]
-    public string AppsFlayerDevKey { get; private set; }
+    public string AppsFlayerDevKey { get; set; }
 
     /// <summary>
     /// Any failure, such as a missing file or malformed XML, is logged and returns null instead of

@@ -5,10 +5,6 @@ using UnityEngine;
 using System;
 using Facebook.Unity;
 
-public delegate void ServerConnectStatusEventHandler(Connector.ConnectState connectState,
-	StatusCode connectStatusCode);
-public delegate void ActionEventHandler();
-
 /// <summary>
 /// Singleton that logs in through the master server, follows its redirect to a game server with a
 /// token, tries relay addresses in order, and counts down to reconnect after drops. _state moves
@@ -406,7 +402,7 @@ public class Connector : MonoBehaviour
     /// Requires a live server. With profiling on, timing fields are written into the caller's
     /// package.
     /// </summary>
-    public static void Sender(byte code, Dictionary<byte, object> package, bool isNecessarily)
+    public static void Sender(byte code, Dictionary<byte, object> package, bool isNecessarily = true)
     {
         server.SendOperation(code, package, isNecessarily, _enableProfiling);
     }

@@ -3,6 +3,7 @@ using System.Collections;
 using Managers;
 using Models;
 using System.IO;
+using Common;
 
 /// <summary>
 /// Persistent loader for downloadable content; results go out through the static events, keyed by

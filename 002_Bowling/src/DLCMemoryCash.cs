@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using Managers;
 using Models;
+using Common;
 
 /// <summary>
 /// In-memory cache of loaded DLC by id, with the version each entry was loaded at.

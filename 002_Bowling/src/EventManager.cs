@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using FSerialize;
-using Model_Util;
-using Models.Events;
+using Common;
 
 /// <summary>
 /// Keeps server-pushed pack offers: id lists per display moment and EventStack, which maps the pack

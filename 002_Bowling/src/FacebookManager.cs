@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using Facebook.Unity.Settings;
 using System.Collections.Generic;
-using DesignPattern;
 using Models;
 using Managers;
 using Facebook.Unity.Example;

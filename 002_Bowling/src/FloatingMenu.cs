@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Bowling.GUI;
 using Managers.Bowling;
-using Bowling.GUI.ProShop.ItemPack;
 using Models;
 using Receiver;
-using Protocol;
-using Bowling.GUI.Common;
-using Quest;
 using Managers;
 using System.Collections;
-using Protocol.Data;
 
 public class FloatingMenu : MonoBehaviour {
 	public static ScreenOrientation cOrientation = ScreenOrientation.Portrait;
@@ -188,7 +183,7 @@ public class FloatingMenu : MonoBehaviour {
 	/// A gift popup is shown only for the first balance increase after a level-up, and then the
 	/// flag is cleared. Increases without a preceding level-up produce no popup.
 	/// </summary>
-	void PlayerReceiver_plyBalanceChenge ( Protocol.PlayerBalance type_trance, int curent_trans, BalanceType bt )
+	void PlayerReceiver_plyBalanceChenge ( PlayerBalance type_trance, int curent_trans, BalanceType bt )
 	{
 		if (levelUpdated && type_trance == PlayerBalance.PLUS) {
 			PopupController.Instance.CreateGift(curent_trans,bt);
@@ -249,7 +244,7 @@ public class FloatingMenu : MonoBehaviour {
 	{
 		if (PlayerManager.GetPlayerLevel () > 5
 		    	&& PlayerPrefs.GetInt ("show_rate", 0) == 0
-		    	&& H2HManager.gameResult == default(ResultLobbyMenu)
+		    	&& H2HManager.gameResult == default(GameResult)
 		    )
 		{
 
@@ -275,7 +270,7 @@ public class FloatingMenu : MonoBehaviour {
 	}
 
 	
-	void HandleisGameFindStayReciver (Managers.Bowling.STAY_GAME_CODE code)
+	void HandleisGameFindStayReciver (STAY_GAME_CODE code)
 	{
 		Processing._instance.Hide ();
 		Debug.Log ("Recived queue message " + code);
@@ -421,7 +416,7 @@ public class FloatingMenu : MonoBehaviour {
 		Processing._instance.Hide ();
 		if (hideOnDiconnect ) { 
 		switch (GameParams.getGameMode()) {
-			case CompeteModule.GameModes.COMPETE :{
+			case GameModes.COMPETE :{
 				if (isShow ) {
 					// A state that was already reconnecting stays on Connecting. First-connect and
 					// login states fall back to ConnectingFirst, so the popup can tell a first
@@ -445,7 +440,7 @@ public class FloatingMenu : MonoBehaviour {
 				}
 				break;
 			}
-			case CompeteModule.GameModes.HOTSPLITS :{
+			case GameModes.HOTSPLITS :{
 				if (isShow ) {
 					switch(PopupOffline.state ) {
 						case ConnectingWindowState.Connecting:
@@ -980,7 +975,7 @@ public class FloatingMenu : MonoBehaviour {
 	
 	private void Workout(){
 		switch (GameParams.getGameMode()) {
-			case CompeteModule.GameModes.HOTSPLITS:
+			case GameModes.HOTSPLITS:
 			{
 				var i = 0;
 				foreach (var split in HotSplitsInfo.splitID) {
@@ -995,7 +990,7 @@ public class FloatingMenu : MonoBehaviour {
 				}
 				break;
 			}
-			case CompeteModule.GameModes.NONE:
+			case GameModes.NONE:
 			{
 				var ids = HotSplitsInfo.getLastUnclearedIds();
 				// With no uncleared ids, the menu stays open and no practice starts.
@@ -1021,15 +1016,11 @@ public class FloatingMenu : MonoBehaviour {
 				}
 				break;
 			}
-			case CompeteModule.GameModes.STAYIN:
+			case GameModes.FUN:
 			{
 				break;
 			}
-			case CompeteModule.GameModes.FUN:
-			{
-				break;
-			}
-			case CompeteModule.GameModes.OFFLINE_PRACTICE:
+			case GameModes.TRAIN:
 			{
 				break;
 			}

@@ -26,13 +26,6 @@ public class Game
 
 	public static int maxScoreFrame = 30;
 
-	public enum GameResult
-	{
-		WIN,
-		LOOSE,
-		DRAW
-	}
-
 	[HideInInspector]
 	public int FRAME_COUNT = 12;
 

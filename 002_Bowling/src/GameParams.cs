@@ -644,14 +644,6 @@ public static class GameParams
         }
     }
 
-    public enum GameSubMode
-    {
-        MODE1 = 0,
-        MODE2 = 1,
-        MODE3 = 2,
-        MODE4 = 3,
-    }
-
     public static string[] defPlayerNames = new string[2] { "Bowler 1", "Bowler 2" };
 
     /// <summary>

@@ -341,7 +341,7 @@ public class H2HManager : MonoBehaviour {
     public static void makeTurn()
     {
         if (GameParams.getGameMode() == GameModes.COMPETE &&
-            GameParams.getGameSubMode() == GameSubModes.ON_1)
+            GameParams.getGameSubMode() == GameSubMode.MODE1)
         {
             BowlingGameManager.MakeTurn();
         }

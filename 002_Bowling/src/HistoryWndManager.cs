@@ -61,7 +61,7 @@ public class HistoryWndManager {
 		
 		foreach ( Game game in games )
 		{
-			if ( game.win == Game.PlayerEnum.FirstPlayer )
+			if ( game.win == GameResult.WIN )
 			{
 				count++;
 			}

@@ -1,16 +1,10 @@
-using Assets.Scripts.Archievs;
-using Assets.Scripts.Bowling;
-using Assets.Scripts.DataManager;
 using Bowling.GUI;
-using Entities;
 using Managers;
 using Receiver;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ThaiBowl;
-using THSkins.Tools;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -102,7 +96,7 @@ public class InfoScreenManager : MonoBehaviour
         {
             return;
         }
-        if (GameParams.getGameMode()==GameModes.COMPETE &&GameParams.getGameSubMode()==GameSubModes.DUEL)
+        if (GameParams.getGameMode()==GameModes.COMPETE &&GameParams.getGameSubMode()==GameSubMode.MODE1)
         {
             // Index 0 of the match data maps to player 1's session and every other index to player
             // 2's, so this relies on the match listing exactly two players in that order.
@@ -142,7 +136,7 @@ public class InfoScreenManager : MonoBehaviour
     public void updateButtons()
     {
         if (GameParams.getGameMode() != GameModes.COMPETE) { return; }
-        if (GameParams.getGameMode() == GameModes.COMPETE && GameParams.getGameSubMode() == GameSubModes.DUEL)
+        if (GameParams.getGameMode() == GameModes.COMPETE && GameParams.getGameSubMode() == GameSubMode.MODE1)
         {
         }
     }
@@ -649,28 +643,28 @@ public class InfoScreenManager : MonoBehaviour
             int score2 = g2[k].getScore();
             if (score1 > score2)
             {
-                g1[k].win = Game.GameResult.WIN;
-                g2[k].win = Game.GameResult.LOOSE;
+                g1[k].win = GameResult.WIN;
+                g2[k].win = GameResult.LOOSE;
             }
             else if (score1 < score2)
             {
-                g1[k].win = Game.GameResult.LOOSE;
-                g2[k].win = Game.GameResult.WIN;
+                g1[k].win = GameResult.LOOSE;
+                g2[k].win = GameResult.WIN;
             }
             else if (s1.averadge > s2.averadge)
             {
-                g1[k].win = Game.GameResult.LOOSE;
-                g2[k].win = Game.GameResult.WIN;
+                g1[k].win = GameResult.LOOSE;
+                g2[k].win = GameResult.WIN;
             }
             else if (s1.averadge < s2.averadge)
             {
-                g1[k].win = Game.GameResult.WIN;
-                g2[k].win = Game.GameResult.LOOSE;
+                g1[k].win = GameResult.WIN;
+                g2[k].win = GameResult.LOOSE;
             }
             else
             {
-                g1[k].win = Game.GameResult.DRAW;
-                g2[k].win = Game.GameResult.DRAW;
+                g1[k].win = GameResult.DRAW;
+                g2[k].win = GameResult.DRAW;
             }
         }
     }
@@ -737,7 +731,7 @@ public class InfoScreenManager : MonoBehaviour
         Debug.Log("Game mode " + GameParams.getGameMode());
         if (GameParams.getGameMode() == GameModes.COMPETE)
         {
-            if (GameParams.getGameSubMode() == GameSubModes.DUEL)
+            if (GameParams.getGameSubMode() == GameSubMode.MODE1)
             {
                 if (replayData != null)
                 {

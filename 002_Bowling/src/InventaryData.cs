@@ -1,18 +1,16 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Models;
+using Common;
 
-[System.Serializable]
-public class Glove {
-	public int id;
+public partial class Glove {
 	public float strengths;
-	public GameObject[] model;
 	public int centerMassShift;
 	/// <summary>
 	/// Reads a saved strength if one exists, otherwise keeps the serialized value; returns true
 	/// only when strength is positive.
 	/// </summary>
-	public bool loadState () {
+	public bool loadStrengths () {
 		if (PlayerPrefs.HasKey (id + ClientProfileData.PREF_GLOVE_STRENGTHS)) {
 			strengths = PlayerPrefs.GetFloat (id + ClientProfileData.PREF_GLOVE_STRENGTHS);
 		}

@@ -4,6 +4,7 @@ using FSerialize;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Models;
+using Common;
 
 /// <summary>
 /// Buys shop items either through Unity IAP or with in-game currency. Store purchases are cached in

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using FSerialize;
 using Models;
-using Photon;
 using Managers;
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Static client-side gateway for item, shop, pack, promo and service requests, and for applying

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Models;
 using Client.Core;
-using Client.DTO.Request;
 using Managers;
 using Receiver;
 
@@ -24,6 +23,28 @@ public class LeadArchManager : MonoBehaviour {
     /// must stay below it.
     /// </summary>
     private int ARCH_COMPLITE = 1000000;
+    /// <summary>
+    /// Indices into archivements. Entries 1 to 12 hold the strike runs (a run of n strikes is
+    /// entry n), so the named achievements sit around them.
+    /// </summary>
+    public enum Achivement
+    {
+        FIRST_SPARE = 0,
+        FIRST_SPLIT_WITH_SPARE = 13,
+        ALL_DIF1_SPLITS,
+        ALL_DIF2_SPLITS,
+        ALL_DIF3_SPLITS,
+        ALL_DIF4_SPLITS,
+        FIRST_MATCH_WIN,
+        FIVE_GAME_WITHOUT_LOSS,
+        MATCH_WIN_COUNT_1,
+        MATCH_WIN_COUNT_2,
+        MATCH_WIN_COUNT_3,
+        MATCH_WIN_COUNT_4,
+        MATCH_WIN_COUNT_5,
+        MATCH_WIN_COUNT_6,
+        MATCH_WIN_COUNT_7
+    }
     public void Start() {
     
         // Keys are "leader_" plus the index plus "_", and loadState appends "_lastScore", giving a

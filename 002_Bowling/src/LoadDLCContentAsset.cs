@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Instantiates the main asset of a downloaded bundle under objectParent, showing a loading object

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Applies a downloaded DLC texture to renderers, optionally offset, hiding a loading object once

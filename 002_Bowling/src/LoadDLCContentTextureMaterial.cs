@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Puts a downloaded DLC texture on a shared material, which changes every renderer that uses it.

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Linq;
 using Models;
 using UnityEngine.UI;
+using Common;
 
 
 /// <summary>

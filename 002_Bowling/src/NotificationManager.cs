@@ -46,7 +46,7 @@ public class NotificationManager : MonoBehaviour
 			notifications.Add(NotifyType.INVITE);
 			// Inside the friends window the alert is still queued, but showNewNotification is not
 			// raised.
-			if (!(menu.cWindow is FriendsMainWnd))
+			if (!(menu.cWindow is FriendsMain))
 			{
 				showNewNotification = true; 
 			}
@@ -59,7 +59,7 @@ public class NotificationManager : MonoBehaviour
 		{
 			notifications.Add(NotifyType.FRIEND);
 			
-			if (!(menu.cWindow is FriendsMainWnd))
+			if (!(menu.cWindow is FriendsMain))
 			{
 				showNewNotification = true; 
 			}
@@ -107,7 +107,7 @@ public class NotificationManager : MonoBehaviour
 	{
 		// In the friends window both friend and invite alerts are dropped, because that window
 		// already shows them.
-		if (menu.cWindow is FriendsMainWnd)
+		if (menu.cWindow is FriendsMain)
 		{
 			removeNotifications(NotifyType.FRIEND);
 			removeNotifications(NotifyType.INVITE);
@@ -137,7 +137,7 @@ public class NotificationManager : MonoBehaviour
 		
 		// Outside the floating menu, alerts are shown only in offline mode; otherwise they stay
 		// queued.
-		if (GameParams.getGameMode() == GameMode.Offline && notifications.Count > 0)
+		if (GameParams.getGameMode() == GameModes.NONE && notifications.Count > 0)
 		{
 			var notifyType = notifications[0];
 			showNotificationScene(notifications[0]);

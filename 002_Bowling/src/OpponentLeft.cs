@@ -1,5 +1,3 @@
-using Bowling.ClientGameParametrs;
-using Managers.BowlingMech;
 using UnityEngine;
 using UnityEngine.UI;
 

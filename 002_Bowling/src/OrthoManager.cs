@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 /// <summary>
 /// Maps between the 3D aim point and the lane map UI; updatePositionDragger and update3dDragger are

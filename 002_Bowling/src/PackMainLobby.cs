@@ -1,7 +1,7 @@
 using UnityEngine;
 using Bowling.GUI;
 using Managers;
-using Bowling.Models;
+using Models;
 
 /// <summary>
 /// Lobby pack component with no behaviour of its own.

@@ -6,5 +6,6 @@ public enum PlayerStatAction
 	PS_NONE,
 	PS_UPDATE,
 	PS_ADD_POINTS,
-	PS_PROMO_UPDATE
+	PS_PROMO_UPDATE,
+	PS_ALL
 }

@@ -51,13 +51,13 @@ public static class QueryCasher
 	}
 
 	public static void submitCashed(){
-		// Only BALL_CONFIG entries are acted on; any other query type is dropped when the queue is
+		// Only RELEASE entries are acted on; any other query type is dropped when the queue is
 		// cleared below.
 		foreach(var cs in cash){
 			QueryCash value = cs.Value;
 
 			switch(value.query){
-				case(QUERY_TYPE.BALL_CONFIG):
+				case(QUERY_TYPE.RELEASE):
 					mdl_Item_Ball mb = (mdl_Item_Ball)value.itm;
 					ItemManager.ApplyReleaseToBall(mb.base_ide, mb.axisTilt, mb.axisRotation, mb.RPM, mb.spinType);
 				break;

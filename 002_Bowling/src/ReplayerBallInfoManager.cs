@@ -1,9 +1,9 @@
 using System;
 using Bowling.GUI;
-using Engine.Score;
 using Models;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 /// <summary>
 /// Fills the replay ball panel from the static replay, which must be assigned before this object is

@@ -83,7 +83,7 @@ public class RoadChanger : MonoBehaviour {
 			{
 				test.ResetDragger ( false );
 				test.moveCamera1.ResetCam ( true );
-				if (GameParams.playerLocation == PLAYER_STATE.UPPER_MONITOR)
+				if (GameParams.playerLocation == PLAYER_STATE.UPPER_SCREEN)
 					test.toUpperScreen (true);
 			}
 

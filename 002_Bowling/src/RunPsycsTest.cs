@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Bowling.GUI;
-using Constantes.GameConstants;
-using Constantes.RequestDataConstants;
 using Managers.Bowling;
-using Managers.Streams;
 using Models;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
-using Models.UpdateParams;
-using Splits;
 
 public class RunPsycsTest : MonoBehaviour
 {
@@ -2323,7 +2317,7 @@ public class RunPsycsTest : MonoBehaviour
             InventaryData._instance.freezeOnReturnerObjects();
             ballReturnerCollider.SetActiveRecursively(true);
             Models.mdl_Item_Ball _t = ClientItemManager.getCurrentBall();
-            Models.mdl_Shop_Item_Ball _gameBall = (Models.mdl_Shop_Item_Ball)ClientItemManager.getShopItemById(_t.item_id, GameModes.COMPETE, Constantes.GameConstants.GameSubMode.MODE1);
+            Models.mdl_Shop_Item_Ball _gameBall = (Models.mdl_Shop_Item_Ball)ClientItemManager.getShopItemById(_t.item_id, GameModes.COMPETE, GameSubMode.MODE1);
 
             // The drag range comes from the combined hook of the owned and shop ball, scaled by
             // durability, where durability is conditionCurrent / conditionMax.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Loads Facebook profile pictures through coroutines run on ClientSideManager and resizes avatar

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Client.ResourceSystem;
 using System.Runtime.Serialization.Formatters.Binary;
-using Client.UserObjects;
 
 /// <summary>
 /// Fixed-size binary record of one throw, written for replays. Every field occupies a 4-byte slot

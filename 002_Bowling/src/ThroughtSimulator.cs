@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Client.UserObjects;
-using Client.LocationObjects;
 using Client.Core;
 using System.IO;
 

@@ -1,6 +1,7 @@
 using Models;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 public static class UGUIHelper
 {

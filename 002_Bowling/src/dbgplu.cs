@@ -12,6 +12,7 @@ using Managers.Bowling;
 using Managers.Billiards;
 using System.Text;
 using System.Security.Cryptography;
+using Common;
 #endregion
 
 public class dbgplu : MonoBehaviour

@@ -4,11 +4,11 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using FSerialize;
-using Model_Util;
 using Models;
 using Parser;
 using UnityEngine;
 using Utils;
+using Common;
 using Debug = UnityEngine.Debug;
 
 namespace Managers

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using FSerialize;
-using FSerialize.Utilities;
-using Model_Util;
+using Utils;
 using Models;
 using UnityEngine;
+using Common;
 
 namespace Managers
 {

@@ -1,7 +1,5 @@
-using Holders;
 using UnityEngine;
 using Models;
-using Common.Serialization;
 
 namespace Managers
 {

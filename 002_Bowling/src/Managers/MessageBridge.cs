@@ -2,7 +2,6 @@ using Managers;
 using UnityEngine.SceneManagement;
 using System.Net.Sockets;
 using Common;
-using Patterns.Command;
 using UnityEngine;
 
 namespace Managers

@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Models;
-using utils;
 using Debug = UnityEngine.Debug;
-using ProjectConfigs;
 
 namespace Managers
 {

@@ -1,10 +1,5 @@
-using Common.Results;
-using Holders;
-using ISavedData;
 using Managers;
-using Managers.Serialization;
 using Models;
-using Models.Events;
 using Newtonsoft.Json;
 using UnityEngine;
 

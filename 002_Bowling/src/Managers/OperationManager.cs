@@ -1,8 +1,7 @@
-using EasyMobile;
 using ExitGames.Client.Photon;
+using Common;
 using Firebase.Analytics;
 using Managers;
-using Managers.Parser;
 using Parser;
 using Receiver;
 using System.Collections.Generic;
@@ -78,10 +77,10 @@ namespace Managers
                 //------------------------------------------------------------------
                 case (byte)SERIAL_NUMBERS.PLAYER_LOGIN:
                     // Key 1 holds a TRANS_ERROR_TYPE boxed as int. Key 2 is read only when it
-                    // equals TE_NONE, and it holds the login payload bytes. Any other value is
+                    // equals NO_ERROR, and it holds the login payload bytes. Any other value is
                     // passed on as the failure code.
                     if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
-                        if ((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)TRANS_ERROR_TYPE.TE_NONE)
+                        if ((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)TRANS_ERROR_TYPE.NO_ERROR)
                         {
                             PlayerManager._Returned_LoginSuccessfully((byte[])((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }
@@ -95,9 +94,9 @@ namespace Managers
                 //------------------------------------------------------------------
                 case (byte)SERIAL_NUMBERS.PLAYER_REGISTR:
                     // Same layout as login: key 1 is the error code, and key 2 holds the payload
-                    // bytes only on TE_NONE.
+                    // bytes only on NO_ERROR.
                     if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
-                        if ((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)TRANS_ERROR_TYPE.TE_NONE)
+                        if ((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)TRANS_ERROR_TYPE.NO_ERROR)
                         {
                             PlayerManager._Returned_RegistrSuccessfully((byte[])((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }
@@ -127,7 +126,7 @@ namespace Managers
                                 Connector._Returned_NoValidAPIVersion((API_faild)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3]);
                             }
                         }
-                        else if ((int)(CONF_WORK)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)(CONF_WORK.CW_GET_CONFIG))
+                        else if ((int)(CONF_WORK)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)(CONF_WORK.CW_GET_CF))
                         {
                             // Passes key 2 (PARSER_WORK), key 3 (int), key 4 (payload bytes) and
                             // key 5 (bool) in that order.
@@ -153,9 +152,9 @@ namespace Managers
                         PlayerManager._Returned_UpdateKeyValueStore((byte[])((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1]);
                     break;
                 case (byte)SERIAL_NUMBERS.PLAYERS:
-                    // Same error-code layout as login: key 2 is read only on TE_NONE.
+                    // Same error-code layout as login: key 2 is read only on NO_ERROR.
                     if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
-                        if ((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)TRANS_ERROR_TYPE.TE_NONE)
+                        if ((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)TRANS_ERROR_TYPE.NO_ERROR)
                         {
                             PlayerManager._Returned_LoadOtherPlayerDataSuccessfully((byte[])((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }
@@ -616,14 +615,14 @@ namespace Managers
                 //----MSG WORK
                 //------------------------------------------------------------------
                 case (byte)SERIAL_NUMBERS.MSG_WORK:
-                    // Key 1 is a MSG_GAME_WORK selector. The MSW_F branch compares the values as
+                    // Key 1 is a MSG_GAME_WORK selector. The MGW_SET_SETTING branch compares the values as
                     // int, while the others compare them as enums.
                     if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
                         if ((MSG_GAME_WORK)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == MSG_GAME_WORK.MSW_GET_MSG)
                         {
                             MessengerManager._Returned_GetMSGResiver((byte[])((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }
-                        else if ((int)(MSG_GAME_WORK)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)MSG_GAME_WORK.MSW_F)
+                        else if ((int)(MSG_GAME_WORK)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)MSG_GAME_WORK.MGW_SET_SETTING)
                         {
                             // Key 2 is an int, key 3 a MSGW_SETT and key 4 a bool flag.
                             PlayerManager._Returned_ChengMsgSetting((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2], (MSGW_SETT)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3], (bool)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)4]);
@@ -682,9 +681,9 @@ namespace Managers
                 case (byte)SERIAL_NUMBERS.SPLIT_MONEY_WORK:
                     if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
                     {
-                        // SMG_GET_ENABLE reads its values from keys 2 to 4. Most other split-money
+                        // SMG_GET_ENABLE_PLAYE reads its values from keys 2 to 4. Most other split-money
                         // branches start their payload at key 3.
-                        if (((int)(SplitMoneyGame)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1]) == (int)SplitMoneyGame.SMG_GET_ENABLE)
+                        if (((int)(SplitMoneyGame)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1]) == (int)SplitMoneyGame.SMG_GET_ENABLE_PLAYE)
                         {
                             SplitMoneyGameManager._Returned_EnableGameCount((int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2],
                                 (int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3],
@@ -837,7 +836,7 @@ namespace Managers
                 case (byte)SERIAL_NUMBERS.VOTE_SISTEM:
                     if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
                     {
-                        if ((VOTING_ACTION)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == VOTING_ACTION.SEND)
+                        if ((VOTING_ACTION)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == VOTING_ACTION.VOTING)
                         {
                             // SEND returns a bool in key 2, while GET returns bytes in key 2.
                             VotingManager._Return_SendVote((bool)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
@@ -918,7 +917,7 @@ namespace Managers
                     {
                         // Key 1 is a GET_OTHER_PLAYER_DATA selector. The byte payload is always in
                         // key 2, and the services branch adds an int in key 3.
-                        if ((GET_OTHER_PLAYER_DATA)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == GET_OTHER_PLAYER_DATA.GET)
+                        if ((GET_OTHER_PLAYER_DATA)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == GET_OTHER_PLAYER_DATA.GET_PLAYER_DATA)
                         {
                             PlayerManager._Returned_OtherPlayerData((byte[])((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }
@@ -986,7 +985,7 @@ namespace Managers
                             PlayerManager._Returned_UpdatePersonalPromo(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2].ToString());
                         }
                         // PlayerAction is compared by its int value against the same key 1.
-                        if ((int)(PlayerAction)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)PlayerAction.PLY_PAY_ACTION)
+                        if ((int)(PlayerAction)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == (int)PlayerAction.UpdatePaymentData)
                         {
                             PlayerManager._Returned_UpdatePaymentData((float)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }

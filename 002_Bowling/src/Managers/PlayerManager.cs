@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using FSerialize;
 using Models;
 using Receiver;
@@ -1284,7 +1285,7 @@ namespace Managers
                 PlayerReceiver.UpdateStashedFriends(curfrienslist);
             }
 
-            else if (psAction == PlayerStashed.UPDATE_DATA || psAction == PlayerStashed.CLEAR_ALL)
+            else if (psAction == PlayerStashed.UPDATE_ALL || psAction == PlayerStashed.CLEAR_ALL)
             {
                 Debug.LogError("_Returned_StashedDataUpdate " + coins + " / " + chips + "/" + string.Join(",", curfrienslist.Select(x => x.ToString()).ToArray()));
 

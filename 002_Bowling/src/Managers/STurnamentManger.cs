@@ -6,9 +6,9 @@ using Models;
 using Managers;
 using FSerialize;
 using Parser;
+using Common;
 
 
-public delegate void TurnamentMSGEventHandler(Game_MSG_Type type, int roomIndex, int playerId, int message);
 namespace Managers
 {
 	public static class STurnamentManager

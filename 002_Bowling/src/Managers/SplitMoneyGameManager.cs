@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Models;
 using FSerialize;
 
-public delegate void SplitsGameIdSended(List<int> splitRes, int currentLvl);
-public delegate void dSendSplitMoneyGame(int gameCount, int curentPoint, int curentLvl, int gameIndex, SplitMoneyGameType gtype);
 
 namespace Managers{
 	

@@ -4,6 +4,7 @@ using FSerialize;
 using Managers;
 using UnityEngine;
 using Utils;
+using Common;
 
 namespace Models {
     /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FBBinaryMehods;
-using PhotonMethods;
 using FSerialize;
 
 

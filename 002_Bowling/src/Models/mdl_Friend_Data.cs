@@ -1,4 +1,5 @@
 using FSerialize;
+using Common;
 
 namespace Models
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using FSerialize;
 using Managers;
+using Common;
 
 namespace Models
 {

@@ -1,6 +1,5 @@
 using Models;
 using System.Collections.Generic;
-using CompleteProject;
 using System;
 using UnityEngine;
 

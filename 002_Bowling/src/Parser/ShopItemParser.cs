@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
-using CompleteProject;
 using System;
 using System.Linq;
 using UnityEngine;
+using Common;
 
 namespace Parser
 {

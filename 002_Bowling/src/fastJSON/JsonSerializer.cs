@@ -1,6 +1,5 @@
 using System;
 using fastJSON;
-using Reflection;
 
 namespace fastJSON
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Models;
 using UISystem;
+using Common;
 
 namespace Bowling.GUI
 {

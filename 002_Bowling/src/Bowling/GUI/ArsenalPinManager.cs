@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Bowling.Models;
-using Bowling.Managers;
+using Models;
+using Managers;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 namespace Bowling.GUI
 {
 	public class ArsenalPinManager : FloatinMenuWnd

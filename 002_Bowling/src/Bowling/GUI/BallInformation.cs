@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bowling.Models;
+using Models;
 namespace Bowling.GUI
 {
 	/// <summary>

@@ -1,3 +1,4 @@
+using Common;
 namespace Bowling.GUI
 {
 	using UnityEngine;

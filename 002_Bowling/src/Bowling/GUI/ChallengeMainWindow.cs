@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Models;
 using UISystem;
 using Managers;
+using Common;
 
 namespace Bowling.GUI
 {

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
-using Bowling.Models;
-using Bowling.Managers;
+using Models;
+using Managers;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 namespace Bowling.GUI
 {
     public class CurrentBaLLInformationArsenal : FloatinMenuWnd

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Bowling.Logick;
 using System.Collections.Generic;
 using Managers;
 using UnityEngine.Events;

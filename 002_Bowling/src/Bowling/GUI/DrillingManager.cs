@@ -1,7 +1,6 @@
 using UISystem;
 using UnityEngine;
 using UnityEngine.UI;
-using Bowling.Scenes;
 using Models;
 using Managers;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Managers;
 using Models;
-using Logger = Asgard.Logger;
 using UnityEngine;
 using UnityEngine.UI;
 

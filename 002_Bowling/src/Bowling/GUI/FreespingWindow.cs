@@ -1,10 +1,9 @@
-using Bowling.Scenes;
-using Bowling.UI;
 using System;
 using System.Globalization;
 using UISystem;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 namespace Bowling.GUI
 {
@@ -462,7 +461,7 @@ namespace Bowling.GUI
                             else
                             {
                                 // show buying window
-                                Bowling.Singleton<PopupController>.Instance.CreateBuyPopup(lt[0]);
+                                Singleton<PopupController>.Instance.CreateBuyPopup(lt[0]);
                             }
                         }
                     }

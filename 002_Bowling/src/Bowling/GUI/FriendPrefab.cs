@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Models;
+using Common;
 
 namespace Bowling.GUI
 {
-    using Core.Service;
     using UnityEngine;
     /// <summary>
     /// One row of the friends list. Its buttons and text are driven by blockType (how the row

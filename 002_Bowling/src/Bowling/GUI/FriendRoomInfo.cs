@@ -2,6 +2,7 @@ using System;
 using UISystem;
 using UnityEngine;
 using UnityEngine.UI;
+using Models;
 
 namespace Bowling.GUI
 {

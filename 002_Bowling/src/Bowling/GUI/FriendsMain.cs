@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.iTween;
 using Models;
 using Bowling.GUI;
 using UnityEngine.UI;
-using Core.Network;
-using SmartLocalization.Editor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Facebook.Unity;

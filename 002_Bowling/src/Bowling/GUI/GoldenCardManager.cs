@@ -4,7 +4,6 @@ namespace Bowling.GUI
 	using System.Collections.Generic;
 	using System.Globalization;
 
-	using Events;
 	using Models;
 	using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DL_DataLoading;
 using UISystem;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using Models;
 using UISystem;
 using UnityEngine;
-using Wnds;
-using Bowling.Managers.Bowling;
+using Managers.Bowling;
 using Managers;
-using Bowling.Managers;
+using Common;
 
 namespace Bowling.GUI
 {
@@ -102,7 +101,7 @@ namespace Bowling.GUI
     };
             InfoManager.SendEvent(LOG_EVENTS.CC_MAIN_MENU, dicData);
             NotificationManager.showNewNotification = false;
-            floatingMenu.showWindow(typeof(FriendsMainWnd));
+            floatingMenu.showWindow(typeof(FriendsMain));
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using UISystem;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Wnds;
 
 namespace Bowling.GUI
 {
@@ -30,6 +29,23 @@ public class HTHPlayerPrefab : MonoBehaviour
     public GameObject Booble;
 
     int playerID;
+
+    public enum TYPE
+    {
+        DEF = 0,
+        SILVER = 1,
+        GOLD = 2
+    }
+
+    public void SetColor(TYPE clr)
+    {
+        SetColor((int)clr);
+    }
+
+    public void SetColor(CARD_TYPE clr)
+    {
+        SetColor((int)clr);
+    }
 
     /// <summary>
     /// 0 is blue, 1 silver, 2 gold; other values keep the current sprites.

@@ -7,6 +7,7 @@ using UISystem;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Common;
 
 namespace Bowling.GUI
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Logger;
 using Managers;
 using Models;
 using Receiver;
@@ -39,7 +38,7 @@ namespace Bowling.GUI
 
 		private void PlayerReceiver_updateLevel()
 		{
-			Global.LogError("gotlevelreciver");
+			Logger.Global.LogError("gotlevelreciver");
 			gotlevel = true;
 		}
 
@@ -80,7 +79,7 @@ namespace Bowling.GUI
 					// below.
 					if (gotlevel)
 					{
-						Global.LogError("gotlevel2 " + gotlevel);
+						Logger.Global.LogError("gotlevel2 " + gotlevel);
 						gotlevel = false;
 						PackFloatingManager.showUnLock = true;
 					}
@@ -94,7 +93,7 @@ namespace Bowling.GUI
 				}
 				else if (gotlevel)
 				{
-					Global.LogError("gotlevel3 " + gotlevel);
+					Logger.Global.LogError("gotlevel3 " + gotlevel);
 					gotlevel = false;
 					List<mdl_Item> list2 = ClientItemManager.getItemsOfType(SHOP_ITEM_TYPE.SIT_PACK).Where((mdl_Item x) => !(x as mdl_Item_Pack).viewed).ToList();
 					// A level-up with no unseen packs still gets an unlock popup.
@@ -110,7 +109,7 @@ namespace Bowling.GUI
 					}
 					else
 					{
-						Global.LogError("unshowPacks" + list2.Count);
+						Logger.Global.LogError("unshowPacks" + list2.Count);
 						base.floatingMenu.showWindow(typeof(PopupUnLock));
 					}
 				}

@@ -2,7 +2,6 @@ namespace Bowling.GUI
 {
     using System;
     using System.Collections.Generic;
-    using Extensions;
     using Managers;
     using Models;
     using UISystem;

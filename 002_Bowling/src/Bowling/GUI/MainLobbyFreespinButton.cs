@@ -1,7 +1,6 @@
 namespace Bowling.GUI
 {
     using System;
-    using Extensions;
     using Managers;
     using UISystem;
     using UnityEngine;

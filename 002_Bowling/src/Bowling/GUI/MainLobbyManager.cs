@@ -620,7 +620,7 @@ namespace Bowling.GUI
 			InfoManager.SendEvent(LOG_EVENTS.CC_MAIN_MENU, dict);
 
 			NotificationManager.showNewNotification = false;
-			this.floatingMenu.showWindow(typeof(FriendsMainWnd));
+			this.floatingMenu.showWindow(typeof(FriendsMain));
 		}
 
 		public void ShowReplay()

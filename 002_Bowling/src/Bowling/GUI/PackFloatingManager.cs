@@ -1,15 +1,15 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Bowling.Models;
+using Models;
 using Client.ResourceSystem;
 using Managers;
 using System.Collections.Generic;
 using System.Linq;
-using Bowling.Logick;
 using UnityEngine.Events;
 using UnityEngine.UI.Extensions;
 using System.Globalization;
+using Common;
 
 namespace Bowling.GUI
 {

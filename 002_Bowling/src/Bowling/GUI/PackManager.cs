@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Bowling.Models;
+using Models;
 using Client.ResourceSystem;
 using UnityEngine.Events;
 

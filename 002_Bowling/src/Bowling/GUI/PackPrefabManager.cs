@@ -1,9 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Bowling.Models;
+using Models;
 using Bowling.GUI;
 using Managers;
+using Common;
 
 namespace Bowling.GUI
 {

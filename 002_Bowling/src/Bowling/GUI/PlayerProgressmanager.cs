@@ -1,6 +1,3 @@
-using Bowling.GUI.BonusAnimations;
-using Communications;
-using FXManagement;
 using Managers;
 using Receiver;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Models;
-using Bowling.UI;
 using System.Collections.Generic;
 using System.Linq;
 using Bowling.GUI;

@@ -8,8 +8,7 @@ using System;
 using Models;
 using Managers;
 using Receiver;
-using GAnalytic;
-using SRTools;
+using Common;
 
 namespace Bowling.GUI
 {
@@ -457,7 +456,7 @@ namespace Bowling.GUI
             // style, or one with no next level, gets the completion message.
             if (!style.isMax && style.next_throw_lvl > 0)
             {
-                if (style.spinType == SpinType.SPIN_STRAIGHT && style.level < 4)
+                if (style.spinType == SpinType.STROKER && style.level < 4)
                     popupManager.txt.text = SpriteTextHelper.GetTextFromXMLByKey("popup_msg_style_stroker").Replace("[n]", SpriteTextHelper.GetTextFromXMLByKey(style.spinType.ToString()));
                 else
                     popupManager.txt.text = SpriteTextHelper.GetTextFromXMLByKey("popup_msg_style").Replace("[n]", SpriteTextHelper.GetTextFromXMLByKey(style.spinType.ToString())).Replace("[000]", (-style.cur_throw + style.next_throw_lvl).ToString());
@@ -473,7 +472,7 @@ namespace Bowling.GUI
                 mdl_Item_Style st1 = style;
                 // Only straight-spin styles below level 5 turn the tap-on-ball hint on when this
                 // popup closes.
-                if (st1.spinType == SpinType.SPIN_STRAIGHT && st1.level < 5) TapOnBall.ShowTapOnBall = true;
+                if (st1.spinType == SpinType.STROKER && st1.level < 5) TapOnBall.ShowTapOnBall = true;
                 PopupList.Remove(popup);
                 Destroy(popup.gameObject);
                 closePopupAction();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Models;
 using Bowling.GUI;
-using Bowling.UI;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Managers;
-using DG.Tweening;
 using Models;
 
 

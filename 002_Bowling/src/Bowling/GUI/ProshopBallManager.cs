@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UISystem;
 using UnityEngine;
 using System.Linq;
+using Common;
 
 namespace Bowling.GUI
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Models;
 using UnityEngine.UI;
+using Common;
 
 namespace Bowling.GUI
 {

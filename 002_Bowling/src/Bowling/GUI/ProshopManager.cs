@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Models;
-using Bowling.GUI.Popups;
 namespace Bowling.GUI
 {
 	/// <summary>

@@ -6,6 +6,7 @@ using Models;
 using Managers;
 using Managers.Bowling;
 using System;
+using Common;
 
 namespace Bowling.GUI
 {
@@ -579,7 +580,7 @@ namespace Bowling.GUI
                 foreach (var item in items)
                 {
                     var sc = item as Models.mdl_Shop_Item_Service;
-                    if (sc.serviceType == ServiceType.Cleaning && sc.offerType == OfferType.OT_BASE && sc.count == 1)
+                    if (sc.serviceType == ServiceType.Cleaning && sc.offerType == OfferType.Count && sc.count == 1)
                     {
                         itemClean = sc;
                         break;

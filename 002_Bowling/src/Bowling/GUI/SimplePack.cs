@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Bowling.Models;
+using Models;
 
 namespace Bowling.GUI
 {

@@ -3,17 +3,9 @@ using Client.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using cgs;
-using cgs.Settings;
-using Controllers;
 
-using PsycsTransport;
 using Client.ResourceSystem;
-using IncomeProtocol;
 using Managers;
-using Transport;
-using Controllers.PureSDK;
-using UnityCommonTools.Extensions;
 #if UNITY_IOS || UNITY_ANDROID
 using UnityEngine.Purchasing;
 using Stores;

@@ -3,7 +3,6 @@ using Client.Core;
 using Managers;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UTPLib.Demote.Common;
 
 namespace Client.CoreLoop
 {
@@ -62,7 +61,7 @@ namespace Client.CoreLoop
         {
             // This is checked before the base switch while the current type is still Init. The
             // event therefore fires exactly when leaving Init.
-            if (_currentStateType == CoreLoopState.Init)
+            if (_currentStateType == Client.CoreLoop.CoreLoopState.Init)
             {
                 OnInitializationEnded();
             }

@@ -1,9 +1,6 @@
 using System.Diagnostics;
-using Assets.Scripts.Game.CustomProfiler;
 using Client.Core;
 using Client.ResourceSystem;
-using DevToDev;
-using UnityCommonTools.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,10 +1,6 @@
 using Client.Core;
-using Controllers;
-using DevToDev;
-using SocialApiAdapter.Controller;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Stores;
 
 namespace Client.CoreLoop
 {

@@ -269,14 +269,4 @@ namespace Client.Quality
         set { enabled = value; }
     }
   }
-
-  public interface IPerformanceEvaluatorInternal
-  {
-    IQualityManagerInternal Manager { set; }
-    PerformanceEvaluatorSettings Settings { set; }
-    string Environment { get; set; }
-    string EnvironmentData { get; set; }
-
-    bool enabled { set; }
-  }
 }

@@ -33,10 +33,4 @@ namespace Client.Quality
       manager.NotifierDestroyed(this);
     }
   }
-
-  public interface IQualityChangeNotifierInternal
-  {
-    void SendQualityChangedEvent(LevelOfQuality loq);
-    IQualityManagerInternal Manager { set; }
-  }
 }

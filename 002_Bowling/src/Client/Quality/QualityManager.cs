@@ -412,16 +412,4 @@ namespace Client.Quality
       }
     }
   }
-
-  public interface IQualityManagerInternal
-  {
-    LevelOfQuality Quality { get; }
-    void NotifierDestroyed(IQualityChangeNotifierInternal notifier);
-    void EvaluatorDestroyed();
-    void PerformanceProblemsDetected(string environment);
-    void ReportPerformanceProblemsStats(string environment, string additionalData,
-      Dictionary<LevelOfQuality, float> badDurationPerQualityLevel,
-      Dictionary<LevelOfQuality, float> totalDurationPerQualityLevel,
-      float minFPS, float maxFPS, float avgFPS);
-  }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Utils;
 using Models;
-using Models.Common;
+using Common;
 
 namespace Managers.Billiards
 {

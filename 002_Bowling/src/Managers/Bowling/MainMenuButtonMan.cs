@@ -4,6 +4,7 @@ using Bowling.GUI;
 using Models;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 namespace Managers.Bowling
 {

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Bowling.GUI
+{
+	/// <summary>
+	/// Pro shop window for the shoes of one brand.
+	/// </summary>
+	public class ProshopBootsBrandManager : FloatinMenuWnd
+	{
+		public override void connectionStateChange()
+		{
+		}
+		public override void Hide()
+		{
+		}
+		public override void Init()
+		{
+		}
+		public override void Refresh()
+		{
+		}
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for the CLZF2 compression class: Compress / Decompress hand on to System.IO.Compression (Deflate).
+using System.IO;
+using System.IO.Compression;
+
+public static class CLZF2
+{
+    public static byte[] Compress(byte[] inputBytes)
+    {
+        using (var output = new MemoryStream())
+        {
+            using (var deflate = new DeflateStream(output, CompressionLevel.Optimal)) deflate.Write(inputBytes, 0, inputBytes.Length);
+            return output.ToArray();
+        }
+    }
+
+    public static byte[] Decompress(byte[] inputBytes)
+    {
+        using (var input = new DeflateStream(new MemoryStream(inputBytes), CompressionMode.Decompress))
+        using (var output = new MemoryStream())
+        {
+            input.CopyTo(output);
+            return output.ToArray();
+        }
+    }
+}

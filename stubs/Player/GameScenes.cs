@@ -1,0 +1,50 @@
+// Stand-in for the game's scene files (Loading, Game3): only the objects the start code looks up there,
+// with their serialized fields set as scene loading sets them.
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class GameScenes
+{
+    public static void Build(Scene scene)
+    {
+        if (scene.name == Client.Core.Constance.INITIAL_SCANE_NAME)
+        {
+            new GameObject("Loading").AddComponent<Loading>();
+        }
+        else if (scene.name == Client.Core.Constance.GAME_SCANE_NAME)
+        {
+            var data = new GameObject("DataObject").AddComponent<DataObject>();
+            FillData(data);
+            var finder = new GameObject("SceneObjectsFinder").AddComponent<SceneObjectsFinder>();
+            Set(finder, "_floatingMenu", new GameObject("FloatingMenu").AddComponent<FloatingMenu>());
+            Set(finder, "_runPsycsTest", new GameObject("RunPsycsTest").AddComponent<RunPsycsTest>());
+            Set(finder, "_connector", new GameObject("Connector").AddComponent<Connector>());
+            Set(finder, "_clientSideManager", new GameObject("ClientSideManager").AddComponent<ClientSideManager>());
+            Set(finder, "_itemBuyHelper", new GameObject("ItemBuyHelper").AddComponent<ItemBuyHelper>());
+        }
+    }
+
+    /// <summary>The data files the scene's DataObject holds, from 002_Bowling/Resources/Data.</summary>
+    public static void FillData(DataObject data)
+    {
+        string dir = Path.Combine(PlayerHost.ResourcesFolder, "Data");
+        foreach (FieldInfo f in typeof(DataObject).GetFields())
+            if (f.FieldType == typeof(TextAsset)) f.SetValue(data, Text(Path.Combine(dir, f.Name + ".txt")));
+        foreach (string file in Directory.GetFiles(Path.Combine(dir, "OilDatas")))
+            data.OilDatas.Add(new OilData { OilName = Path.GetFileNameWithoutExtension(file), TextAsset = Text(file) });
+    }
+
+    static TextAsset Text(string path)
+    {
+        var asset = new TextAsset(File.ReadAllText(path));
+        asset.name = Path.GetFileNameWithoutExtension(path);
+        return asset;
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine (UnityEngine): asset bundles. A bundle holds the bytes of the file it came from; a plain file holds no assets.
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        private static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        public byte[] bytes { get; private set; }
+
+        internal static AssetBundle FromBytes(string path, byte[] data)
+        {
+            var b = new AssetBundle { name = Path.GetFileName(path), bytes = data };
+            lock (loaded) loaded.Add(b);
+            return b;
+        }
+
+        /// <summary>Null when no file is at the path.</summary>
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+            return FromBytes(path, File.ReadAllBytes(path));
+        }
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
+
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { lock (loaded) loaded.Clear(); }
+
+        public void Unload(bool unloadAllLoadedObjects) { lock (loaded) loaded.Remove(this); }
+
+        public string[] GetAllAssetNames() { return new string[0]; }
+
+        public T LoadAsset<T>(string name) where T : Object { return null; }
+
+        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(null); }
+
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name) { return new AssetBundleRequest(null); }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        internal AssetBundleCreateRequest(AssetBundle bundle) { assetBundle = bundle; Complete(); }
+        public AssetBundle assetBundle { get; }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        internal AssetBundleRequest(Object asset) { this.asset = asset; Complete(); }
+        public Object asset { get; }
+        public Object[] allAssets => asset == null ? new Object[0] : new[] { asset };
+    }
+
+    /// <summary>The bundle list of a build; nothing here gives one with bundles.</summary>
+    public class AssetBundleManifest : Object
+    {
+        public string[] GetAllAssetBundles() { return new string[0]; }
+        public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine (UnityEngine): audio types; they hold their state and play no sound.
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public float length;
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume = 1;
+    }
+}

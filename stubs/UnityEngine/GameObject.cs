@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine (UnityEngine): GameObject, its components, activation and messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        [NonSerialized] internal readonly List<Component> components = new List<Component>();
+        [NonSerialized] internal bool activeSelfValue = true;
+        [NonSerialized] internal int sceneHandle = SceneManager.creating;
+        [NonSerialized] Transform _transform;
+        public string tag = "Untagged";
+        public int layer;
+        public bool isStatic;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            Engine.objects.Add(this);
+            Attach(new Transform());
+            foreach (Type t in components) AddComponent(t);
+        }
+        internal GameObject(GameObject source) // bare copy for Instantiate: no components, not yet activated
+        {
+            name = source.name; tag = source.tag; layer = source.layer; isStatic = source.isStatic; activeSelfValue = source.activeSelfValue;
+            Engine.objects.Add(this);
+        }
+
+        internal void Attach(Component c)
+        {
+            c.go = this;
+            components.Add(c);
+            if (c is Transform t) _transform = t;
+            if (c is MonoBehaviour mb) Engine.behaviours.Add(mb);
+        }
+
+        public Transform transform => _transform;
+        public GameObject gameObject => this;
+        public Scene scene => new Scene(_transform.root.go.sceneHandle);
+        public bool activeSelf => activeSelfValue;
+        public bool activeInHierarchy => activeSelfValue && (_transform._parent == null || _transform._parent.go.activeInHierarchy);
+        public bool active { get => activeInHierarchy; set => SetActive(value); }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfValue == value || destroyed) return;
+            bool was = activeInHierarchy;
+            activeSelfValue = value;
+            if (was != activeInHierarchy) Engine.ActiveChanged(this);
+        }
+
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (var t in _transform.children.ToArray()) t.go.SetActiveRecursively(state);
+            SetActive(state);
+        }
+
+        public bool CompareTag(string tag) => this.tag == tag;
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                if (type.IsInstanceOfType(_transform)) return _transform;
+                var nt = (Transform)Activator.CreateInstance(type, true);
+                nt.go = this; nt.TakeOver(_transform);
+                components[components.IndexOf(_transform)] = nt;
+                _transform = nt;
+                return nt;
+            }
+            var c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            if (c is MonoBehaviour mb) Engine.Refresh(mb);
+            return c;
+        }
+
+        public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
+        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+
+        IEnumerable<GameObject> Tree(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) yield break;
+            yield return this;
+            foreach (var ch in _transform.children.ToArray())
+                foreach (var g in ch.go.Tree(includeInactive)) yield return g;
+        }
+        public T GetComponentInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
+        public T GetComponentInParent<T>()
+        {
+            for (var t = _transform; t != null; t = t._parent)
+                if (t.go.activeInHierarchy) foreach (var c in t.go.components) if (c is T r) return r;
+            return default;
+        }
+
+        public static GameObject Find(string name)
+        {
+            string[] path = name.TrimStart('/').Split('/');
+            foreach (var g in Engine.objects.ToArray())
+            {
+                if (g.destroyed || !g.activeInHierarchy || g.name != path[0]) continue;
+                if (path.Length == 1) return g;
+                var t = g._transform.Find(string.Join("/", path.Skip(1)));
+                if (t != null && t.go.activeInHierarchy) return t.go;
+            }
+            return null;
+        }
+
+        public void SendMessage(string methodName, object value = null)
+        {
+            if (!activeInHierarchy) return;
+            bool found = false;
+            foreach (var c in components.ToArray())
+                if (c is MonoBehaviour mb && Engine.Find(mb.GetType(), methodName) != null) { found = true; Engine.Call(mb, methodName, false, value); }
+            if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+    }
+}
