@@ -122,11 +122,11 @@ static public class ClientItemManager
                 else
                 {
                     // Other balls take spin types in enum order. The counter advances only when
-                    // the shop ball's own ballType is not STROKER, and wraps to 0 once it reaches
+                    // the shop ball's own ballType is not REGULAR, and wraps to 0 once it reaches
                     // the number of SpinType values; this assumes the enum values are the
                     // contiguous integers from 0.
                     ball = new mdl_Item_Ball((SpinType)spinIndexCounter);
-                    if (((mdl_Shop_Item_Ball)item).ballType != SpinType.STROKER)
+                    if (((mdl_Shop_Item_Ball)item).ballType != BallTypes.REGULAR)
                     {
                         spinIndexCounter++;
                     }

@@ -43,7 +43,7 @@ public static class CommonTopScreen
 	/// Frames 0 to FRAME_COUNT-4 each get their own cell. The last three frames share the single
 	/// cell at index FRAME_COUNT-3. A non-null st reuses its window instead of working one out.
 	/// </summary>
-	public static StartEndFrame updateScoreIndication(Bowling.GUI.TopUIFrame[] througth, Game game, bool displayEmptyFrame, StartEndFrame st)
+	public static StartEndFrame updateScoreIndication(Bowling.GUI.TopUIFrame[] througth, Game game, bool displayEmptyFrame, StartEndFrame st = null)
 	{
 		int startFrame = 0;
 		int endFrame = 0;

@@ -248,7 +248,7 @@ public class GameSession {
         return ("game_" + id.ToString() + ".gm");
     }
 
-    public void restartSession(int frameCount, bool deleteFiles)
+    public void restartSession(int frameCount, bool deleteFiles = false)
     {
         clearSession(deleteFiles);
         addGameToSession(frameCount);

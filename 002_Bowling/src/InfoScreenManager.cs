@@ -254,7 +254,7 @@ public class InfoScreenManager : MonoBehaviour
         // frames.
         loadRemoteSession();
         test.restartGame(false);
-        test.Reset();
+        test.Reset(false, false, false);
         test.toUpperScreen(true);
     }
 
@@ -624,7 +624,7 @@ public class InfoScreenManager : MonoBehaviour
 
     public void SetNullResult()
     {
-        test.endThrought();
+        test.endThrought(false);
         test.skipbutton.SetActive(false);
     }
 

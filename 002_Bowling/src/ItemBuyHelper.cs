@@ -246,7 +246,7 @@ public class ItemBuyHelper : MonoBehaviour, IStoreListener
     {
         updateRecipentCash(user_trans_id);
         Debug.Log("Purchaised product " + inv_id + "Code " + op_type.ToString());
-        if (op_type == TRANS_ERROR_TYPE.TET_NO_ERROR)
+        if (op_type == TRANS_ERROR_TYPE.NO_ERROR)
         {
             if (boughtProduct != null)
                 boughtProduct(inv_id);
@@ -357,7 +357,7 @@ public class ItemBuyHelper : MonoBehaviour, IStoreListener
     {
         updateRecipentCash(lstId);
         Debug.Log("Purchaised product " + id + "Code " + op_type.ToString());
-        if (op_type == TRANS_ERROR_TYPE.TET_NO_ERROR)
+        if (op_type == TRANS_ERROR_TYPE.NO_ERROR)
         {
             if (boughtProduct != null)
                 boughtProduct(id);

@@ -426,7 +426,7 @@ public class ItemManager
                 mdl_Item_Ball new_ball = (mdl_Item_Ball)item.Value;
                 mdl_Item_Ball old_ball = (mdl_Item_Ball)player_inventory.item_list[item.Key];
                 if (old_ball.conditionCurrent < new_ball.conditionCurrent)
-                    CustomWearOf(item.Key, (new_ball.conditionCurrent - old_ball.conditionCurrent));
+                    CustomWearOf(item.Key, (int)(new_ball.conditionCurrent - old_ball.conditionCurrent));
             }
         }
     }

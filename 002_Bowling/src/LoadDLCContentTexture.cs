@@ -73,7 +73,7 @@ public class LoadDLCContentTexture : MonoBehaviour {
 		loadTextureForItem(item,subType);
 	}
 
-	public void loadTextureForItem(Models.mdl_Shop_Item item, DLC_SUB_TYPE subType)
+	public void loadTextureForItem(Models.mdl_Shop_Item item, DLC_SUB_TYPE subType = DLC_SUB_TYPE.DLCST_NONE)
 	{
 		if (item == null) return;
 

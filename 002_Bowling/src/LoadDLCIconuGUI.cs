@@ -132,7 +132,7 @@ public class LoadDLCIconuGUI : MonoBehaviour
 		}
 	}
 
-	public void loadIconForItem(mdl_Shop_Item item,DLC_SUB_TYPE subType)
+	public void loadIconForItem(mdl_Shop_Item item,DLC_SUB_TYPE subType = DLC_SUB_TYPE.DLCST_NONE)
 	{
 		if (item != null)
 		{

@@ -1697,7 +1697,7 @@ public class RunPsycsTest : MonoBehaviour
             int newFoul = UnityEngine.Random.Range(0, Mathf.Min(5, Mathf.FloorToInt((old_score - noob_score) / 2f)));
             Debug.Log("Make throught");
             uint finalScore = 0;
-            infoManager.ProcessThrow(newFoul, crossedFall, new int[10], replayManager, infoManager.isFirstPlayer, out endOfGame, out finalScore);
+            infoManager.ProcessThrow(newFoul, crossedFall, new int[10], replayManager, infoManager.isFirstPlayer, ref endOfGame, ref finalScore);
             infoManager.ifSwitchNeeded(endOfGame);
             infoManager.updateTopScreenGUI(infoManager.isFirstPlayer);
             if (!endOfGame && (!infoManager.session_pl1.getLastGame().endOfGame || !infoManager.session_pl2.getLastGame().endOfGame))
@@ -2811,7 +2811,7 @@ public class RunPsycsTest : MonoBehaviour
     {
         bool endofGame = false;
         uint finalScore = 0;
-        infoManager.ProcessThrow(0, false, getAfterFirstUp(), replayManager, infoManager.isFirstPlayer, out endofGame, out finalScore);
+        infoManager.ProcessThrow(0, false, getAfterFirstUp(), replayManager, infoManager.isFirstPlayer, ref endofGame, ref finalScore);
         infoManager.ifSwitchNeeded(endofGame);
         infoManager.updateTopScreenGUI(infoManager.isFirstPlayer);
         toUpperScreenFail(false);
@@ -3205,7 +3205,7 @@ public class RunPsycsTest : MonoBehaviour
         foulKegs = 0;
         bool endOfGame = false;
         uint finalscore = 0;
-        infoManager.ProcessThrow(foulKegs, false, afterFoul, null, infoManager.isFirstPlayer, out endOfGame, out finalscore);
+        infoManager.ProcessThrow(foulKegs, false, afterFoul, null, infoManager.isFirstPlayer, ref endOfGame, ref finalscore);
         infoManager.ifSwitchNeeded(endOfGame);
         infoManager.updateTopScreenGUI(infoManager.isFirstPlayer);
         manageLightsOverPindeck();
@@ -3411,16 +3411,16 @@ public class RunPsycsTest : MonoBehaviour
             switch (GameParams.getGameMode())
             {
                 case GameModes.TUTORIAL:
-                _frame = infoManager.ProcessThrow(foulKegs, crossedFall, afterFoul, replayManager, infoManager.isFirstPlayer, out endOfGame, out finalScore);
+                _frame = infoManager.ProcessThrow(foulKegs, crossedFall, afterFoul, replayManager, infoManager.isFirstPlayer, ref endOfGame, ref finalScore);
                 infoManager.processedReplay = null;
                 break;
                 case GameModes.FUN:
-                _frame = infoManager.ProcessThrow(foulKegs, crossedFall, afterFoul, replayManager, infoManager.isFirstPlayer, out endOfGame, out finalScore);
+                _frame = infoManager.ProcessThrow(foulKegs, crossedFall, afterFoul, replayManager, infoManager.isFirstPlayer, ref endOfGame, ref finalScore);
                 infoManager.processedReplay = null;
                 infoManager.wearBallOffline();
                 break;
                 case GameModes.COMPETE:
-                _frame = infoManager.ProcessThrow(foulKegs, crossedFall, afterFoul, replayManager, infoManager.isFirstPlayer, out endOfGame, out finalScore);
+                _frame = infoManager.ProcessThrow(foulKegs, crossedFall, afterFoul, replayManager, infoManager.isFirstPlayer, ref endOfGame, ref finalScore);
                 infoManager.SendThrowData(foulKegs, _frame, crossedFall, afterFoul, pinsBefore, infoManager.processedReplay, infoManager.isFirstPlayer, finalScore);
                 infoManager.processedReplay = null;
                 break;
@@ -3574,7 +3574,7 @@ public class RunPsycsTest : MonoBehaviour
                         if (InventaryData._instance.grabli_model)
                             InventaryData._instance.grabli_model.GetComponent<PinSetterManager>().runPinsetter(true, null, null);
 
-                        KegsAwailable _nextPos = OfflinePracticeInfo.positions[OfflinePracticeInfo.nextPosition];
+                        _nextPos = OfflinePracticeInfo.positions[OfflinePracticeInfo.nextPosition];
                         for (int i = 0; i < 10; i++)
                         {
                             InventaryData._instance.pinseterJalmeriaRenderer[i].SetActive(_nextPos.kegs[i]);
@@ -3834,7 +3834,7 @@ public class RunPsycsTest : MonoBehaviour
         uint finalScore = 0;
         // The scripted tutorial throw is scored as all ten pins down, with an all-zero standing
         // list.
-        infoManager.ProcessThrow(10, false, cleanPins, replayManager, true, out endOfGame, out finalScore);
+        infoManager.ProcessThrow(10, false, cleanPins, replayManager, true, ref endOfGame, ref finalScore);
         infoManager.ifSwitchNeeded(endOfGame);
         infoManager.updateTopScreenGUI(infoManager.isFirstPlayer);
 

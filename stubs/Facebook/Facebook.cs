@@ -17,7 +17,7 @@ namespace Facebook.Unity
         string RawResult { get; }
         bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IGraphResult : IResult { }
     public interface IAppLinkResult : IResult { }
     public interface IAccessTokenRefreshResult : IResult { }
@@ -29,7 +29,6 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; } = new Dictionary<string, object>();
         public string RawResult => Error ?? (Cancelled ? "{\"cancelled\":true}" : "{}");
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken => null;
     }
 
     public class AccessToken

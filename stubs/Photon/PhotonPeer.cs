@@ -95,12 +95,11 @@ namespace ExitGames.Client.Photon
 
         public bool CrcEnabled { get; set; }
         public int DisconnectTimeout { get; set; }
-        public ConnectionProtocol UsedProtocol { get; }
         public int RoundTripTime => 0;
         /// <summary>0 until FetchServerTimestamp; then the shared clock (the server runs in this process).</summary>
         public int ServerTimeInMilliSeconds => timestampFetchedAt < 0 ? 0 : System.Environment.TickCount & int.MaxValue;
 
-        public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType) { this.listener = listener; UsedProtocol = protocolType; }
+        public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType) { this.listener = listener; }
 
         /// <summary>Starts connecting; the outcome (Connect, or ExceptionOnConnect then Disconnect) arrives in Service().</summary>
         public bool Connect(string serverAddress, string applicationName, object custom)

@@ -11,12 +11,18 @@ public static class GameScenes
     {
         if (scene.name == Client.Core.Constance.INITIAL_SCANE_NAME)
         {
-            new GameObject("Loading").AddComponent<Loading>();
+            var loading = new GameObject("Loading").AddComponent<Loading>();
+            loading.canvas = loading.gameObject.AddComponent<Canvas>();
+            loading.loadingLabel = new GameObject("LoadingLabel").AddComponent<UnityEngine.UI.Text>();
+            loading.loadingLabel.transform.SetParent(loading.transform);
         }
         else if (scene.name == Client.Core.Constance.GAME_SCANE_NAME)
         {
             var data = new GameObject("DataObject").AddComponent<DataObject>();
             FillData(data);
+            var debugUI = new GameObject("DebugUI");
+            debugUI.AddComponent<Canvas>();
+            Set(debugUI.AddComponent<DebugUI>(), "_fpsCaunter", debugUI.AddComponent<UnityEngine.UI.Text>());
             var finder = new GameObject("SceneObjectsFinder").AddComponent<SceneObjectsFinder>();
             Set(finder, "_floatingMenu", new GameObject("FloatingMenu").AddComponent<FloatingMenu>());
             Set(finder, "_runPsycsTest", new GameObject("RunPsycsTest").AddComponent<RunPsycsTest>());

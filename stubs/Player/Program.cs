@@ -22,6 +22,9 @@ public static class Program
             else if (args[i] == "--seconds") seconds = double.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture);
             else if (args[i] == "--data") data = args[i + 1];
         }
+        // The game's parsers read numbers with the current culture, as the engine's runtime gives it: invariant.
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Directory.CreateDirectory(data);
         PlayerHost.DataFolder = data;
         if (Array.IndexOf(args, "--no-server") < 0)
@@ -50,7 +53,7 @@ public static class Program
             .Select(m => new { m, a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() })
             .Where(x => x.a != null).ToList();
         foreach (var x in methods.Where(x => x.a.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)) x.m.Invoke(null, null);
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(PlayerHost.Scenes[0]);
         foreach (var x in methods.Where(x => x.a.loadType != RuntimeInitializeLoadType.BeforeSceneLoad)) x.m.Invoke(null, null);
     }
 }

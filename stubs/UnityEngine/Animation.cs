@@ -9,14 +9,12 @@ namespace UnityEngine
     {
         public string name;
         public bool enabled;
-        public float weight, normalizedTime, speed = 1;
-        public WrapMode wrapMode;
+        public float weight, normalizedTime, speed = 1, length;
     }
 
     public sealed class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public WrapMode wrapMode;
         // The scene's clips are not loaded: a state is made the first time its clip is named.
         public AnimationState this[string name]
         {

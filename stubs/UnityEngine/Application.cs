@@ -16,7 +16,8 @@ namespace UnityEngine
     {
         static string Dir(string sub) { string p = Path.Combine(PlayerHost.DataFolder, sub); Directory.CreateDirectory(p); return p; }
         public static string persistentDataPath => Dir("persistent");
-        public static string streamingAssetsPath => Dir("StreamingAssets");
+        // The game's shipped StreamingAssets (002_Bowling/StreamingAssets), read-only as in a build.
+        public static string streamingAssetsPath => Path.Combine(Path.GetDirectoryName(PlayerHost.ResourcesFolder), "StreamingAssets");
         public static string dataPath => Dir("Data");
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
@@ -31,18 +32,15 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double t, ut, ft, levelStart;
-        internal static float dt, udt;
+        internal static double t, ut, ft;
+        internal static float dt;
         internal static bool inFixed;
-        internal static void Clear() { t = ut = ft = levelStart = 0; dt = udt = 0; inFixed = false; frameCount = 0; timeScale = 1; }
+        internal static void Clear() { t = ut = ft = 0; dt = 0; inFixed = false; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 
         public static float time => (float)(inFixed ? ft : t);
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledTime => (float)ut;
-        public static float unscaledDeltaTime => udt;
         public static float realtimeSinceStartup => (float)ut;
-        public static float timeSinceLevelLoad => (float)(t - levelStart);
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
     }

@@ -33,6 +33,10 @@ namespace UnityEngine
 
         public T LoadAsset<T>(string name) where T : Object { return null; }
 
+        public Object[] LoadAssetWithSubAssets(string name) { return new Object[0]; }
+
+        public Object mainAsset => null;
+
         public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(null); }
 
         public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name) { return new AssetBundleRequest(null); }
@@ -56,5 +60,7 @@ namespace UnityEngine
     {
         public string[] GetAllAssetBundles() { return new string[0]; }
         public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
+        public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
+        public Hash128 GetAssetBundleHash(string assetBundleName) { return new Hash128(); }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;
@@ -46,10 +44,6 @@ namespace UnityEngine
     {
         public virtual bool isDone { get; protected set; }
         public virtual float progress { get; protected set; }
-        public bool allowSceneActivation { get; set; } = true;
-        Action<AsyncOperation> _completed;
-        public event Action<AsyncOperation> completed { add { if (isDone) value(this); else _completed += value; } remove => _completed -= value; }
-        protected internal void Complete() { isDone = true; progress = 1; _completed?.Invoke(this); }
-        internal void SetProgress(float p) { progress = p; }
+        internal void Complete() { isDone = true; progress = 1; }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal int sceneHandle = SceneManager.creating;
         [NonSerialized] Transform _transform;
         public string tag = "Untagged";
-        public int layer;
         public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
@@ -26,7 +25,7 @@ namespace UnityEngine
         }
         internal GameObject(GameObject source) // bare copy for Instantiate: no components, not yet activated
         {
-            name = source.name; tag = source.tag; layer = source.layer; isStatic = source.isStatic; activeSelfValue = source.activeSelfValue;
+            name = source.name; tag = source.tag; isStatic = source.isStatic; activeSelfValue = source.activeSelfValue;
             Engine.objects.Add(this);
         }
 
@@ -40,7 +39,6 @@ namespace UnityEngine
 
         public Transform transform => _transform;
         public GameObject gameObject => this;
-        public Scene scene => new Scene(_transform.root.go.sceneHandle);
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (_transform._parent == null || _transform._parent.go.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
@@ -58,8 +56,6 @@ namespace UnityEngine
             foreach (var t in _transform.children.ToArray()) t.go.SetActiveRecursively(state);
             SetActive(state);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -81,7 +77,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         IEnumerable<GameObject> Tree(bool includeInactive)
         {

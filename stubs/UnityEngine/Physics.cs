@@ -51,9 +51,9 @@ namespace UnityEngine
             else accumulatedTorque += torque;
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
+        public Vector3 position { get => transform.position; set => transform.position = value; }
         public Vector3 worldCenterOfMass => transform.position + transform.rotation * centerOfMass;
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
         public bool IsSleeping() => sleeping;
     }
 
@@ -91,28 +91,23 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Vector3 relativeVelocity;
-        public Collider collider;
         public GameObject gameObject;
-        public Transform transform;
-        public Rigidbody rigidbody;
         public ContactPoint[] contacts = new ContactPoint[0];
     }
 
     public struct JointLimits
     {
-        public float min, max, bounciness, bounceMinVelocity, contactDistance;
+        public float min, max;
     }
 
     public class Joint : Component
     {
-        public Rigidbody connectedBody;
-        public Vector3 anchor, axis = Vector3.right, connectedAnchor;
+        public Vector3 anchor, axis = Vector3.right;
         public bool autoConfigureConnectedAnchor = true;
     }
 

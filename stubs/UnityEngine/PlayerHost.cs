@@ -29,11 +29,12 @@ namespace UnityEngine
                 if (resourcesFolder == null && !resourcesSearched)
                 {
                     resourcesSearched = true;
-                    for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-                    {
-                        string p = Path.Combine(d.FullName, "002_Bowling", "Resources");
-                        if (Directory.Exists(p)) { resourcesFolder = p; break; }
-                    }
+                    foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                        for (var d = new DirectoryInfo(start); d != null && resourcesFolder == null; d = d.Parent)
+                        {
+                            string p = Path.Combine(d.FullName, "002_Bowling", "Resources");
+                            if (Directory.Exists(p)) resourcesFolder = p;
+                        }
                 }
                 return resourcesFolder;
             }
@@ -48,7 +49,7 @@ namespace UnityEngine
         {
             SceneManager.LoadPending();
             Time.frameCount++;
-            Time.udt = FrameTime; Time.ut += FrameTime;
+            Time.ut += FrameTime;
             Time.dt = FrameTime * Time.timeScale; Time.t += Time.dt;
             Engine.RunStarts();
             while (Time.ft + Time.fixedDeltaTime <= Time.t + 1e-6)
@@ -100,7 +101,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
-        static readonly List<(Object obj, double at)> toDestroy = new List<(Object, double)>();
+        internal static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static void Clear()
@@ -130,7 +131,7 @@ namespace UnityEngine
             object r;
             try { r = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null); }
             catch (Exception e) { Debug.LogException(e); return null; }
-            if (r is IEnumerator e2 && target is MonoBehaviour mb && name != null && !required) return StartCoroutine(mb, e2, name);
+            if (r is IEnumerator e2 && target is MonoBehaviour mb && !required) return StartCoroutine(mb, e2);
             return r;
         }
 
@@ -208,7 +209,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.go == null || !owner.go.activeInHierarchy)
@@ -216,7 +217,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine, method = method };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             routines.Add(c);
             Step(c);
@@ -279,15 +280,14 @@ namespace UnityEngine
         }
 
         // ---- destroy ----
-        internal static void Destroy(Object obj, float t)
-        {
-            if (!ReferenceEquals(obj, null)) toDestroy.Add((obj, Time.t + t));
-        }
-
         internal static void FlushDestroys()
         {
-            foreach (var d in toDestroy.ToArray())
-                if (d.at <= Time.t) { toDestroy.Remove(d); DestroyNow(d.obj); }
+            while (toDestroy.Count > 0)
+            {
+                var list = toDestroy.ToArray();
+                toDestroy.Clear();
+                foreach (var o in list) DestroyNow(o);
+            }
         }
 
         internal static void DestroyNow(Object obj)

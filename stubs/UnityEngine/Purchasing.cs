@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
     public enum PurchaseProcessingResult { Complete, Pending }
 
     public interface IPurchasingModule { }
@@ -27,7 +27,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            products.Add(new ProductDefinition { id = id, type = type });
             return this;
         }
     }
@@ -35,15 +35,11 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id;
-        public string storeSpecificId;
         public ProductType type;
     }
 
     public class ProductMetadata
     {
-        public string localizedPriceString = string.Empty;
-        public string localizedTitle = string.Empty;
-        public string localizedDescription = string.Empty;
         public string isoCurrencyCode = "USD";
         public decimal localizedPrice;
     }
@@ -55,14 +51,12 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase;
         public string transactionID;
         public string receipt;
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection
     {
         private readonly List<Product> products;
         internal ProductCollection(List<Product> products) { this.products = products; }
-        public Product[] all => products.ToArray();
         public Product WithID(string id) { return products.Find(p => p.definition.id == id); }
     }
 

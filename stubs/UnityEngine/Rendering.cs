@@ -13,7 +13,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        public static Shader Find(string name) => new Shader { name = name };
         // Each property name gets its own id, the same one on every call.
         public static int PropertyToID(string name)
         {
@@ -37,6 +36,7 @@ namespace UnityEngine
         public Color GetColor(string name) => Get(Shader.PropertyToID(name), default(Color));
         public void SetFloat(string name, float v) => props[Shader.PropertyToID(name)] = v;
         public void SetFloat(int id, float v) => props[id] = v;
+        public void SetInt(int id, int v) => props[id] = (float)v;
         public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
         public float GetFloat(int id) => Get(id, 0f);
         public void SetTexture(string name, Texture t) => props[Shader.PropertyToID(name)] = t;
@@ -74,6 +74,8 @@ namespace UnityEngine
             pixels[Index(x, y)] = p;
         }
         public Color GetPixel(int x, int y) => pixels.Length == 0 ? default : pixels[Index(x, y)];
+        // The pixels are cleared to the new size.
+        public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color32[Math.Max(0, width * height)]; return true; }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         // Plain own layout: width and height (little-endian int32), then RGBA bytes row by row from the bottom.
@@ -87,30 +89,20 @@ namespace UnityEngine
         }
     }
 
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-    }
-
     public sealed class Sprite : Object
     {
         public Texture2D texture;
         public Rect rect, textureRect;
-        public Vector2 pivot;
-        public Vector4 border;
     }
 
     public sealed class Font : Object { }
 
     public sealed class Camera : Behaviour
     {
-        public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+        public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f;
         public bool orthographic;
         public Rect rect = new Rect(0, 0, 1, 1);
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor;
-        public RenderTexture targetTexture;
-        public int cullingMask = -1;
         public void Render() { }
 
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
@@ -166,7 +158,6 @@ namespace UnityEngine
         public float startWidth = 1, endWidth = 1;
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 p) => positions[index] = p;
-        public Vector3 GetPosition(int index) => positions[index];
         public void SetPositions(Vector3[] p) { for (int i = 0; i < Math.Min(p.Length, positions.Length); i++) positions[i] = p[i]; }
     }
 
@@ -207,16 +198,25 @@ namespace UnityEngine
 
     public sealed class Projector : Behaviour
     {
-        public float aspectRatio = 1, fieldOfView = 60, orthographicSize = 10;
-        public bool orthographic;
-        public Material material;
+        public float aspectRatio = 1;
     }
+
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
 
     public sealed class ParticleSystem : Component
     {
+        Vector3 shapeScale = Vector3.one;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play(bool withChildren = true) { isPlaying = true; }
+        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { isPlaying = false; }
+        public ShapeModule shape => new ShapeModule(this);
+        // A module is a view on its particle system: what is set on it is kept by the system.
+        public struct ShapeModule
+        {
+            readonly ParticleSystem ps;
+            internal ShapeModule(ParticleSystem ps) { this.ps = ps; }
+            public Vector3 scale { get => ps.shapeScale; set => ps.shapeScale = value; }
+        }
     }
 
     public sealed class QualitySettings

@@ -13,15 +13,9 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         SceneManager.Data D => SceneManager.Get(handle);
         public string name => D?.name;
-        public int buildIndex => D?.buildIndex ?? -1;
-        public bool isLoaded => D != null && D.loaded;
-        public bool IsValid() => D != null;
-        public GameObject[] GetRootGameObjects() { int h = handle; return Engine.objects.Where(g => !g.destroyed && g.transform._parent == null && g.sceneHandle == h).ToArray(); }
         public bool Equals(Scene o) => handle == o.handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
     }
 
     public static class SceneManager
@@ -35,15 +29,13 @@ namespace UnityEngine.SceneManagement
         internal static int creating;                // the scene new GameObjects go into (0 before the first load)
 
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event Events.UnityAction<Scene> sceneUnloaded;
-        public static event Events.UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static Data Get(int h) => h == KeepHandle ? keep : loaded.FirstOrDefault(d => d.handle == h);
 
         internal static void Clear()
         {
             loaded.Clear(); pending.Clear(); active = creating = 0;
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null;
         }
 
         internal static void Keep(Object target)
@@ -88,16 +80,13 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneBuildIndex, mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneBuildIndex, mode);
 
-        // Called by the player at the start of a frame: loads the queued scenes whose activation is allowed.
+        // Called at the start of a frame: loads the queued scenes.
         internal static void LoadPending()
         {
             foreach (var p in pending.ToArray())
             {
-                if (!p.op.allowSceneActivation) { p.op.SetProgress(0.9f); continue; }
                 pending.Remove(p);
                 Load(p.index, p.mode);
                 p.op.Complete();
@@ -109,12 +98,12 @@ namespace UnityEngine.SceneManagement
             var d = new Data { name = PlayerHost.Scenes[index], buildIndex = index, handle = nextHandle++ };
             int i = d.name.LastIndexOf('/');
             if (i >= 0) d.name = d.name.Substring(i + 1);
-            Scene old = new Scene(active);
             if (mode == LoadSceneMode.Single)
             {
                 foreach (var g in Engine.objects.ToArray())
                     if (g.transform._parent == null && g.sceneHandle != KeepHandle && g.sceneHandle != 0) Engine.DestroyNow(g);
-                foreach (var u in loaded.ToArray()) { loaded.Remove(u); u.loaded = false; sceneUnloaded?.Invoke(new Scene(u.handle)); }
+                foreach (var u in loaded) u.loaded = false;
+                loaded.Clear();
                 // objects made before the first scene load (BeforeSceneLoad) belong to the first scene
                 foreach (var g in Engine.objects) if (g.sceneHandle == 0) g.sceneHandle = d.handle;
             }
@@ -122,11 +111,10 @@ namespace UnityEngine.SceneManagement
             d.loaded = true;
             int before = creating;
             creating = d.handle;
-            if (mode == LoadSceneMode.Single) { active = d.handle; activeSceneChanged?.Invoke(old, new Scene(d.handle)); }
+            if (mode == LoadSceneMode.Single) active = d.handle;
             try { PlayerHost.BuildScene?.Invoke(new Scene(d.handle)); }
             catch (Exception e) { Debug.LogException(e); }
             creating = mode == LoadSceneMode.Single ? d.handle : before;
-            if (mode == LoadSceneMode.Single) Time.levelStart = Time.t;
             try { sceneLoaded?.Invoke(new Scene(d.handle), mode); }
             catch (Exception e) { Debug.LogException(e); }
         }

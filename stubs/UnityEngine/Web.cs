@@ -16,7 +16,6 @@ namespace UnityEngine
         public byte[] data = new byte[0];
         public string error;
         public bool networkError;
-        public Dictionary<string, string> headers = new Dictionary<string, string>();
     }
 
     internal static class WebTransport
@@ -42,8 +41,6 @@ namespace UnityEngine
                     {
                         answer.code = (long)response.StatusCode;
                         answer.data = await response.Content.ReadAsByteArrayAsync(cancel);
-                        foreach (var h in response.Headers) answer.headers[h.Key] = string.Join(",", h.Value);
-                        foreach (var h in response.Content.Headers) answer.headers[h.Key] = string.Join(",", h.Value);
                         if (!response.IsSuccessStatusCode) answer.error = answer.code + " " + response.ReasonPhrase;
                     }
                 }
@@ -74,6 +71,7 @@ namespace UnityEngine
         private readonly Task<WebAnswer> task;
         private readonly CancellationTokenSource cancel = new CancellationTokenSource();
         private Texture2D loadedTexture;
+        private readonly string url;
 
         public WWW(string url) : this(url, null) { }
 
@@ -83,17 +81,14 @@ namespace UnityEngine
             task = WebTransport.Start(form == null ? "GET" : "POST", url, form?.Content, cancel.Token);
         }
 
-        public string url { get; }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         public bool isDone => task.IsCompleted;
-        public float progress => isDone ? 1f : 0f;
         public override bool keepWaiting => !isDone;
 
         private WebAnswer Answer => task.Result;
         public string error => isDone ? Answer.error : null;
         public byte[] bytes => isDone ? Answer.data : new byte[0];
         public string text => isDone ? Encoding.UTF8.GetString(Answer.data) : string.Empty;
-        public Dictionary<string, string> responseHeaders => isDone ? Answer.headers : new Dictionary<string, string>();
 
         /// <summary>The body as a texture: the engine stand-in's own image layout (Texture2D.EncodeToPNG)
         /// gives its pixels back; any other data gives a blank 8x8 texture, as the engine gives for data it cannot read.</summary>
@@ -130,9 +125,10 @@ namespace UnityEngine
             return new Texture2D(8, 8);
         }
 
-        /// <summary>Copies within the target's size (Texture2D has no way to resize here).</summary>
+        /// <summary>The target takes the image's size and pixels.</summary>
         public static void CopyInto(Texture2D from, Texture2D to)
         {
+            to.Resize(from.width, from.height);
             for (int y = 0; y < to.height; y++)
                 for (int x = 0; x < to.width; x++) to.SetPixel(x, y, from.GetPixel(x, y));
             to.Apply();
@@ -142,16 +138,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] bytes;
         public byte[] data => bytes;
-        public string text => bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
-        public bool isDone => bytes != null;
-        public void Dispose() { }
     }
-
-    public class DownloadHandlerBuffer : DownloadHandler { }
 
     /// <summary>Done when its request is; a coroutine that yields it waits until then.</summary>
     public class UnityWebRequestAsyncOperation : AsyncOperation
@@ -169,7 +160,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() }; }
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() }; }
 
         public string url { get; set; }
         public string method { get; set; }
@@ -191,7 +182,6 @@ namespace UnityEngine.Networking
         public bool isDone => Answer != null;
         public float downloadProgress => isDone ? 1f : 0f;
         public long responseCode => Answer?.code ?? 0;
-        public string error => Answer?.error;
         public bool isNetworkError => Answer != null && Answer.networkError;
         public bool isHttpError => Answer != null && !Answer.networkError && Answer.code >= 400;
 

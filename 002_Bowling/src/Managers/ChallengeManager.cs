@@ -277,7 +277,7 @@ namespace Managers
         /// </summary>
         public static void _OnGetCompletedChallenged(ChallengeCommandResult result, byte[] data)
         {
-            if (result == ChallengeCommandResult.Ok)
+            if (result == ChallengeCommandResult.RESULT_OK)
             {
                 var info = (new mdl_Protocol_Completed_Challenges().BeckDeSerialize<mdl_Protocol_Completed_Challenges>(data)) as mdl_Protocol_Completed_Challenges;
                 if (info != null)
@@ -295,7 +295,7 @@ namespace Managers
 
         public static void _OnChallengeEnded(ChallengeCommandResult result, byte[] data)
         {
-            if (result == ChallengeCommandResult.Ok)
+            if (result == ChallengeCommandResult.RESULT_OK)
             {
                 // Unlike the other handlers, this does not null-check, so listeners of
                 // OnChallengeEnded can receive null.
@@ -323,7 +323,7 @@ namespace Managers
 
         public static void _OnGetReward(ChallengeCommandResult result, byte[] data)
         {
-            if (result == ChallengeCommandResult.Ok)
+            if (result == ChallengeCommandResult.RESULT_OK)
             {
                 var challenge = (new mdl_Protocol_Completed_Challenge().BeckDeSerialize<mdl_Protocol_Completed_Challenge>(data)) as mdl_Protocol_Completed_Challenge;
                 if (challenge != null)

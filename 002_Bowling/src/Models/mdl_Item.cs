@@ -49,7 +49,7 @@ namespace Models
         /// </summary>
         /// <param name="msi"> Предмет с магазина</param>
         /// <param name="ply_id">Id игрока</param>
-        public virtual void BuyItem(mdl_Shop_Item msi, int ply_id)
+        public virtual void BuyItem(mdl_Shop_Item msi, int ply_id = 0)
         {
             // Sets the shop id, owner, type and not-equipped state. item_count and base_ide are
             // left as they were.

@@ -48,7 +48,7 @@ namespace Models
         /// Купить шар
         /// </summary>
         /// <param name="msi"> Предмет с магазина</param>
-        public override void BuyItem(mdl_Shop_Item msi, int ply_id)
+        public override void BuyItem(mdl_Shop_Item msi, int ply_id = 0)
         {
             base.BuyItem(msi, ply_id);
             mdl_Shop_Item_Ball sm = msi as mdl_Shop_Item_Ball;

@@ -19,7 +19,7 @@ namespace Models
         /// Купить обувь
         /// </summary>
         /// <param name="msi"> Предмет с магазина</param>
-        public override void BuyItem(mdl_Shop_Item msi, int ply_id)
+        public override void BuyItem(mdl_Shop_Item msi, int ply_id = 0)
         {
             // Only the base purchase fields are set.
             base.BuyItem(msi, ply_id);

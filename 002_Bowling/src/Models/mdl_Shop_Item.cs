@@ -42,7 +42,7 @@ namespace Models
         /// Returns the first linked DLC id whose type and subtype both match. Ids missing from
         /// DLCManager.all_server_dlc are skipped; returns -1 if none match.
         /// </summary>
-        public int getDLC(DLC_TYPE type, DLC_SUB_TYPE subtype)
+        public int getDLC(DLC_TYPE type, DLC_SUB_TYPE subtype = DLC_SUB_TYPE.DLCST_NONE)
         {
             foreach (int item in dlc_link)
             {

@@ -16,13 +16,22 @@ namespace UnityEngine
     {
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
-            return new Vector2(worldPoint.x, worldPoint.y);
+            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
         }
 
-        // Nothing is drawn, so the screen point is taken in the rect's world plane.
+        // Without a camera (overlay canvas) screen and world coincide; with one, the camera's ray meets the rect's plane.
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            localPoint = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
+            localPoint = Vector2.zero;
+            Vector3 world = new Vector3(screenPoint.x, screenPoint.y, 0f);
+            if (cam != null)
+            {
+                Ray ray = cam.ScreenPointToRay(world);
+                float enter;
+                if (!new Plane(rect.forward, rect.position).Raycast(ray, out enter)) return false;
+                world = ray.GetPoint(enter);
+            }
+            localPoint = rect.InverseTransformPoint(world);
             return true;
         }
     }

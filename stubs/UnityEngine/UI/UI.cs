@@ -82,11 +82,19 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue;
         public float maxValue = 1f;
+        // This project's slider also keeps the knob inside a narrower range (minRange..maxRange).
+        public float minRange = float.MinValue;
+        public float maxRange = float.MaxValue;
         float m_Value;
         public float value
         {
             get { return m_Value; }
-            set { float v = Mathf.Clamp(value, minValue, maxValue); if (m_Value == v) return; m_Value = v; onValueChanged.Invoke(v); }
+            set
+            {
+                float v = Mathf.Clamp(Mathf.Clamp(value, minRange, maxRange), minValue, maxValue);
+                if (m_Value == v) return;
+                m_Value = v; onValueChanged.Invoke(v);
+            }
         }
     }
 
@@ -112,8 +120,7 @@ namespace UnityEngine.UI
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : LayoutGroup { }
     public class GridLayoutGroup : LayoutGroup { public Vector2 spacing; }
 
     public class GraphicRaycaster : UIBehaviour { }

@@ -270,7 +270,7 @@ namespace Bowling.GUI
         /// </summary>
         private void HandleChallengePlayGame(ChallengeCommandResult commandResult)
         {
-            if (commandResult == ChallengeCommandResult.Success)
+            if (commandResult == ChallengeCommandResult.RESULT_OK)
             {
                 Managers.Bowling.BowlingGameManager.IsChallengeGame = true;
 

@@ -58,7 +58,7 @@ namespace Bowling.GUI
 			length.ApplyStateRed(effective_length,can_use_length);
 
 			
-			if (shopItem.ballType == mdl_Shop_Item_Ball.BallType.NotWPBA) {
+			if (shopItem.ballType == BallTypes.REGULAR) {
 				forNotSpare.SetActive (false);
 			} else {
 				forNotSpare.SetActive (true);

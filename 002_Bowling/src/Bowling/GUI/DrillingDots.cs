@@ -21,7 +21,7 @@ namespace Bowling.GUI
         [Space(5), Header("Dots")]
         [SerializeField] List<Image> dotsButtons;
 
-        public void ApplyState(float activeDots, bool useRed)
+        public void ApplyState(float activeDots, bool useRed = false)
         {
             // Example: 3.3 floors to 3 full dots, and RoundToInt(3.55) is 4, so dot index 3
             // becomes a half dot; 3.2 gives RoundToInt(3.45) = 3, so no half dot.

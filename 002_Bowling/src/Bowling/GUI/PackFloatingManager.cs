@@ -295,9 +295,9 @@ namespace Bowling.GUI
 							comp.subpacks[num].price.color = imgID.textColor;
 							comp.subpacks[num].button.image.color = imgID.buttonColor;
 							comp.subpacks[num].border.color = imgID.buttonColor;
-							int j = subpack.itm_id;
+							int subId = subpack.itm_id;
 							comp.subpacks[num].button.onClick.RemoveAllListeners();
-							comp.subpacks[num].button.onClick.AddListener(() => { buy(j); });
+							comp.subpacks[num].button.onClick.AddListener(() => { buy(subId); });
 							if (ItemBuyHelper.m_StoreController != null)
 							{
 								if (ItemBuyHelper.m_StoreController.products.WithID(subpack.google_link) != null)

@@ -298,7 +298,7 @@ namespace Bowling.GUI
             // Other PopupData values leave both texts as they are in the prefab.
             switch(type)
             {
-                case PopupGetFriendsReward.PopupData.NewFriends:
+                case PopupGetFriendsReward.PopupData.Friends:
                     popupManager.NewFriendsTxt.enabled = true;
                     popupManager.NewLevelTxt.enabled = false;
                     break;
@@ -317,7 +317,7 @@ namespace Bowling.GUI
                 // it was shown.
                 switch (type)
                 {
-                    case PopupGetFriendsReward.PopupData.NewFriends:
+                    case PopupGetFriendsReward.PopupData.Friends:
                         PlayerManager.CleanStashedFriends();
                         break;
                     case PopupGetFriendsReward.PopupData.NewLevel:

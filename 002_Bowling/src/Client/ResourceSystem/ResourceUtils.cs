@@ -161,7 +161,7 @@ namespace Client.ResourceSystem
         /// children are then visited with the flag false, so they are always added. Repeats are not
         /// removed.
         /// </summary>
-        public static void FillBundlesWithDependenciesRecursively(List<string> bundles, ResourceBundleMap bundleMap, bool isParentLoadOnPurpose)
+        public static void FillBundlesWithDependenciesRecursively(List<string> bundles, ResourceBundleMap bundleMap, bool isParentLoadOnPurpose = false)
         {
             bool canAdd = !(isParentLoadOnPurpose && bundleMap.LoadOnPurpose);
 
