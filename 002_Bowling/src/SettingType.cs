@@ -22,7 +22,7 @@ public enum SettingType{
 	R_TIMER = 16,
 	G_SHOW_ARROWS = 17,
 	G_SHOW_APT1 = 18,
-	R_SCORE = 19,
+	R_SCORE = FRAME_COUNT,
 	R_TIMER_VALUE = 20,
 	G_SHOW_APT14 = 21,
 	G_SHOW_APT39 = 22,

@@ -44,13 +44,13 @@ namespace UnityEngine
         public static Action<Scene> BuildScene { get; set; }
         public static float FrameTime { get; set; } = 1 / 60f;
 
-        // One frame: queued scene loads, Start, FixedUpdate steps, Update, invokes, coroutines, LateUpdate, end-of-frame coroutines, destroys.
+        // One frame: time steps on, queued scene loads, Start, FixedUpdate steps, Update, invokes, coroutines, LateUpdate, end-of-frame coroutines, destroys.
         public static void Frame()
         {
-            SceneManager.LoadPending();
             Time.frameCount++;
             Time.ut += FrameTime;
             Time.dt = FrameTime * Time.timeScale; Time.t += Time.dt;
+            SceneManager.LoadPending();
             Engine.RunStarts();
             while (Time.ft + Time.fixedDeltaTime <= Time.t + 1e-6)
             {

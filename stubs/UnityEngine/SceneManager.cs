@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes over the player's scene list.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
@@ -11,8 +10,7 @@ namespace UnityEngine.SceneManagement
     {
         internal readonly int handle;
         internal Scene(int handle) { this.handle = handle; }
-        SceneManager.Data D => SceneManager.Get(handle);
-        public string name => D?.name;
+        public string name => SceneManager.loaded.TryGetValue(handle, out string n) ? n : null;
         public bool Equals(Scene o) => handle == o.handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => handle;
@@ -20,21 +18,18 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        internal class Data { public string name; public int buildIndex, handle; public bool loaded; }
         internal const int KeepHandle = -1;          // the DontDestroyOnLoad scene
-        static readonly Data keep = new Data { name = "DontDestroyOnLoad", buildIndex = -1, handle = KeepHandle, loaded = true };
-        static readonly List<Data> loaded = new List<Data>();
-        static readonly List<(int index, LoadSceneMode mode, AsyncOperation op)> pending = new List<(int, LoadSceneMode, AsyncOperation)>();
+        internal static readonly Dictionary<int, string> loaded = new Dictionary<int, string> { [KeepHandle] = "DontDestroyOnLoad" };
+        static readonly List<(int index, AsyncOperation op)> pending = new List<(int, AsyncOperation)>();
         static int nextHandle = 1, active;
         internal static int creating;                // the scene new GameObjects go into (0 before the first load)
 
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        internal static Data Get(int h) => h == KeepHandle ? keep : loaded.FirstOrDefault(d => d.handle == h);
-
         internal static void Clear()
         {
-            loaded.Clear(); pending.Clear(); active = creating = 0;
+            loaded.Clear(); loaded[KeepHandle] = "DontDestroyOnLoad";
+            pending.Clear(); active = creating = 0;
             sceneLoaded = null;
         }
 
@@ -54,69 +49,45 @@ namespace UnityEngine.SceneManagement
             go.sceneHandle = scene.handle;
         }
 
-        static int IndexOf(string name)
-        {
-            int i = PlayerHost.Scenes.IndexOf(name);
-            if (i < 0) i = PlayerHost.Scenes.FindIndex(s => s.EndsWith("/" + name));
-            return i;
-        }
-
-        static AsyncOperation Queue(int index, LoadSceneMode mode)
+        static AsyncOperation Queue(int index)
         {
             if (index < 0 || index >= PlayerHost.Scenes.Count)
             {
-                Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("Scene " + index + " couldn't be loaded because it has not been added to the build settings.");
                 return null;
             }
             var op = new AsyncOperation();
-            pending.Add((index, mode, op));
+            pending.Add((index, op));
             return op;
         }
-        static AsyncOperation Queue(string name, LoadSceneMode mode)
+
+        public static void LoadScene(string sceneName)
         {
-            int i = IndexOf(name);
-            if (i < 0) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings."); return null; }
-            return Queue(i, mode);
+            if (PlayerHost.Scenes.Contains(sceneName)) Queue(PlayerHost.Scenes.IndexOf(sceneName));
+            else Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
         }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Queue(sceneBuildIndex);
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneBuildIndex, mode);
-
-        // Called at the start of a frame: loads the queued scenes.
+        // Called at the start of a frame: loads the queued scenes (single mode: the objects of the loaded scenes go, those kept with DontDestroyOnLoad stay).
         internal static void LoadPending()
         {
             foreach (var p in pending.ToArray())
             {
                 pending.Remove(p);
-                Load(p.index, p.mode);
-                p.op.Complete();
-            }
-        }
-
-        static void Load(int index, LoadSceneMode mode)
-        {
-            var d = new Data { name = PlayerHost.Scenes[index], buildIndex = index, handle = nextHandle++ };
-            int i = d.name.LastIndexOf('/');
-            if (i >= 0) d.name = d.name.Substring(i + 1);
-            if (mode == LoadSceneMode.Single)
-            {
+                int h = nextHandle++;
                 foreach (var g in Engine.objects.ToArray())
                     if (g.transform._parent == null && g.sceneHandle != KeepHandle && g.sceneHandle != 0) Engine.DestroyNow(g);
-                foreach (var u in loaded) u.loaded = false;
-                loaded.Clear();
+                loaded.Clear(); loaded[KeepHandle] = "DontDestroyOnLoad";
+                loaded[h] = PlayerHost.Scenes[p.index];
                 // objects made before the first scene load (BeforeSceneLoad) belong to the first scene
-                foreach (var g in Engine.objects) if (g.sceneHandle == 0) g.sceneHandle = d.handle;
+                foreach (var g in Engine.objects) if (g.sceneHandle == 0) g.sceneHandle = h;
+                active = creating = h;
+                try { PlayerHost.BuildScene?.Invoke(new Scene(h)); }
+                catch (Exception e) { Debug.LogException(e); }
+                try { sceneLoaded?.Invoke(new Scene(h), LoadSceneMode.Single); }
+                catch (Exception e) { Debug.LogException(e); }
+                p.op.Complete();
             }
-            loaded.Add(d);
-            d.loaded = true;
-            int before = creating;
-            creating = d.handle;
-            if (mode == LoadSceneMode.Single) active = d.handle;
-            try { PlayerHost.BuildScene?.Invoke(new Scene(d.handle)); }
-            catch (Exception e) { Debug.LogException(e); }
-            creating = mode == LoadSceneMode.Single ? d.handle : before;
-            try { sceneLoaded?.Invoke(new Scene(d.handle), mode); }
-            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

@@ -1,9 +1,18 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Client.Core;
+using UnityEngine;
 using Xunit;
 using ZalveTra;
 
-public class UtilitiesTests
+public class UtilitiesTests : GameTest
 {
+    static void ResetStatic(System.Type type, string field)
+    {
+        type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
     [Fact]
     public void DHelpClassHashesUtf16AndSplitsNumbers()
     {
@@ -11,5 +20,121 @@ public class UtilitiesTests
         Assert.Equal("ce1473cf80c6b3fda8e3dfc006adc315", DHelpClass.Convert_String_MD5("abc"));
         Assert.Equal(new List<int> { 3, 1, 2 }, DHelpClass.Convert_String_List("3,1,2", ','));
         Assert.Throws<System.FormatException>(() => DHelpClass.Convert_String_List("3,,2", ','));
+        // MD5Generator hashes UTF-8.
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Generator.GetMD5("abc"));
+    }
+
+    [Fact]
+    public void DirectorSchedulerRunsOnceAndRepeatedActionsAsFramesPass()
+    {
+        ResetStatic(typeof(Director), "_instance");
+        var scheduler = Director.Instance.GlobalScheduler;
+        int once = 0, repeated = 0, failing = 0;
+        System.Action onceAction = () => once++;
+        System.Action repeatedAction = () => repeated++;
+        scheduler.Schedule(onceAction, 0.5f);
+        scheduler.ScheduleUpdate(repeatedAction, 0.25f);
+        scheduler.Schedule(() => { failing++; throw new System.InvalidOperationException("boom"); }, 0.1f);
+
+        PlayerHost.Frames(61); // a little over one second at 60 frames a second
+
+        Assert.Equal(1, once);
+        Assert.Equal(4, repeated);
+        Assert.Equal(1, failing); // the throwing action is logged and dropped
+        scheduler.Unschedule(repeatedAction);
+        PlayerHost.Frames(30);
+        Assert.Equal(4, repeated);
+    }
+
+    [Fact]
+    public void ProjectConfigurationPrefersTheSavedCopyOverTheResource()
+    {
+        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        Assert.Equal("127.0.0.1:5055", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
+        Assert.True(ProjectConfiguration.Instance.ConfigurationData.CopyLocalBundles);
+
+        ProjectConfiguration.Instance.ConfigurationData.ServerAdress = "127.0.0.1:6000";
+        ProjectConfiguration.Instance.SaveConfig();
+        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        Assert.Equal("127.0.0.1:6000", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
+
+        ProjectConfiguration.Instance.ResaveLocalConfigFromResources();
+        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        Assert.Equal("127.0.0.1:5055", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
+        ResetStatic(typeof(ProjectConfiguration), "_instance");
+    }
+
+    [Fact]
+    public void XmlManagerRewritesAnExistingFileAndRefusesMissingOrDoctypeFiles()
+    {
+        string path = Path.Combine(DataFolder, "settings.xml");
+        File.WriteAllText(path, "<settings><old>1</old></settings>");
+
+        Assert.True(XMLManager.SaveDataToXML(path, new Dictionary<string, object> { { "volume", 7 }, { "name", "lane" } }));
+        var read = XMLManager.LoadXMLData(path);
+        Assert.Equal(new Dictionary<string, object> { { "volume", "7" }, { "name", "lane" } }, read);
+
+        Assert.False(XMLManager.SaveDataToXML(Path.Combine(DataFolder, "none.xml"), read));
+        File.WriteAllText(path, "<!DOCTYPE settings [<!ENTITY e \"x\">]><settings><a>&e;</a></settings>");
+        Assert.Throws<System.Xml.XmlException>(() => XMLManager.LoadXMLData(path));
+    }
+
+    [Fact]
+    public void UguiHelperFormatsCountsAndPrices()
+    {
+        ResetStatic(typeof(Director), "_instance");
+        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+
+        Assert.Equal("12 M", UGUIHelper.KiloFormat(12345678));
+        Assert.Equal("1.5 M", UGUIHelper.KiloFormat(1500000));
+        Assert.Equal("250 K", UGUIHelper.KiloFormat(250000));
+        Assert.Equal("12 K", UGUIHelper.KiloFormat(12345));
+        Assert.Equal("9999", UGUIHelper.KiloFormat(9999));
+        Assert.Equal("250K", UGUIHelper.KiloFormatWithoutSpace(250000));
+        Assert.Equal("5 Days", UGUIHelper.CardFormat(5));
+        Assert.Equal("1 Day", UGUIHelper.CardFormat(1));
+
+        bool chips = true, coins = true;
+        string price = null;
+        UGUIHelper.ParsePrice(ref chips, ref coins, ref price, new Models.mdl_Shop_Item { cost_type = Common.COST_TYPE.CT_FREE });
+        Assert.Equal("Free", price);
+        UGUIHelper.ParsePrice(ref chips, ref coins, ref price, new Models.mdl_Shop_Item { cost_type = Common.COST_TYPE.CT_GAME1, cost_count_g1 = 25000 });
+        Assert.True(chips);
+        Assert.False(coins);
+        Assert.Equal("25 K", price);
+    }
+
+    [Fact]
+    public void SubscriptionAndCurveDataSurviveTheirStoredForms()
+    {
+        var start = new System.DateTime(2020, 5, 1, 10, 0, 0, System.DateTimeKind.Utc);
+        new Subscription { type = OfferType.Subscription, actionType = ServiceType.CombinedGold, countLeft = 30, start = start }.saveState("sub0");
+        var loaded = new Subscription();
+        loaded.loadState("sub0");
+        Assert.Equal(OfferType.Subscription, loaded.type);
+        Assert.Equal(30, loaded.countLeft);
+        Assert.Equal(start, loaded.start);
+        Assert.Throws<System.FormatException>(() => new Subscription().loadState("never_saved"));
+
+        var curve = new CurveData { ballId = 7, styleId = (SpinType)2, velocity = new Vector3(1.5f, -2f, 30.25f), pocketPoint = new Vector3(0.1f, 0, 18f) };
+        var back = CurveData.deserialize(curve.serialize());
+        Assert.Equal(7, back.ballId);
+        Assert.Equal(curve.velocity, back.velocity);
+        Assert.Equal(curve.pocketPoint, back.pocketPoint);
+    }
+
+    [Fact]
+    public void TickTimerGivesItsTimeOncePerStartAndOnlyWhenStopped()
+    {
+        var timer = Director.Instance.SimpleTimer;
+        string id = TickTimer.GetIdentifierForType(TickTimer.TimerType.AppLoading);
+        timer.StartTimer(id);
+        Assert.Equal(-1, timer.GetTime(id)); // still running
+        timer.PauseTimer(id);
+        timer.ResumeTimer(id);
+        timer.StopTimer(id);
+        Assert.InRange(timer.GetTime(id), 0, 1000);
+        Assert.Equal(-1, timer.GetTime(id)); // already collected
+        Assert.Equal(-1, timer.GetTime("unknown"));
     }
 }

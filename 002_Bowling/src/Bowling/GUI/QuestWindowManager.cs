@@ -94,7 +94,7 @@ namespace Bowling.GUI
 				main_yes_btn_gray.gameObject.SetActive(false);
 				main_no_btn_gray.gameObject.SetActive(false);
 
-				main_yes_btn_txt.text = redeemCap;
+				main_yes_btn_txt.text = startCap;
 				main_no_btn_txt.text = abandonCap;
 
 				progress_fill_img.gameObject.SetActive(false);

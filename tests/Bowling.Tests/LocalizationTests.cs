@@ -1,0 +1,41 @@
+using System;
+using System.Reflection;
+using Client.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LocalizationTests : GameTest
+{
+    public LocalizationTests()
+    {
+        // TxtLoader's static constructor reads the localization asset from the scene's DataObject.
+        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+    }
+
+    [Fact]
+    public void LocationTextFillsItsLabelFromTheLocalizationTableOnEnable()
+    {
+        var go = new GameObject("Label");
+        go.SetActive(false);
+        var text = go.AddComponent<Text>();
+        var label = go.AddComponent<LocationText>();
+        label.Key = "You_need_to_Level_up";
+        label.ColorText = "ffcc00";
+
+        go.SetActive(true);
+
+        string value = "You need a higher level." + Environment.NewLine + "Play more games to level up.";
+        Assert.Equal(value, label.Value);
+        Assert.Equal("<color=#ffcc00>" + value + "</color>", text.text);
+    }
+
+    [Fact]
+    public void SpriteTextHelperFallsBackToTheKeyAndGivesEmptyForNull()
+    {
+        Assert.Equal("Strike!", SpriteTextHelper.GetTextFromXMLByKey("fun_state_msg_Strike"));
+        Assert.Equal("no_such_key", SpriteTextHelper.GetTextFromXMLByKey("no_such_key"));
+        Assert.Equal(string.Empty, SpriteTextHelper.GetTextFromXMLByKey(null));
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Bowling.GUI;
+using Client.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+    public MenuTests()
+    {
+        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+    }
+
+    static FloatingMenu BuildMenu(IEnumerable<Type> windowTypes)
+    {
+        var menu = new GameObject("FloatingMenu").AddComponent<FloatingMenu>();
+        var nav = new GameObject("Navigation").AddComponent<FloatingNavigationManager>();
+        nav.Title = new GameObject("Title").AddComponent<Text>();
+        nav.Previos = new GameObject("Previous").AddComponent<Text>();
+        nav.back = new GameObject("Back");
+        nav.close = new GameObject("Close");
+        nav.infoclick = new GameObject("Info").AddComponent<Button>();
+        menu.navigationmanager = nav;
+        menu.floatingRenderCamera = new GameObject("RenderCamera").AddComponent<Camera>();
+        menu.windows = new List<FloatinMenuWnd>();
+        foreach (var type in windowTypes)
+        {
+            var canvas = new GameObject(type.Name + "Canvas");
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<GraphicRaycaster>();
+            var window = new GameObject(type.Name);
+            window.transform.SetParent(canvas.transform);
+            var wnd = (FloatinMenuWnd)window.AddComponent(type);
+            wnd.label = type.Name;
+            wnd.OnEnab = new UnityEngine.Events.UnityEvent();
+            wnd.OnDis = new UnityEngine.Events.UnityEvent();
+            wnd.floatingMenu = menu;
+            menu.windows.Add(wnd);
+        }
+        return menu;
+    }
+
+    [Fact]
+    public void FloatingMenuKeepsAWindowStackThroughOpenBackAndClose()
+    {
+        var menu = BuildMenu(new[] { typeof(ProfileMain), typeof(HTHFriends), typeof(HTHPreGame) });
+        var nav = menu.navigationmanager;
+        menu.history = new Stack<FloatinMenuWnd>();
+        FloatingMenu.isShow = false;
+        menu.showWindow(typeof(ProfileMain));
+        Assert.Null(menu.cWindow); // nothing opens while the menu is hidden
+
+        FloatingMenu.isShow = true;
+        menu.SetDontShowDisconnect();
+        menu.Show_Profile_Top_Menu(); // the top menu's profile button
+        Assert.IsType<ProfileMain>(menu.cWindow);
+        Assert.False(nav.DisplayBack);
+        Assert.Equal("ProfileMain#Icon", nav.Title.text);
+        Assert.True(menu.cWindow.transform.parent.GetComponent<Canvas>().enabled);
+
+        menu.showWindow(typeof(HTHFriends));
+        menu.showWindow(typeof(HTHPreGame));
+        menu.showWindow(typeof(HTHPreGame)); // already current: no second entry
+        Assert.IsType<HTHPreGame>(menu.cWindow);
+        Assert.Equal(new[] { "HTHFriends", "ProfileMain" }, menu.history.Select(w => w.label));
+        Assert.Equal("HTHFriends", nav.previosLabel);
+        Assert.False(menu.getWindow(typeof(ProfileMain)).transform.parent.GetComponent<Canvas>().enabled);
+
+        menu.back();
+        Assert.IsType<HTHFriends>(menu.cWindow);
+        Assert.Equal("ProfileMain", nav.previosLabel);
+        Assert.True(nav.DisplayBack);
+
+        menu.showWindowWithoutStack(typeof(HTHPreGame)); // not pushed: back skips it
+        Assert.Single(menu.history);
+        menu.openWndOnClose = typeof(ProfileMain);
+        menu.closeClick();
+        Assert.IsType<ProfileMain>(menu.cWindow);
+        Assert.Empty(menu.history);
+        Assert.Null(menu.openWndOnClose);
+    }
+
+    [Fact]
+    public void PopupControllerShowsQueuedPopupsOneAtATime()
+    {
+        var canvas = new GameObject("PopupCanvas");
+        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<GraphicRaycaster>();
+        var go = new GameObject("PopupController");
+        go.SetActive(false);
+        go.transform.SetParent(canvas.transform);
+        var popups = go.AddComponent<PopupController>();
+        popups.PopupList = new List<IPopup>(); // a serialized list: scene loading gives it empty
+        popups.blur = new GameObject("Blur");
+        popups.root = new GameObject("Root");
+        var prefab = new GameObject("TechPopup");
+        prefab.AddComponent<RectTransform>();
+        var tech = prefab.AddComponent<PopupTech>();
+        tech.txt = prefab.AddComponent<Text>();
+        tech.btn = new GameObject("Ok").AddComponent<Button>();
+        tech.btn.transform.SetParent(prefab.transform);
+        popups.techPopup = tech;
+        go.SetActive(true); // OnEnable starts an empty queue
+
+        popups.CreateTech("first");
+        popups.CreateTech("second");
+
+        var first = (PopupTech)popups.PopupList[0];
+        var second = (PopupTech)popups.PopupList[1];
+        Assert.Equal("first", first.txt.text);
+        Assert.Equal(Vector3.zero, first.transform.localPosition);
+        Assert.Equal(new Vector3(5000, 0, 0), second.transform.localPosition); // parked off screen
+        Assert.True(popups.blur.activeSelf);
+        Assert.True(canvas.GetComponent<Canvas>().enabled);
+
+        first.btn.onClick.Invoke();
+        Assert.Same(second, Assert.Single(popups.PopupList));
+        Assert.Equal(Vector3.zero, second.transform.localPosition);
+
+        second.btn.onClick.Invoke();
+        Assert.Empty(popups.PopupList);
+        Assert.False(popups.blur.activeSelf);
+        Assert.False(canvas.GetComponent<Canvas>().enabled);
+    }
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Client.Core;
+using Client.ResourceSystem;
+using UnityEngine;
+using Xunit;
+
+public class ResourceSystemTests : GameTest
+{
+    readonly List<bool> inited = new List<bool>();
+    readonly List<int> pings = new List<int>();
+
+    public ResourceSystemTests()
+    {
+        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(ResourceSystem).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ResourceSystem.Instance.OnResourceSystemInited += inited.Add;
+        ResourceSystem.Instance.OnLoadOperationPing += pings.Add;
+    }
+
+    [Fact]
+    public void InitCopiesTheShippedManifestToPersistentStorageAndReportsInited()
+    {
+        // As Loading and InitState build it from config.xml: no remote URL, copy local bundles.
+        var config = ProjectConfiguration.Instance.ConfigurationData;
+        ResourceSystem.Instance.Init(new ResourceInitData
+        {
+            URL = config.RemoteBundlesURL,
+            LocalBundles = string.IsNullOrEmpty(config.RemoteBundlesURL),
+            CopyLocalBundles = config.CopyLocalBundles
+        });
+
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.Equal(new[] { true }, inited);
+        Assert.True(ResourceSystem.Instance.Inited);
+        Assert.NotEmpty(pings);
+        var saved = ResourceMetaData.LoadData(Path.Combine(Application.persistentDataPath, "AssetBundles", "ResourceMeta.mdt"));
+        Assert.True(saved.Inited);
+        Assert.Empty(saved.Bundles);
+        Assert.False(ResourceSystem.Instance.IsAssetExist("cell.prefab"));
+    }
+
+    [Fact]
+    public void RemoteBundlesAreDownloadedSavedAndLoadedAtInit()
+    {
+        string server = Path.Combine(DataFolder, "cdn");
+        Directory.CreateDirectory(server);
+        new ResourceMetaData
+        {
+            Bundles = new[]
+            {
+                new ResourceBundleMap
+                {
+                    Name = "ui", Hash = "0123456789abcdef0123456789abcdef", Size = 3,
+                    Assets = new[] { new ResourceData { BundleName = "assets/ui/cell.prefab", FileName = "cell.prefab", Size = 3 } },
+                    Dependencies = new ResourceBundleMap[0]
+                }
+            }
+        }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
+        File.WriteAllBytes(Path.Combine(server, "ui"), new byte[] { 1, 2, 3 });
+        File.WriteAllBytes(Path.Combine(server, "AssetBundles"), new byte[] { 4 });
+
+        ResourceSystem.Instance.Init(new ResourceInitData { URL = server });
+
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.Equal(new[] { true }, inited);
+        string local = Path.Combine(Application.persistentDataPath, "AssetBundles");
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(local, "ui")));
+        Assert.True(File.Exists(Path.Combine(local, "ResourceMeta.mdt")));
+        Assert.True(ResourceSystem.Instance.IsAssetExist("Cell.prefab"));
+        Assert.False(ResourceSystem.Instance.IsAssetExist("other.prefab"));
+        // The bundle is loaded, but the engine stand-in's bundles hold no assets: LoadAsset gives null.
+        Assert.Null(ResourceSystem.Instance.LoadAsset<GameObject>("assets/ui/cell.prefab"));
+    }
+
+    [Fact]
+    public void LocalAndSimulatedManifestsDecideWhetherInitSucceeds()
+    {
+        // Local bundles read the manifest straight from the streaming assets folder.
+        ResourceSystem.Instance.Init(new ResourceInitData { LocalBundles = true });
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.Equal(new[] { true }, inited);
+
+        // Simulated bundles read the build output folder's manifest; there is none, so init fails.
+        inited.Clear();
+        ResourceSystem.Instance.Init(new ResourceInitData { SimulateBundles = true });
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.Equal(new[] { false }, inited);
+        Assert.False(ResourceSystem.Instance.Inited);
+        Assert.Null(ResourceSystem.Instance.LoadAsset<GameObject>("cell.prefab"));
+    }
+}
