@@ -590,7 +590,7 @@ public class H2HManager : MonoBehaviour {
             }
         }
 
-        BowlingGameManager.SendThrow(score, throwFrame, foul, upKegs, startUpKegs, replayData, otherPlayers, validTurn, replayid, points);
+        BowlingGameManager.SendThrow(score, throwFrame, foul, kegsUpServer, startUpKegs, replayData, otherPlayers, validTurn, replayid, points);
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ public class ReplayerStatisticManager : MonoBehaviour
                 stats.strikes++;
             else if (f.isSpare)
                 stats.spares++;
-            else if (f.IsEnd)
+            else if (f.isThrough[1])
                 stats.openFrames++;
             if (f.isSplit)
             {

@@ -24,7 +24,9 @@ public static class GameScenes
             debugUI.AddComponent<Canvas>();
             Set(debugUI.AddComponent<DebugUI>(), "_fpsCaunter", debugUI.AddComponent<UnityEngine.UI.Text>());
             var finder = new GameObject("SceneObjectsFinder").AddComponent<SceneObjectsFinder>();
-            Set(finder, "_floatingMenu", new GameObject("FloatingMenu").AddComponent<FloatingMenu>());
+            var menu = new GameObject("FloatingMenu").AddComponent<FloatingMenu>();
+            menu.TopMenuHolder = Wired<Bowling.GUI.TopMenuHolder>("TopMenuHolder");
+            Set(finder, "_floatingMenu", menu);
             Set(finder, "_runPsycsTest", new GameObject("RunPsycsTest").AddComponent<RunPsycsTest>());
             Set(finder, "_connector", new GameObject("Connector").AddComponent<Connector>());
             Set(finder, "_clientSideManager", new GameObject("ClientSideManager").AddComponent<ClientSideManager>());
@@ -47,6 +49,22 @@ public static class GameScenes
         var asset = new TextAsset(File.ReadAllText(path));
         asset.name = Path.GetFileNameWithoutExtension(path);
         return asset;
+    }
+
+    /// <summary>A scene object whose references (objects and components) are set to plain objects of their own before it wakes.</summary>
+    static T Wired<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+            if (f.FieldType == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name));
+            else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, new GameObject(f.Name).AddComponent(f.FieldType));
+        }
+        go.SetActive(true);
+        return c;
     }
 
     static void Set(object target, string field, object value)

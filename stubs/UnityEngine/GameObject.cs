@@ -69,7 +69,11 @@ namespace UnityEngine
                 _transform = nt;
                 return nt;
             }
+            // As the engine does, the components a script requires come first.
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
+            Engine.FillSerialized(c, 0);
             Attach(c);
             if (c is MonoBehaviour mb) Engine.Refresh(mb);
             return c;

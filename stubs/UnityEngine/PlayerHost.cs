@@ -401,6 +401,31 @@ namespace UnityEngine
                 }
         }
 
+        // As the engine's serializer does for a new script: its serialized strings, arrays, lists and
+        // [Serializable] classes (UnityEvents among them) start empty rather than null.
+        internal static void FillSerialized(object target, int depth)
+        {
+            Assembly engine = typeof(Object).Assembly;
+            for (var t = target.GetType(); t != null && t.Assembly != engine && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    object v = null;
+                    if (ft == typeof(string)) v = "";
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+                    else if (depth < 7 && ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                        && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        v = Activator.CreateInstance(ft);
+                        if (ft.Assembly != engine) FillSerialized(v, depth + 1);
+                    }
+                    if (v != null) f.SetValue(target, v);
+                }
+        }
+
         static bool TryCopy(object v, Dictionary<Object, Object> map, int depth, out object r)
         {
             r = v;

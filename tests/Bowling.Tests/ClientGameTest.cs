@@ -9,6 +9,7 @@ using ExitGames.Client.Photon;
 using FSerialize;
 using Managers;
 using Models;
+using UnityEngine;
 
 /// <summary>
 /// Base of the start, connect, sign-in and config tests: each test begins as a fresh process would
@@ -44,10 +45,14 @@ public abstract class ClientGameTest : GameTest
         SetStatic(typeof(Connector), "_isConnecting", false);
         Connector.wasDiscByServer = false;
         Connector.doReconnect = true;
+        ConfigManager.IsAllConfigParseDone = false;
         foreach (Type t in new[] { typeof(Connector), typeof(ConfigManager), typeof(Receiver.PlayerReceiver), typeof(SystemManager), typeof(ClientSideManager) })
             foreach (EventInfo e in t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 SetStatic(t, e.Name, null);
     }
+
+    /// <summary>A frame budget for waits that include a connect, which the Photon client runs on a thread of its own.</summary>
+    protected const int ConnectFrames = 20000;
 
     protected static void ResetStaticsForRestart() { ResetStatics(); }
 
@@ -71,7 +76,7 @@ public abstract class ClientGameTest : GameTest
     {
         StartServer();
         StartGame(0);
-        Xunit.Assert.True(RunUntil(() => Connector.IsConnected && RequestsOf(4).Count > 0, 3000));
+        Xunit.Assert.True(RunUntil(() => Connector.IsConnected && RequestsOf(4).Count > 0, ConnectFrames));
     }
 
     /// <summary>
@@ -120,7 +125,23 @@ public abstract class ClientGameTest : GameTest
         StartServer();
         AnswerConfig(SignInConfig);
         StartGame(0);
-        Xunit.Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone, 3000));
+        Xunit.Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone, ConnectFrames));
+    }
+
+    protected static mdl_Player_Data Profile(int id, string pass)
+    {
+        var player = new mdl_Player_Data { p_ID = id, p_Pass = pass, p_Alias = "Bowler" + id, p_Balance = 250 };
+        player.p_Achiv_List.Add(1, new mdl_Achievement(1) { ach_Progress = 0.5f });
+        return player;
+    }
+
+    protected static Func<OperationRequest, OperationResponse> Success(byte code, mdl_Player_Data player) =>
+        req => Reply(code, (1, (int)TRANS_ERROR_TYPE.NO_ERROR), (2, player.Serialize()));
+
+    protected static void StoreAccount(int id, string pass)
+    {
+        PlayerPrefs.SetInt("player_id", id);
+        PlayerPrefs.SetString("player_psw", pass);
     }
 
     protected static byte[] Text(string s) { return Utils.StringCompressor.CompressString(s); }

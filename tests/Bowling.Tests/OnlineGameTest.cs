@@ -34,11 +34,17 @@ public abstract class OnlineGameTest : GameTest
     protected static void Config(PARSER_WORK section, object data) =>
         PlayerPrefs.SetString("confdata_t_" + (int)Connector.curent_game_type + "_v_" + (int)section, FastSerialize.SerializeToStr(data));
 
-    protected void SignIn(int id = 7, float coins = 1000, float chips = 100)
+    /// <summary>Starts the game and runs it until it is connected to the game server.</summary>
+    protected void Connect()
     {
         StartServer();
         StartGame(10);
-        Assert.True(RunUntil(() => Connector.IsConnected));
+        Assert.True(RunUntil(() => Connector.IsConnected, 5000));
+    }
+
+    protected void SignIn(int id = 7, float coins = 1000, float chips = 100)
+    {
+        if (Server == null) Connect();
         Profile = new mdl_Player_Data { p_ID = id, p_Alias = "me", p_Pass = "pw", p_Balance = coins, p_Balance1 = chips };
         Send(Reply((byte)SERIAL_NUMBERS.PLAYER_LOGIN, (1, (int)TRANS_ERROR_TYPE.NO_ERROR), (2, Profile.Serialize())));
         Assert.True(PlayerManager.isPlayerAuthorized);

@@ -8,6 +8,8 @@ using FSerialize;
 using Managers;
 using Models;
 using Receiver;
+using Bowling.GUI;
+using UnityEngine.UI;
 using UnityEngine;
 using Utils;
 using Xunit;
@@ -23,6 +25,8 @@ public abstract class SignedInGameTest : GameTest
     {
         ClearStatics(typeof(PlayerReceiver), typeof(ItemManager), typeof(ConfigManager));
         SetStatic(typeof(Client.Core.Director), "_instance", null);
+        SetStatic(typeof(Connector), "_server_base", null);   // the last test's connection
+        SetStatic(typeof(Connector), "_state", Connector.ConnectState.STATE_OFFLINE);
         SetStatic(typeof(PlayerManager), "Player", null);
         SetStatic(typeof(PlayerManager), "_playerAuthorized", false);
         SetStatic(typeof(ItemBuyHelper), "m_StoreController", null);
@@ -40,6 +44,74 @@ public abstract class SignedInGameTest : GameTest
             foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType) && t.GetEvent(f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
                     f.SetValue(null, null);
+    }
+
+    protected static T Make<T>(GameObject parent = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
+    }
+
+    protected static Button MakeButton(GameObject parent)
+    {
+        var b = Make<Button>(parent);
+        Make<Text>(b.gameObject);
+        return b;
+    }
+
+    /// <summary>
+    /// The popup controller of the menu canvas, as the scene holds it: a root for popups, a blur, and the
+    /// popup prefabs the given setup fills in.
+    /// </summary>
+    protected static PopupController Popups(Action<PopupController> prefabs)
+    {
+        var canvas = new GameObject("MenuCanvas", typeof(Canvas), typeof(GraphicRaycaster));
+        var go = new GameObject("Popups");
+        go.SetActive(false);
+        go.transform.SetParent(canvas.transform);
+        var pc = go.AddComponent<PopupController>();
+        pc.PopupList = new List<IPopup>();
+        pc.root = new GameObject("root");
+        pc.blur = new GameObject("blur");
+        pc.menu = UnityEngine.Object.FindObjectOfType<FloatingMenu>();
+        prefabs(pc);
+        go.SetActive(true);
+        return pc;
+    }
+
+    /// <summary>A popup prefab object: inactive, with a RectTransform.</summary>
+    protected static T PopupPrefab<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.AddComponent<RectTransform>();
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>The buy popup with the parts its Init fills, as its prefab holds them.</summary>
+    protected static PopupBuy BuyPopup()
+    {
+        var p = Make<PopupBuy>();
+        p.txt = Make<Text>(p.gameObject);
+        p.btnYes = MakeButton(p.gameObject); p.btnNo = MakeButton(p.gameObject);
+        p.Chips = Make<Image>(p.gameObject); p.Coins = Make<Image>(p.gameObject); p.priceLabel = Make<Text>(p.gameObject);
+        p.shoes = Make<LoadDLCIconuGUI>(p.gameObject); p.balls = Make<LoadDLCIconuGUI>(p.gameObject); p.gloves = Make<LoadDLCIconuGUI>(p.gameObject);
+        p.silver = new GameObject(); p.gold = new GameObject(); p.rackspot = new GameObject();
+        p.pins = new List<LoadDLCIconuGUI>();
+        return p;
+    }
+
+    /// <summary>The bought popup's prefab.</summary>
+    protected static void BoughtPrefab(PopupController pc)
+    {
+        var p = pc.bougthPopup = PopupPrefab<PopupBought>();
+        p.txt = Make<Text>(p.gameObject); p.txt1 = Make<Text>(p.gameObject);
+        p.btnOk = MakeButton(p.gameObject); p.btnYes = MakeButton(p.gameObject); p.btnNo = MakeButton(p.gameObject);
+        p.withArsenal = Make<Transform>(p.gameObject).gameObject; p.withoutArsenal = Make<Transform>(p.gameObject).gameObject;
+        p.pack = new GameObject(); p.coins = new GameObject(); p.chips = new GameObject(); p.rackspot = new GameObject();
+        p.shoes = Make<LoadDLCIconuGUI>(p.gameObject); p.balls = Make<LoadDLCIconuGUI>(p.gameObject); p.gloves = Make<LoadDLCIconuGUI>(p.gameObject);
+        p.pins = new List<LoadDLCIconuGUI>();
     }
 
     /// <summary>A reply as the Photon client hands it to the connected PhotonBase.</summary>
@@ -121,5 +193,47 @@ public class ProfileTests : SignedInGameTest
         Assert.Equal((11f, 12f, 13f), (PlayerManager.getCurrentStrength(), PlayerManager.getCurrentSpeed(), PlayerManager.getCurrentSmartness()));
         Assert.Equal(5f, Profile().p_StatPoints);
         Assert.Equal(2, stats);
+    }
+
+    [Fact]
+    public void ExperienceBalanceAndStashRepliesUpdateTheProfileAndNameWhatChanged()
+    {
+        StartSignedIn();
+        var gains = new List<int>(); var balances = new List<BalanceType>(); var stashes = new List<(float, float)>();
+        int levelUps = 0;
+        PlayerReceiver.updateExperience += gains.Add;
+        PlayerReceiver.updateLevel += () => levelUps++;
+        PlayerReceiver.plyBalanceChenge += (t, n, b) => balances.Add(b);
+        PlayerReceiver.stashedBalanceUpdate += (c, ch) => stashes.Add((c, ch));
+        var popups = Popups(pc =>
+        {
+            var l = pc.newLevel = PopupPrefab<PopupNewLevel>();
+            l.btn = MakeButton(l.gameObject); l.txt = Make<Text>(l.gameObject);
+            var g = pc.gift = PopupPrefab<PopupGift>();
+            g.coins = Make<Transform>(g.gameObject).gameObject; g.chips = new GameObject("chips"); g.chips.transform.SetParent(g.transform);
+            g.price = Make<Text>(g.gameObject); g.btn = MakeButton(g.gameObject);
+        });
+
+        // The server's current experience is before the award: 120 + 30.
+        Feed((byte)SERIAL_NUMBERS.EXPERIENCE, (1, PlayerExperience.PLUS), (2, 120), (3, 30), (4, false), (5, 2), (6, 100), (7, 200), (8, 3f));
+        Feed((byte)SERIAL_NUMBERS.EXPERIENCE, (1, PlayerExperience.PLUS), (2, 150), (3, 60), (4, true), (5, 3), (6, 200), (7, 400), (8, 6f));
+        Assert.Equal((210, 3, 200, 400, 6f), (Profile().cur_experience, PlayerManager.GetPlayerLevel(), Profile().cur_level_exp, Profile().next_level_exp, Profile().p_StatPoints));
+        Assert.Equal(new[] { 30, 60 }, gains);
+        Assert.Equal(1, levelUps);
+        Assert.Equal("3", Assert.IsType<PopupNewLevel>(Assert.Single(popups.PopupList)).txt.text);
+
+        // Coins changed -> COINS; only chips changed -> CHIPS. The first gain after a level-up is its gift.
+        Feed((byte)SERIAL_NUMBERS.BALANCE_WORK, (1, PlayerBalance.PLUS), (2, 600f), (3, 100), (4, 20f));
+        Feed((byte)SERIAL_NUMBERS.BALANCE_WORK, (1, PlayerBalance.MINUS), (2, 600f), (3, 5), (4, 15f));
+        Assert.Equal(new[] { BalanceType.COINS, BalanceType.CHIPS }, balances);
+        Assert.Equal((600, 15), (PlayerManager.getCoins(), PlayerManager.getChips()));
+        var gift = Assert.IsType<PopupGift>(popups.PopupList.Last());
+        Assert.Equal((2, true, false), (popups.PopupList.Count, gift.coins.activeSelf, gift.chips.activeSelf));
+
+        Feed((byte)SERIAL_NUMBERS.STASH_OPEN, (1, PlayerStashed.UPDATE_BALANCE), (2, "40"), (3, "2.5"));
+        Feed((byte)SERIAL_NUMBERS.STASH_OPEN, (1, PlayerStashed.UPDATE_FRIENDS), (4, FastSerialize.Serialize(new List<int> { 8, 9 })));
+        Assert.Equal(new[] { (40f, 2.5f) }, stashes);
+        Assert.Equal((40f, 2.5f), (PlayerManager.stackedCoins, PlayerManager.stackedChips));
+        Assert.Equal(new List<int> { 8, 9 }, PlayerManager.friendsList);
     }
 }

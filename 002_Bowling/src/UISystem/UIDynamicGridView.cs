@@ -222,6 +222,7 @@ namespace UISystem
                 // visible cells may have changed.
                 _anchoredPositionDelta = directionToAnchoredPosL;
                 UpdateScrollState();
+                _cellList.ForEach(UpdateCellVisibility);
                 _delegate.TableReloaded();
             }
         }

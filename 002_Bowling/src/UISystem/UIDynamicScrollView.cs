@@ -448,6 +448,7 @@ namespace UISystem
                 _anchoredPositionDelta = distance;
 
                 UpdateScrollState();
+                _cellList.ForEach(UpdateCellVisibility);
 
                 if (_cellSnapping)
                 {
@@ -1408,7 +1409,7 @@ namespace UISystem
         {
             // Elastic snap-back is left to the base only without snapping. With snapping,
             // UpdateWithPaging handles the return.
-            return base.CanUpdateScrollState() && !_cellSnapping;
+            return base.CanUpdateSnapBack() && !_cellSnapping;
         }
 
         protected override Vector2 GetHeadOffsetForSpeedUpdateWithElasticity()

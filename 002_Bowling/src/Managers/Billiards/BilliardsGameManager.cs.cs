@@ -234,6 +234,8 @@ namespace Managers.Billiards
 
         public static void _EReturned_EndGame(int win_id, bool draw, bool isFail)
         {
+            if (isGameResult != null)
+                isGameResult(draw ? GameResult.DRAW : (win_id == PlayerManager.PlayerIdentifier() ? GameResult.WIN : GameResult.LOOSE), isFail);
         }
 
         public static void _EReturned_EndSession()

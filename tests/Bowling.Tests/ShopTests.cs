@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Linq;
+using Bowling.GUI;
+using Common;
+using FSerialize;
+using Managers;
+using Models;
+using Receiver;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests : SignedInGameTest
+{
+    static readonly mdl_Shop_Item Ball = new mdl_Shop_Item { itm_id = 101, itm_name = "Comet", i_type = SHOP_ITEM_TYPE.SIT_BALL, cost_type = COST_TYPE.CT_GAME, cost_count_g = 150, google_link = "ball.comet" };
+    static readonly mdl_Shop_Item Shoes = new mdl_Shop_Item { itm_id = 102, itm_name = "Runner", i_type = SHOP_ITEM_TYPE.SIT_SHOES, cost_type = COST_TYPE.CT_GAME1, cost_count_g1 = 4, google_link = "shoes.runner" };
+
+    [Fact]
+    public void InventoryLoadsAndTheBuyPopupBuysForCoinsThenTheServerAddsTheItem()
+    {
+        StartSignedIn(shop: new List<mdl_Shop_Item> { Ball, Shoes });
+        var processing = Make<Processing>(); processing._canvas = new GameObject();
+        var menu = UnityEngine.Object.FindObjectOfType<FloatingMenu>();
+        menu.cWindow = Make<ArsenalBootsManager>();
+        var popups = Popups(BoughtPrefab);
+        var loads = new List<ITEM_GET_TYPE>(); var bought = new List<int>(); var balances = new List<BalanceType>();
+        ItemManager.inventarLoad += loads.Add;
+        ItemBuyHelper._instance.boughtProduct += bought.Add;
+        PlayerReceiver.plyBalanceChenge += (t, n, b) => balances.Add(b);
+
+        // After sign-in the game asks for the whole inventory; the server answers with it.
+        Assert.Equal(ITEM_GET_TYPE.IGT_GET_ALL, Sent(18).Single().Parameters[2]);
+        var owned = new Dictionary<int, mdl_Item> { [5] = new mdl_Item_Shoes { item_id = 102, base_ide = 5, item_type = SHOP_ITEM_TYPE.SIT_SHOES } };
+        Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_GET), (2, ITEM_GET_TYPE.IGT_GET_ALL), (3, FastSerialize.Serialize(owned)),
+            (4, FastSerialize.Serialize(new Dictionary<OfferType, mdl_Services>())));
+        Assert.Equal(new[] { ITEM_GET_TYPE.IGT_GET_ALL }, loads);
+        Assert.IsType<mdl_Item_Shoes>(ItemManager.player_inventory.GetItemInInventary(5));
+        Assert.Contains("mdl_Item_Shoes", PlayerPrefs.GetString(ItemManager.cashed_item_list));
+
+        // The buy popup shows the coin price; Yes sends the buy for coins.
+        var popup = BuyPopup();
+        popup.Init(Ball);
+        Assert.Equal(("150", true, false), (popup.priceLabel.text, popup.Coins.gameObject.activeSelf, popup.Chips.gameObject.activeSelf));
+        popup.btnYes.onClick.Invoke();
+        PlayerHost.Frames(3);
+        var buy = Sent(18).Last().Parameters;
+        Assert.Equal(new object[] { ITEM_WORK.IW_BUY, 101, SpinType.STROKER, COST_TYPE.CT_GAME }, new object[] { buy[1], buy[2], buy[3], buy[4] });
+        Assert.True(processing._canvas.activeSelf);
+
+        // The server takes the coins, adds the ball and confirms.
+        var ball = new mdl_Item_Ball { item_id = 101, base_ide = 6, item_type = SHOP_ITEM_TYPE.SIT_BALL };
+        Feed((byte)SERIAL_NUMBERS.BALANCE_WORK, (1, PlayerBalance.MINUS), (2, 350f), (3, 150), (4, 20f));
+        Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_ONE_ITEM), (2, FastSerialize.Serialize(ball)), (3, SHOP_ITEM_TYPE.SIT_BALL), (4, ItemActionType.AT_ADD));
+        Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_MSG), (2, Buy_Item_Type.IT_ITEM), (3, 101), (4, TRANS_ERROR_TYPE.NO_ERROR), (5, -1));
+        Assert.Equal(new[] { BalanceType.COINS }, balances);
+        Assert.Equal((350, 20), (PlayerManager.getCoins(), PlayerManager.getChips()));
+        Assert.Equal(101, ItemManager.player_inventory.GetItemInInventary(6).item_id);
+        Assert.Equal(new[] { 101 }, bought);
+        var shown = Assert.IsType<PopupBought>(Assert.Single(popups.PopupList));   // the menu shows the bought popup
+        Assert.True(shown.withoutArsenal.activeSelf);
+        Assert.False(processing._canvas.activeSelf);
+
+        // Equip and pull off go out for the inventory id.
+        ItemManager.EquipItem(6);
+        ItemManager.PullOffItem(6);
+        PlayerHost.Frames(3);
+        Assert.Equal(new object[] { ITEM_WORK.IW_EQIP, 6, ITEM_WORK.IW_DEEQIP, 6 }, Sent(18).TakeLast(2).SelectMany(r => new[] { r.Parameters[1], r.Parameters[2] }));
+    }
+}
