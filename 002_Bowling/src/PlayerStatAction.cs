@@ -6,6 +6,5 @@ public enum PlayerStatAction
 	PS_NONE,
 	PS_UPDATE,
 	PS_ADD_POINTS,
-	PS_PROMO_UPDATE,
-	PS_ALL
+	PS_PROMO_UPDATE
 }

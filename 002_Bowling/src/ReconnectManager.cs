@@ -161,6 +161,7 @@ public class ReconnectManager : MonoBehaviour {
 
 	void HandleisTurnamentCanReconnect (int obj)
 	{
+		tourneyReconect = new TourneyReconnectData(obj);
 
 		reconnectCount+=1;
 		if (reconnectCount == reconnectSequenceEnd && reconnectComplite != null)

@@ -14,21 +14,11 @@ public class SoundDescription
     /// </summary>
     public static SoundDescription find(SoundDescription[] descriptions, SoundEvent.ObjType type, string name)
     {
-        foreach (SoundDescription d in descriptions)
-        {
-            if (d.objType == type && d.soundObjName == name)
-                return d;
-        }
-        return null;
+        return System.Array.Find(descriptions, d => d.objType == type && d.soundObjName == name);
     }
 
     public static SoundDescription find(SoundDescription[] descriptions, SoundEvent.ObjType type, int id)
     {
-        foreach (SoundDescription d in descriptions)
-        {
-            if (d.objType == type && d.sound_id == id)
-                return d;
-        }
-        return null;
+        return System.Array.Find(descriptions, d => d.objType == type && d.sound_id == id);
     }
 }

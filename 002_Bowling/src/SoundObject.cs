@@ -17,21 +17,11 @@ public class SoundObject
     /// </summary>
     public static SoundObject find(SoundObject[] objects, SoundEvent.ObjType type, GameObject obj)
     {
-        foreach (SoundObject o in objects)
-        {
-            if (o.objType == type && o.recordObj == obj)
-                return o;
-        }
-        return null;
+        return System.Array.Find(objects, o => o.objType == type && o.recordObj == obj);
     }
 
     public static SoundObject find(SoundObject[] objects, SoundEvent.ObjType type, int id)
     {
-        foreach (SoundObject o in objects)
-        {
-            if (o.objType == type && o.obj_id == id)
-                return o;
-        }
-        return null;
+        return System.Array.Find(objects, o => o.objType == type && o.obj_id == id);
     }
 }

@@ -12,7 +12,6 @@ public interface IYandexAppMetrica
 public class AppMetrica : IYandexAppMetrica
 {
     public static readonly AppMetrica Instance = new AppMetrica();
-    public string UserProfileID { get; private set; }
 
     public void ReportEvent(string message) { Debug.Log("AppMetrica event " + message); }
 
@@ -23,7 +22,7 @@ public class AppMetrica : IYandexAppMetrica
         Debug.Log("AppMetrica event " + message + " " + string.Join(", ", values));
     }
 
-    public void SetUserProfileID(string userProfileID) { UserProfileID = userProfileID; }
+    public void SetUserProfileID(string userProfileID) { Debug.Log("AppMetrica user profile " + userProfileID); }
 }
 
 public struct YandexAppMetricaConfig { }

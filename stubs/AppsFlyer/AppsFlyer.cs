@@ -1,17 +1,16 @@
-// Stand-in for the AppsFlyer SDK: keeps its settings and logs the events it is given.
+// Stand-in for the AppsFlyer SDK: logs the start and the events it is given.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class AppsFlyer
 {
-    public static string DevKey, AppId, CustomerUserId, CallbackObjectName;
-    public static bool IsDebug;
+    private static string appId;
 
-    public static void setAppsFlyerKey(string key) { DevKey = key; }
-    public static void setIsDebug(bool shouldEnable) { IsDebug = shouldEnable; }
-    public static void setAppID(string appleAppId) { AppId = appleAppId; }
-    public static void init(string devKey, string callbackObject) { DevKey = devKey; CallbackObjectName = callbackObject; Debug.Log("AppsFlyer init " + AppId); }
-    public static void setCustomerUserID(string id) { CustomerUserId = id; }
+    public static void setAppsFlyerKey(string key) { }
+    public static void setIsDebug(bool shouldEnable) { }
+    public static void setAppID(string appleAppId) { appId = appleAppId; }
+    public static void init(string devKey, string callbackObject) { Debug.Log("AppsFlyer init " + appId); }
+    public static void setCustomerUserID(string id) { }
 
     public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues)
     {

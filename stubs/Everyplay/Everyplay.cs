@@ -1,4 +1,4 @@
-// Stand-in for the Everyplay SDK: no recording service here; it keeps the recording state and metadata it is given.
+// Stand-in for the Everyplay SDK: no recording service here; it keeps the recording state it is given.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,11 +9,10 @@ public static class Everyplay
     public static event ReadyForRecordingDelegate ReadyForRecording;
 
     private static bool recording;
-    public static Dictionary<string, object> Metadata { get; private set; }
 
     public static void StartRecording() { recording = true; Debug.Log("Everyplay StartRecording"); }
     public static bool IsRecording() { return recording; }
     public static void StopRecording() { recording = false; Debug.Log("Everyplay StopRecording"); }
-    public static void SetMetadata(Dictionary<string, object> values) { Metadata = values; }
+    public static void SetMetadata(Dictionary<string, object> values) { }
     public static void ShowSharingModal() { Debug.Log("Everyplay ShowSharingModal"); }
 }

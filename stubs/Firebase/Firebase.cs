@@ -1,6 +1,5 @@
 // Stand-in for the Firebase SDK (Firebase, Firebase.Messaging, Firebase.Analytics): logs what it is given; no push token arrives.
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -25,13 +24,12 @@ namespace Firebase.Messaging
         public string Token { get; }
     }
 
-    /// <summary>No messaging service here: handlers are kept, topics recorded, nothing is ever received.</summary>
+    /// <summary>No messaging service here: handlers are kept, topics logged, nothing is ever received.</summary>
     public static class FirebaseMessaging
     {
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static readonly List<string> Topics = new List<string>();
-        public static void Subscribe(string topic) { lock (Topics) Topics.Add(topic); Debug.Log("Firebase Subscribe " + topic); }
+        public static void Subscribe(string topic) { Debug.Log("Firebase Subscribe " + topic); }
     }
 }
 
@@ -47,8 +45,7 @@ namespace Firebase.Analytics
 
     public static class FirebaseAnalytics
     {
-        public static string UserId { get; private set; }
-        public static void SetUserId(string userId) { UserId = userId; Debug.Log("Firebase SetUserId " + userId); }
+        public static void SetUserId(string userId) { Debug.Log("Firebase SetUserId " + userId); }
         public static void LogEvent(string name) { Debug.Log("Firebase LogEvent " + name); }
         public static void LogEvent(string name, params Parameter[] parameters) { Debug.Log("Firebase LogEvent " + name + " " + string.Join(", ", (object[])parameters)); }
     }

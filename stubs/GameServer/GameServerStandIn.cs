@@ -1,6 +1,6 @@
-// Stand-in for the game's Photon server (master and game server), which is not rebuilt. It accepts
-// connects, answers the master join with a redirect to itself and a token, records every other request,
-// and answers those only with the replies and events that its caller hands it. It computes no results.
+// Stand-in for the game's Photon server (master and game server), which is not rebuilt.
+// It accepts connects, answers the master join with a redirect to itself and a token, records every other
+// request, and answers those only with the replies and events that its caller hands it. It computes no results.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;

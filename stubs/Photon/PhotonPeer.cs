@@ -63,7 +63,6 @@ namespace ExitGames.Client.Photon
     {
         private static readonly ConcurrentDictionary<string, IPhotonServer> servers = new ConcurrentDictionary<string, IPhotonServer>();
         public static void Register(string address, IPhotonServer server) { servers[address] = server; }
-        public static void Unregister(string address) { servers.TryRemove(address, out _); }
         public static IPhotonServer Find(string address) { return address != null && servers.TryGetValue(address, out var s) ? s : null; }
         public static void Clear() { servers.Clear(); }
     }

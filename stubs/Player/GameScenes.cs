@@ -1,5 +1,5 @@
-// Stand-in for the game's scene files (Loading, Game3): only the objects the start code looks up there,
-// with their serialized fields set as scene loading sets them.
+// Stand-in for the game's scene files (Loading, Game3).
+// Only the objects the start code looks up there, with their serialized fields set as scene loading sets them.
 using System.IO;
 using System.Reflection;
 using UnityEngine;

@@ -1,7 +1,7 @@
-// Stand-in for the Unity player: the host's part of starting the game. It does what the engine does when it
-// starts the game and no more: calls the [RuntimeInitializeOnLoadMethod] methods, loads the first scenes
-// (creating only the objects the game's start code looks up there, with their serialized fields set as scene
-// loading sets them), runs frames, then sends OnApplicationQuit.
+// Stand-in for the Unity player: the host's part of starting the game.
+// It does what the engine does when it starts the game and no more: calls the [RuntimeInitializeOnLoadMethod]
+// methods, loads the first scenes (creating only the objects the game's start code looks up there, with their
+// serialized fields set as scene loading sets them), runs frames, then sends OnApplicationQuit.
 using System;
 using System.IO;
 using System.Linq;

@@ -8,24 +8,21 @@ namespace UnityEngine.UI.Extensions
 
     public class UILineRenderer : MaskableGraphic { }
 
-    /// <summary>Pages through a list; it keeps the current page (no layout is done here).</summary>
+    /// <summary>Pages through a list; no layout or paging is done here.</summary>
     public class ScrollSnap : MonoBehaviour
     {
-        public int CurrentPage { get; private set; }
         public void UpdateListItemsSize() { }
         public void UpdateListItemPositions() { }
-        public void ResetPage() { CurrentPage = 0; }
-        public void ChangePage(int page, bool animated) { CurrentPage = page; }
+        public void ResetPage() { }
+        public void ChangePage(int page, bool animated) { }
     }
 
-    /// <summary>Input from a world-space cursor; it keeps the cursor position and the object under it.</summary>
+    /// <summary>Input from a world-space cursor; it keeps the cursor position; no pointer events are sent.</summary>
     public class VRInputModule : UIBehaviour
     {
         public static Vector3 cursorPosition;
-        public static GameObject targetObject;
-        public static GameObject submittedObject;
-        public static void PointerEnter(GameObject obj) { targetObject = obj; }
-        public static void PointerExit(GameObject obj) { if (targetObject == obj) targetObject = null; }
-        public static void PointerSubmit(GameObject obj) { submittedObject = obj; }
+        public static void PointerEnter(GameObject obj) { }
+        public static void PointerExit(GameObject obj) { }
+        public static void PointerSubmit(GameObject obj) { }
     }
 }

@@ -8,8 +8,7 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static string UserId { get; private set; }
-        public static AnalyticsResult SetUserId(string userId) { UserId = userId; return AnalyticsResult.Ok; }
+        public static AnalyticsResult SetUserId(string userId) { return AnalyticsResult.Ok; }
         public static AnalyticsResult CustomEvent(string customEventName) { return CustomEvent(customEventName, null); }
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {

@@ -30,17 +30,14 @@ namespace UnityEngine
         public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7, maxDepenetrationVelocity = 1e10f;
         public bool isKinematic, useGravity = true;
         public CollisionDetectionMode collisionDetectionMode;
-        // Continuous forces and torques added since the last physics step (no step runs).
-        public Vector3 accumulatedForce, accumulatedTorque;
 
-        // VelocityChange and Impulse change the velocity at once; Force and Acceleration wait for a step.
+        // VelocityChange and Impulse change the velocity at once; Force and Acceleration need a physics step, and none runs.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
             sleeping = false;
             if (mode == ForceMode.VelocityChange) velocity += force;
             else if (mode == ForceMode.Impulse) velocity += force / mass;
-            else accumulatedForce += mode == ForceMode.Acceleration ? force * mass : force;
         }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
@@ -48,7 +45,6 @@ namespace UnityEngine
             sleeping = false;
             if (mode == ForceMode.VelocityChange) angularVelocity += torque;
             else if (mode == ForceMode.Impulse) angularVelocity += new Vector3(Div(torque.x, inertiaTensor.x), Div(torque.y, inertiaTensor.y), Div(torque.z, inertiaTensor.z));
-            else accumulatedTorque += torque;
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         public Vector3 position { get => transform.position; set => transform.position = value; }

@@ -77,8 +77,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
             Engine.DestroyAll();
         }
-        public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
-        public static void Focus(bool focused) => Engine.Broadcast("OnApplicationFocus", focused);
 
         // Tests: destroys every object, clears engine state, reloads PlayerPrefs from DataFolder.
         public static void Reset()

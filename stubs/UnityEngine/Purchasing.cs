@@ -49,7 +49,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition;
         public ProductMetadata metadata = new ProductMetadata();
         public bool availableToPurchase;
-        public string transactionID;
         public string receipt;
     }
 
@@ -121,8 +120,7 @@ namespace UnityEngine.Purchasing
                 else if (!paid) listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 else
                 {
-                    product.transactionID = Guid.NewGuid().ToString("N");
-                    product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"" + product.definition.id + "\"}";
+                    product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"Payload\":\"" + product.definition.id + "\"}";
                     listener.ProcessPurchase(new PurchaseEventArgs(product));
                 }
             });

@@ -23,17 +23,15 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<int, object> props = new Dictionary<int, object>();
-        public Shader shader;
         public int renderQueue = -1;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { name = source.name; shader = source.shader; renderQueue = source.renderQueue; props = new Dictionary<int, object>(source.props); }
+        public Material(Shader shader) { }
+        public Material(Material source) { name = source.name; renderQueue = source.renderQueue; props = new Dictionary<int, object>(source.props); }
         T Get<T>(int id, T def) => props.TryGetValue(id, out object v) && v is T t ? t : def;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Color color { get => Get(Shader.PropertyToID("_Color"), default(Color)); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+        public Vector2 mainTextureOffset { set => SetTextureOffset("_MainTex", value); }
         public void SetColor(string name, Color c) => props[Shader.PropertyToID(name)] = c;
         public void SetColor(int id, Color c) => props[id] = c;
-        public Color GetColor(string name) => Get(Shader.PropertyToID(name), default(Color));
         public void SetFloat(string name, float v) => props[Shader.PropertyToID(name)] = v;
         public void SetFloat(int id, float v) => props[id] = v;
         public void SetInt(int id, int v) => props[id] = (float)v;
@@ -43,7 +41,6 @@ namespace UnityEngine
         public void SetTexture(int id, Texture t) => props[id] = t;
         public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
         public void SetTextureOffset(string name, Vector2 v) => props[Shader.PropertyToID(name + "_ST_Offset")] = v;
-        public Vector2 GetTextureOffset(string name) => Get(Shader.PropertyToID(name + "_ST_Offset"), Vector2.zero);
     }
 
     public class Texture : Object
@@ -169,8 +166,8 @@ namespace UnityEngine
 
     public struct BoneWeight
     {
-        public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-        public float weight0, weight1, weight2, weight3;
+        public int boneIndex0;
+        public float weight0;
     }
 
     public sealed class Mesh : Object

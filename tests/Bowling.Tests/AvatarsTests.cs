@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 using Managers;
@@ -10,21 +9,16 @@ public class AvatarsTests : SocialGameTest
 {
     readonly LocalHttp http = new LocalHttp();
     readonly List<string> uploads = new List<string>();
-    readonly Action<int> onUploaded;
-    readonly Action<Avatar_Error, int> onUploadError;
 
     public AvatarsTests()
     {
-        onUploaded = id => uploads.Add("ok " + id);
-        onUploadError = (e, id) => uploads.Add(e + " " + id);
-        NetworkAvatarManager.avaUpLoadSuccessMsg += onUploaded;
-        NetworkAvatarManager.avaUpLoadErrorMsg += onUploadError;
+        ClearEvents(typeof(NetworkAvatarManager));
+        NetworkAvatarManager.avaUpLoadSuccessMsg += id => uploads.Add("ok " + id);
+        NetworkAvatarManager.avaUpLoadErrorMsg += (e, id) => uploads.Add(e + " " + id);
     }
 
     public override void Dispose()
     {
-        NetworkAvatarManager.avaUpLoadSuccessMsg -= onUploaded;
-        NetworkAvatarManager.avaUpLoadErrorMsg -= onUploadError;
         base.Dispose();
         http.Dispose();
     }

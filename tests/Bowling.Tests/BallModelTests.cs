@@ -1,4 +1,3 @@
-using System.Reflection;
 using Models;
 using UnityEngine;
 using Xunit;
@@ -6,11 +5,7 @@ using Xunit;
 /// <summary>Job 14: a ball's shop and player values turned into the physics ball's mass, inertia and centre of mass.</summary>
 public class BallModelTests : GameTest
 {
-    public BallModelTests()
-    {
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
-    }
+    public BallModelTests() => LoadGameData();
 
     public override void Dispose()
     {

@@ -14,7 +14,6 @@ public class BilliardsOnlineTests : OnlineGameTest
     {
         // The billiards build of the game: its config cache is kept under its own game type.
         Connector.curent_game_type = GAME_TYPE.GT_Billiards;
-        PlayerPrefs.SetInt("DO_RESET_CONFIG", 1);
         Config(PARSER_WORK.P_ACHIV, new Dictionary<int, mdl_Achievement_Date>());
         Config(PARSER_WORK.P_ROOM, new Dictionary<int, mdl_Room_Date> { [3] = new mdl_Room_Date { r_id = 3, r_bet = 50 } });
     }

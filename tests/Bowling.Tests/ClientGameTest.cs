@@ -1,31 +1,32 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Common;
 using ExitGames.Client.Photon;
 using FSerialize;
 using Managers;
 using Models;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
-/// Base of the start, connect, sign-in and config tests: each test begins as a fresh process would
-/// (the game's static singletons, connection state and static event subscribers cleared), and can
-/// play the server's part for the API check and the config pieces.
+/// Base of the tests that run the game as a client of the server stand-in: each test begins as a fresh process
+/// would (the game's static singletons, connection and player state, and the static events of the connect,
+/// config and sign-in chain cleared), connects, plays the server's part and signs in.
 /// </summary>
 public abstract class ClientGameTest : GameTest
 {
-    protected ClientGameTest()
+    /// <summary>A frame budget for waits that include a connect, which the Photon client runs on a thread of its own.</summary>
+    protected const int ConnectFrames = 20000;
+
+    readonly bool clearEvents;
+
+    /// <param name="clearEvents">false keeps the handlers game classes add once, in their static constructors.</param>
+    protected ClientGameTest(bool clearEvents = true)
     {
-        if (UnityEngine.PlayerHost.ResourcesFolder == null) UnityEngine.PlayerHost.ResourcesFolder = Resources();
+        this.clearEvents = clearEvents;
         ResetStatics();
     }
-
-    static string Resources([CallerFilePath] string file = "") =>
-        Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "../../002_Bowling/Resources"));
 
     public override void Dispose()
     {
@@ -33,51 +34,78 @@ public abstract class ClientGameTest : GameTest
         ResetStatics();
     }
 
-    static void ResetStatics()
+    /// <summary>Clears what a start leaves in statics, as before a new start.</summary>
+    protected void ResetStatics()
     {
-        SetStatic(typeof(Client.Core.Director), "_instance", null);
-        SetStatic(typeof(Client.ResourceSystem.ResourceSystem), "_instance", null);
-        SetStatic(typeof(PlayerManager), "Player", null);
-        SetStatic(typeof(PlayerManager), "_playerAuthorized", false);
-        SetStatic(typeof(Connector), "_server_base", null);
-        SetStatic(typeof(Connector), "_state", Connector.ConnectState.STATE_OFFLINE);
-        SetStatic(typeof(Connector), "cTimeToReconnect", 0f);
-        SetStatic(typeof(Connector), "_isConnecting", false);
+        ResetSingletons();
+        foreach (var t in new[] { typeof(Connector), typeof(ClientSideManager), typeof(ItemBuyHelper) })
+            SetStatic(t, "_instance", null);
+        foreach (var (name, value) in new (string, object)[] { ("_server_base", null), ("peer", null), ("_isConnecting", false),
+            ("cTimeToReconnect", 0f), ("_state", Connector.ConnectState.STATE_OFFLINE) })
+            SetStatic(typeof(Connector), name, value);
         Connector.wasDiscByServer = false;
         Connector.doReconnect = true;
+        SetStatic(typeof(PlayerManager), "Player", null);
+        SetStatic(typeof(PlayerManager), "_playerAuthorized", false);
+        ItemBuyHelper.m_StoreController = null;
+        SetStatic(typeof(ItemBuyHelper), "m_StoreExtensionProvider", null);
+        ItemManager.player_inventory = new mdl_Inventory();
         ConfigManager.IsAllConfigParseDone = false;
-        foreach (Type t in new[] { typeof(Connector), typeof(ConfigManager), typeof(Receiver.PlayerReceiver), typeof(SystemManager), typeof(ClientSideManager) })
-            foreach (EventInfo e in t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                SetStatic(t, e.Name, null);
-    }
-
-    /// <summary>A frame budget for waits that include a connect, which the Photon client runs on a thread of its own.</summary>
-    protected const int ConnectFrames = 20000;
-
-    protected static void ResetStaticsForRestart() { ResetStatics(); }
-
-    protected static void SetStatic(Type type, string name, object value)
-    {
-        type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
-    }
-
-    protected static object GetField(object target, string name)
-    {
-        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    protected List<OperationRequest> RequestsOf(byte code)
-    {
-        lock (Server.Requests) return Server.Requests.Where(r => r.OperationCode == code).ToList();
+        if (clearEvents)
+            ClearEvents(typeof(Connector), typeof(ConfigManager), typeof(Receiver.PlayerReceiver), typeof(SystemManager),
+                typeof(ClientSideManager), typeof(ItemManager));
     }
 
     /// <summary>Starts the server stand-in and the game, and runs frames until the game server is reached.</summary>
     protected void StartConnected()
     {
         StartServer();
-        StartGame(0);
-        Xunit.Assert.True(RunUntil(() => Connector.IsConnected && RequestsOf(4).Count > 0, ConnectFrames));
+        StartGame();
+        Assert.True(RunUntil(() => Connector.IsConnected && Sent(4).Count > 0, ConnectFrames));
     }
+
+    /// <summary>The requests sent on this operation code since the game started.</summary>
+    protected List<OperationRequest> Sent(byte code)
+    {
+        lock (Server.Requests) return Server.Requests.Where(r => r.OperationCode == code).ToList();
+    }
+
+    /// <summary>Runs frames until a request of this code arrives at the server, and returns the last one.</summary>
+    protected OperationRequest WaitSent(byte code, int count = 1)
+    {
+        Assert.True(RunUntil(() => Sent(code).Count >= count, 120), "nothing sent on " + code);
+        return Sent(code).Last();
+    }
+
+    /// <summary>The parameters of the last request of this operation code that reached the server.</summary>
+    protected Dictionary<byte, object> LastRequest(byte code)
+    {
+        PlayerHost.Frames(2);
+        return Sent(code).Last().Parameters;
+    }
+
+    /// <summary>The server sends a reply on the game connection; the game gets it on its next frames.</summary>
+    protected void Send(OperationResponse response)
+    {
+        Server.Connections.Last().SendResponse(response);
+        PlayerHost.Frames(2);
+    }
+
+    protected void Send(EventData e)
+    {
+        Server.SendEvent(e);
+        PlayerHost.Frames(2);
+    }
+
+    /// <summary>A reply as the Photon client hands it to the connected PhotonBase.</summary>
+    protected static void Feed(byte op, params (byte key, object value)[] p) => Connector.server.OnOperationResponse(Reply(op, p));
+
+    /// <summary>A config piece as the server sends it; no data means "unchanged".</summary>
+    static OperationResponse ConfigPiece(PARSER_WORK piece, int version, byte[] data) =>
+        Reply((byte)SERIAL_NUMBERS.CONFIG, (1, CONF_WORK.CW_GET_CF), (2, piece), (3, version), (4, data ?? new byte[0]), (5, data != null));
+
+    protected static void FeedConfig(PARSER_WORK piece, object data) =>
+        Connector.server.OnOperationResponse(ConfigPiece(piece, 1, FastSerialize.Serialize(data)));
 
     /// <summary>
     /// Plays the server's part of the config exchange: accepts the API check, sends the URL line and
@@ -95,9 +123,7 @@ public abstract class ClientGameTest : GameTest
                     return Reply(4, (1, CONF_WORK.CW_GET_URL), (2, "http://127.0.0.1/ava|http://127.0.0.1/rep|a,b|1,2;3,4"), (3, ""));
                 var pw = (PARSER_WORK)req.Parameters[2];
                 var p = piece(pw);
-                return p.data == null
-                    ? Reply(4, (1, CONF_WORK.CW_GET_CF), (2, pw), (3, (int)req.Parameters[3]), (4, new byte[0]), (5, false))
-                    : Reply(4, (1, CONF_WORK.CW_GET_CF), (2, pw), (3, p.version), (4, p.data), (5, true));
+                return ConfigPiece(pw, p.data == null ? (int)req.Parameters[3] : p.version, p.data);
             });
     }
 
@@ -125,24 +151,39 @@ public abstract class ClientGameTest : GameTest
         StartServer();
         AnswerConfig(SignInConfig);
         StartGame(0);
-        Xunit.Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone, ConnectFrames));
+        Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone, ConnectFrames));
     }
 
-    protected static mdl_Player_Data Profile(int id, string pass)
+    protected static byte[] Text(string s) { return Utils.StringCompressor.CompressString(s); }
+
+    /// <summary>The server's successful login or registration reply: the player's profile.</summary>
+    protected static OperationResponse LoggedIn(byte code, mdl_Player_Data player) =>
+        Reply(code, (1, (int)TRANS_ERROR_TYPE.NO_ERROR), (2, player.Serialize()));
+
+    /// <summary>
+    /// Signs in as the game's sign-in does (ClientSideManager.LoginPlayer: a login with a stored account,
+    /// else a guest registration), the server answering the request of that code with the profile.
+    /// </summary>
+    protected void SignIn(byte code, mdl_Player_Data player)
+    {
+        Server.Answer(code, req => LoggedIn(code, player));
+        ClientSideManager._instance.LoginPlayer();
+        Assert.True(RunUntil(() => PlayerManager.isPlayerAuthorized));
+    }
+
+    /// <summary>A profile as the server keeps it.</summary>
+    protected static mdl_Player_Data Account(int id, string pass)
     {
         var player = new mdl_Player_Data { p_ID = id, p_Pass = pass, p_Alias = "Bowler" + id, p_Balance = 250 };
         player.p_Achiv_List.Add(1, new mdl_Achievement(1) { ach_Progress = 0.5f });
         return player;
     }
 
-    protected static Func<OperationRequest, OperationResponse> Success(byte code, mdl_Player_Data player) =>
-        req => Reply(code, (1, (int)TRANS_ERROR_TYPE.NO_ERROR), (2, player.Serialize()));
-
-    protected static void StoreAccount(int id, string pass)
+    /// <summary>An account as an earlier sign-in stored it in PlayerPrefs; returns its profile.</summary>
+    protected static mdl_Player_Data StoreAccount(int id, string pass)
     {
         PlayerPrefs.SetInt("player_id", id);
         PlayerPrefs.SetString("player_psw", pass);
+        return Account(id, pass);
     }
-
-    protected static byte[] Text(string s) { return Utils.StringCompressor.CompressString(s); }
 }

@@ -44,9 +44,9 @@ public class ConfigTests : ClientGameTest
         AnswerConfig(Piece);
         StartGame(0);
         // The daily reward piece marks the last one (emoji) ready too, so all 14 requests are waited for.
-        Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone && RequestsOf(4).Count == 14, ConnectFrames));
+        Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone && Sent(4).Count == 14, ConnectFrames));
 
-        var asked = RequestsOf(4).Where(r => (CONF_WORK)r.Parameters[1] == CONF_WORK.CW_GET_CF).ToList();
+        var asked = Sent(4).Where(r => (CONF_WORK)r.Parameters[1] == CONF_WORK.CW_GET_CF).ToList();
         Assert.Equal(new[] { PARSER_WORK.P_ACHIV, PARSER_WORK.P_ROOM, PARSER_WORK.P_SHOP, PARSER_WORK.P_TURN, PARSER_WORK.P_OIL, PARSER_WORK.p_LOCAL,
             PARSER_WORK.p_SPRIZE, PARSER_WORK.p_QUESTION, PARSER_WORK.p_STYLE, PARSER_WORK.p_STATS, PARSER_WORK.P_DAILY_REWARD, PARSER_WORK.P_EMOJI },
             asked.Select(r => (PARSER_WORK)r.Parameters[2]));
@@ -62,7 +62,7 @@ public class ConfigTests : ClientGameTest
         // Next start: the cached pieces are restored before the server answers, which now reports them unchanged.
         PlayerHost.Quit();
         PlayerHost.Reset();
-        ResetStaticsForRestart();
+        ResetStatics();
         typeof(ConfigManager).GetProperty("AchievementsData").SetValue(null, null);
         typeof(ConfigManager).GetProperty("ShopItems").SetValue(null, null);
         typeof(ConfigManager).GetProperty("GameQuestions").SetValue(null, null);
@@ -72,8 +72,8 @@ public class ConfigTests : ClientGameTest
         StartServer();
         AnswerConfig(piece => (0, null));
         StartGame(0);
-        Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone && RequestsOf(4).Count == 14, ConnectFrames));
-        asked = RequestsOf(4).Where(r => (CONF_WORK)r.Parameters[1] == CONF_WORK.CW_GET_CF).ToList();
+        Assert.True(RunUntil(() => ConfigManager.IsAllConfigParseDone && Sent(4).Count == 14, ConnectFrames));
+        asked = Sent(4).Where(r => (CONF_WORK)r.Parameters[1] == CONF_WORK.CW_GET_CF).ToList();
         Assert.Equal(new[] { 3, 4, 5, 0, 0, 6, 0, 2, 2, 2, 0, 0 }, asked.Select(r => (int)r.Parameters[3]));
         AssertParsed();
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ExitGames.Client.Photon;
-using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -28,7 +27,7 @@ public class ConnectionTests : ClientGameTest
         // The master connection is put aside before it is closed, so its Disconnect is not reported.
         Assert.Equal(new[] { (State.STATE_MASTER_CONNECTED, StatusCode.Connect), (State.STATE_GAME_CONNECTED, StatusCode.Connect) }, statuses);
         Assert.True(connected);
-        var check = RequestsOf(4).Single();
+        var check = Sent(4).Single();
         Assert.Equal(CONF_WORK.CW_GAME_TYPE, check.Parameters[1]);
         Assert.Equal(Connector.Client_API_Version, check.Parameters[2]);
     }
@@ -46,7 +45,7 @@ public class ConnectionTests : ClientGameTest
         {
             // Nothing answers at the configured address; the relay (an empty entry is skipped) has a server.
             config.ServerRelays = ",127.0.0.1:5056";
-            Server = new GameServerStandIn("127.0.0.1:5056", (byte)OperationCodes.MASTER_JOIN, (byte)ParameterCode.SERVER_ADRESS, (byte)ParameterCode.SERVER_TOKEN) { Log = s => { } };
+            StartServer("127.0.0.1:5056");
             StartGame(0);
             Assert.True(RunUntil(() => failedAt.Count > 0, ConnectFrames));
             // The relay is tried only when the 2 s countdown has run out.
@@ -91,16 +90,16 @@ public class ConnectionTests : ClientGameTest
         screen.AddComponent<wrongVersion>();
 
         // The server's answer to the API check, as the Photon client hands it on.
-        Connector.server.OnOperationResponse(Reply(4, (1, CONF_WORK.CW_GAME_TYPE), (2, false), (3, API_faild.AV_SERVER)));
+        Feed(4, (1, CONF_WORK.CW_GAME_TYPE), (2, false), (3, API_faild.AV_SERVER));
         Assert.True(RunUntil(() => Server.Connections.Count == 0));
         Assert.True(screen.GetComponent<Canvas>().enabled);
         Assert.True(screen.GetComponent<GraphicRaycaster>().enabled);
         Assert.False(gate.blur.activeSelf);
-        Assert.DoesNotContain(RequestsOf(4), r => (CONF_WORK)r.Parameters[1] != CONF_WORK.CW_GAME_TYPE);
+        Assert.DoesNotContain(Sent(4), r => (CONF_WORK)r.Parameters[1] != CONF_WORK.CW_GAME_TYPE);
 
         // A client too old for the server brings up the blocking update alert.
         Assert.True(RunUntil(() => Connector.IsConnected, ConnectFrames));
-        Connector.server.OnOperationResponse(Reply(4, (1, CONF_WORK.CW_GAME_TYPE), (2, false), (3, API_faild.AV_CLIENT)));
+        Feed(4, (1, CONF_WORK.CW_GAME_TYPE), (2, false), (3, API_faild.AV_CLIENT));
         Assert.True(gate.blur.activeSelf);
     }
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,12 +8,10 @@ public class DebugPanelTests : GameTest
     public void DebugUiCountsFramesPerSecondAfterWaitingItsInterval()
     {
         // The player's start: MainMenuState.OnEnter calls DebugUI.Init with config's DebugUIEnable (true).
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(Client.ResourceSystem.ResourceSystem).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Program.Start();
         Assert.True(RunUntil(() => Object.FindObjectOfType<DebugUI>() != null));
         var debugUI = Object.FindObjectOfType<DebugUI>();
-        var label = (Text)typeof(DebugUI).GetField("_fpsCaunter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(debugUI);
+        var label = (Text)GetField(debugUI, "_fpsCaunter");
         Assert.True(RunUntil(() => !string.IsNullOrEmpty(label.text), 600));
 
         // The coroutine yields WaitForSeconds(frequency) before each write; a new frequency counts from the next wait on.

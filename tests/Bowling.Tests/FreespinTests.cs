@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Managers;
 using Models;
 using Xunit;
@@ -9,8 +8,8 @@ public class FreespinTests : SocialGameTest
 {
     public FreespinTests()
     {
-        foreach (var f in new[] { "_spinnerData", "_winData" })
-            typeof(FreespinManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        SetStatic(typeof(FreespinManager), "_spinnerData", null);
+        SetStatic(typeof(FreespinManager), "_winData", null);
     }
 
     static mdl_Prize_Data Prize(SHOP_ITEM_TYPE type, int count) => new mdl_Prize_Data { Type = type, Count = count };
@@ -32,7 +31,7 @@ public class FreespinTests : SocialGameTest
             free_spin_prizes = new List<mdl_Prize_Data> { Prize(SHOP_ITEM_TYPE.SIT_COINS, 50) },
             paid_spin_prizes = new List<mdl_Prize_Data> { Prize(SHOP_ITEM_TYPE.SIT_COINS1, 5) },
         };
-        Push(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.UPD_STATE), (2, info.Serialize())));
+        Send(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.UPD_STATE), (2, info.Serialize())));
         Assert.Equal(1, infos);
         Assert.True(FreespinManager.HasFreeTickets());
         Assert.Equal(50, Assert.Single(FreespinManager.GetActualPrizes()).Count);
@@ -40,15 +39,15 @@ public class FreespinTests : SocialGameTest
 
         FreespinManager.Roll();
         Assert.Equal(SpinnerCommand.SPINNER_ROLL, WaitSent(OperationCodes.CC_SPINNER, 2).Parameters[1]);
-        Push(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.ROLL), (2, SpinnerCommandResult.RESULT_OK)));
+        Send(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.ROLL), (2, SpinnerCommandResult.RESULT_OK)));
         var won = new mdl_Win_Data(new[] { Prize(SHOP_ITEM_TYPE.SIT_COINS, 50), Prize(SHOP_ITEM_TYPE.SIT_COINS, 50), Prize(SHOP_ITEM_TYPE.SIT_COINS1, 5) });
-        Push(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.REWARD), (2, won.Serialize())));
+        Send(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.REWARD), (2, won.Serialize())));
         Assert.Equal(1, rewards);
         Assert.Equal(new[] { 50, 50, 5 }, FreespinManager.GetRewards().Select(p => p.Count));
 
         // The free ticket is spent: the paid table applies.
         info.free_tickets = 0;
-        Push(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.UPD_STATE), (2, info.Serialize())));
+        Send(Reply(OperationCodes.CC_SPINNER, (1, SpinnerActionType.UPD_STATE), (2, info.Serialize())));
         Assert.False(FreespinManager.HasTickets());
         Assert.Equal(SHOP_ITEM_TYPE.SIT_COINS1, Assert.Single(FreespinManager.GetActualPrizes()).Type);
     }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Managers;
@@ -10,26 +9,13 @@ public class FriendsTests : SocialGameTest
     readonly List<FriendMsg> alerts = new List<FriendMsg>();
     readonly List<string> invites = new List<string>();
     readonly List<FriendsInviteCodes> answers = new List<FriendsInviteCodes>();
-    readonly FriendMsgEventHandler onAlert;
-    readonly FriendGamesRequest onInvite;
-    readonly FriendsGameAnsver onAnswer;
 
     public FriendsTests()
     {
-        onAlert = m => alerts.Add(m);
-        onInvite = (id, name) => invites.Add(id + ":" + name);
-        onAnswer = (toId, answ, toName, fic, fId) => answers.Add(fic);
-        FriendsManager.friendMSG += onAlert;
-        FriendsManager.newFriendGameRequest += onInvite;
-        FriendsManager.friendRequestAnswer += onAnswer;
-    }
-
-    public override void Dispose()
-    {
-        FriendsManager.friendMSG -= onAlert;
-        FriendsManager.newFriendGameRequest -= onInvite;
-        FriendsManager.friendRequestAnswer -= onAnswer;
-        base.Dispose();
+        ClearEvents(typeof(FriendsManager));
+        FriendsManager.friendMSG += m => alerts.Add(m);
+        FriendsManager.newFriendGameRequest += (id, name) => invites.Add(id + ":" + name);
+        FriendsManager.friendRequestAnswer += (toId, answ, toName, fic, fId) => answers.Add(fic);
     }
 
     [Fact]
@@ -41,7 +27,7 @@ public class FriendsTests : SocialGameTest
         var list = new mdl_Dic_Friends();
         list.mdl_fr_list[5] = new mdl_Friend_Data(5, "Ann", PlayerStatus.STATUS_OFFLINE);
         list.to_me_request_list[8] = new mdl_Request_To_Friend(8, "Bob", 42, "Me", 0);
-        Push(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.GET_MY_FRIENDS), (2, list.Serialize())));
+        Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.GET_MY_FRIENDS), (2, list.Serialize())));
         Assert.Equal(new[] { FriendMsg.F_IS_NEW_REQUEST }, alerts);
         Assert.Equal(TypeOfFriend.FRIENDS, FriendsManager.GetPlayerType(5));
         Assert.Equal(TypeOfFriend.FRIENDS_REQUESTS, FriendsManager.GetPlayerType(8));
@@ -56,9 +42,9 @@ public class FriendsTests : SocialGameTest
         Assert.Equal(new object[] { 8, 9 }, sent.Select(r => r.Parameters[2]));
         Assert.Equal(FriendMsg.F_IS_EXIST, alerts.Last());
 
-        Push(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.ADD_TO_FRIENDS_FROM), (2, new mdl_Request_To_Friend(42, "Me", 9, "Cid", 0).Serialize())));
+        Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.ADD_TO_FRIENDS_FROM), (2, new mdl_Request_To_Friend(42, "Me", 9, "Cid", 0).Serialize())));
         Assert.Equal(TypeOfFriend.SENT_REQUESTS, FriendsManager.GetPlayerType(9));
-        Push(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.SEND_STATUS), (2, 5), (3, PlayerStatus.STATUS_ONLINE)));
+        Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.SEND_STATUS), (2, 5), (3, PlayerStatus.STATUS_ONLINE)));
         Assert.Equal(PlayerStatus.STATUS_ONLINE, FriendsManager.GetFriend(5).status);
     }
 
@@ -71,13 +57,13 @@ public class FriendsTests : SocialGameTest
         Assert.Equal(new object[] { FriendsWorkType.INV_TO_GAME, 5, 3, 100 }, new[] { 1, 2, 3, 4 }.Select(k => req.Parameters[(byte)k]));
 
         for (int i = 0; i < 2; i++)
-            Push(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.INV_TO_GAME), (2, 7), (3, "Dan"), (4, 3), (5, 42), (6, "Me"), (7, 100 + i)));
+            Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.INV_TO_GAME), (2, 7), (3, "Dan"), (4, 3), (5, 42), (6, "Me"), (7, 100 + i)));
         Assert.Equal(new[] { "7:Dan", "7:Dan" }, invites);
         var invite = Assert.Single(FriendsManager.InviteGames.invite_games);
         Assert.Equal(101, invite.bet);
         Assert.Equal(TypeOfFriend.CALLING_TO_ME, FriendsManager.GetPlayerType(7));
 
-        Push(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.SET_INV_TO_GAME), (2, 42), (3, 1), (4, "Me"), (5, FriendsInviteCodes.OK_YES), (6, 7)));
+        Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.SET_INV_TO_GAME), (2, 42), (3, 1), (4, "Me"), (5, FriendsInviteCodes.OK_YES), (6, 7)));
         Assert.Empty(FriendsManager.InviteGames.invite_games);
         Assert.Equal(FriendsInviteCodes.OK_YES, Assert.Single(answers));
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +8,7 @@ public class GameHistoryTests : GameTest
 {
     public GameHistoryTests()
     {
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+        LoadGameData();
         GameParams.gameTypePl = GameType.ONE_PLAYER;
         GameParams.gameType = GAME_TYPE.GT_Bowling;
     }

@@ -15,7 +15,7 @@ public class HotSplitsTests : OnlineGameTest
     [Fact]
     public void HotSplitsGamePlaysAWaveAndEndsWithStatistics()
     {
-        Connect();
+        StartConnected();
         HotSplitsInfo.splitID = null;
         // The scene's split-game component, pointed at the lane object (whose lane the player does not build,
         // so its switch to the split lane stops part way; the session info heard the start first).

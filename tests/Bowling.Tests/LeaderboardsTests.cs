@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using FSerialize;
@@ -13,22 +12,12 @@ public class LeaderboardsTests : SocialGameTest
     List<mdl_Leaderboard> board, top;
     Leaderboard boardType;
     RATING_TYPE boardTime, topTime;
-    readonly LeaderBoardLoadEventHandler onBoard;
-    readonly TopLeaderBoardLoadEventHandler onTop;
 
     public LeaderboardsTests()
     {
-        onBoard = (l, t, p) => { board = l; boardType = t; boardTime = p; };
-        onTop = (l, p) => { top = l; topTime = p; };
-        LeadeboardManager.leaderboardLoad += onBoard;
-        LeadeboardManager.topLeaderboardLoad += onTop;
-    }
-
-    public override void Dispose()
-    {
-        LeadeboardManager.leaderboardLoad -= onBoard;
-        LeadeboardManager.topLeaderboardLoad -= onTop;
-        base.Dispose();
+        ClearEvents(typeof(LeadeboardManager));
+        LeadeboardManager.leaderboardLoad += (l, t, p) => { board = l; boardType = t; boardTime = p; };
+        LeadeboardManager.topLeaderboardLoad += (l, p) => { top = l; topTime = p; };
     }
 
     [Fact]
@@ -41,7 +30,7 @@ public class LeaderboardsTests : SocialGameTest
         Assert.Equal(RATING_GET.TG_TOP_TYPE, req.Parameters[1]);
         Assert.Equal(Leaderboard.top_game_3, req.Parameters[2]);
         Assert.Equal(RATING_TYPE.RT_7D_TIME, req.Parameters[3]);
-        Push(Reply(OperationCodes.CC_LEADERBOARD, (1, RATING_GET.TG_TOP_TYPE), (2, Leaderboard.top_game_3),
+        Send(Reply(OperationCodes.CC_LEADERBOARD, (1, RATING_GET.TG_TOP_TYPE), (2, Leaderboard.top_game_3),
             (3, StringCompressor.CompressString("7,Ann,290,250|9,Bob,0,0|12,Cid,240,180")), (4, RATING_TYPE.RT_7D_TIME)));
         Assert.Equal((Leaderboard.top_game_3, RATING_TYPE.RT_7D_TIME), (boardType, boardTime));
         Assert.Equal(new[] { "Ann", "Bob", "Cid" }, board.Select(b => b.lb_alias));
@@ -51,7 +40,7 @@ public class LeaderboardsTests : SocialGameTest
 
         LeadeboardManager.GetTopPlayer(RATING_TYPE.RT_1D_TIME);
         Assert.Equal(RATING_GET.TG_TOP_PLY, WaitSent(OperationCodes.CC_LEADERBOARD, 2).Parameters[1]);
-        Push(Reply(OperationCodes.CC_LEADERBOARD, (1, RATING_GET.TG_TOP_PLY), (2, new byte[0]), (3, RATING_TYPE.RT_1D_TIME)));
+        Send(Reply(OperationCodes.CC_LEADERBOARD, (1, RATING_GET.TG_TOP_PLY), (2, new byte[0]), (3, RATING_TYPE.RT_1D_TIME)));
         Assert.Empty(top);
         Assert.Equal(RATING_TYPE.RT_1D_TIME, topTime);
     }
@@ -82,7 +71,7 @@ public class LeaderboardsTests : SocialGameTest
         Assert.Equal(5, PlayerPrefs.GetInt("arch_1__progress"));
 
         var fromServer = new Dictionary<int, mdl_Achievement> { { 2, new mdl_Achievement(2) { ach_Progress = 25f } } };
-        Push(Reply(OperationCodes.CC_ACHIVEMENT, (1, FastSerialize.Serialize(fromServer)), (2, ACHIVEMENT_SEND_DATA.ASD_GET_ALL)));
+        Send(Reply(OperationCodes.CC_ACHIVEMENT, (1, FastSerialize.Serialize(fromServer)), (2, ACHIVEMENT_SEND_DATA.ASD_GET_ALL)));
         Assert.Equal(25f, PlayerManager.getAchivList()[2].ach_Progress);
     }
 }

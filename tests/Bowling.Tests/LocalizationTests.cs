@@ -1,18 +1,12 @@
 using System;
-using System.Reflection;
-using Client.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class LocalizationTests : GameTest
 {
-    public LocalizationTests()
-    {
-        // TxtLoader's static constructor reads the localization asset from the scene's DataObject.
-        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
-    }
+    // TxtLoader's static constructor reads the localization asset from the scene's DataObject.
+    public LocalizationTests() => LoadGameData();
 
     [Fact]
     public void LocationTextFillsItsLabelFromTheLocalizationTableOnEnable()

@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Bowling.GUI;
-using Client.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : GameTest
 {
-    public MenuTests()
-    {
-        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
-    }
+    public MenuTests() => LoadGameData();
 
     static FloatingMenu BuildMenu(IEnumerable<Type> windowTypes)
     {
@@ -28,20 +22,7 @@ public class MenuTests : GameTest
         menu.navigationmanager = nav;
         menu.floatingRenderCamera = new GameObject("RenderCamera").AddComponent<Camera>();
         menu.windows = new List<FloatinMenuWnd>();
-        foreach (var type in windowTypes)
-        {
-            var canvas = new GameObject(type.Name + "Canvas");
-            canvas.AddComponent<Canvas>();
-            canvas.AddComponent<GraphicRaycaster>();
-            var window = new GameObject(type.Name);
-            window.transform.SetParent(canvas.transform);
-            var wnd = (FloatinMenuWnd)window.AddComponent(type);
-            wnd.label = type.Name;
-            wnd.OnEnab = new UnityEngine.Events.UnityEvent();
-            wnd.OnDis = new UnityEngine.Events.UnityEvent();
-            wnd.floatingMenu = menu;
-            menu.windows.Add(wnd);
-        }
+        foreach (var type in windowTypes) SceneUI.AddWindow(menu, type);
         return menu;
     }
 

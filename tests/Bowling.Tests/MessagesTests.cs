@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using FSerialize;
@@ -10,23 +9,13 @@ public class MessagesTests : SocialGameTest
 {
     int boxLoaded;
     readonly List<mdl_Message> pushed = new List<mdl_Message>();
-    readonly Action onBox;
-    readonly GetOneMessage onOne;
 
     public MessagesTests()
     {
         MessengerManager.message_box = new mdl_Message_Box();
-        onBox = () => boxLoaded++;
-        onOne = m => pushed.Add(m);
-        MessengerManager.msg_resiver += onBox;
-        MessengerManager.one_msg_resiver += onOne;
-    }
-
-    public override void Dispose()
-    {
-        MessengerManager.msg_resiver -= onBox;
-        MessengerManager.one_msg_resiver -= onOne;
-        base.Dispose();
+        ClearEvents(typeof(MessengerManager));
+        MessengerManager.msg_resiver += () => boxLoaded++;
+        MessengerManager.one_msg_resiver += m => pushed.Add(m);
     }
 
     static mdl_Message Msg(int id) => new mdl_Message(id, "h" + id, "t", "", MSGW_TYPE.MT_ALARM, "2020-01-01");
@@ -42,11 +31,11 @@ public class MessagesTests : SocialGameTest
 
         var box = new mdl_Message_Box();
         for (int i = 1; i <= 12; i++) box.msg_list.Add(Msg(i));
-        Push(Reply(OperationCodes.CC_MSG_WORK, (1, MSG_GAME_WORK.MSW_GET_MSG), (2, box.Serialize())));
+        Send(Reply(OperationCodes.CC_MSG_WORK, (1, MSG_GAME_WORK.MSW_GET_MSG), (2, box.Serialize())));
         Assert.Equal(1, boxLoaded);
         Assert.Equal(Enumerable.Range(3, 10), MessengerManager.message_box.msg_list.Select(m => m.id));
 
-        Push(Reply(OperationCodes.CC_MSG_WORK, (1, MSG_GAME_WORK.MSW_ONE), (2, Msg(13).Serialize())));
+        Send(Reply(OperationCodes.CC_MSG_WORK, (1, MSG_GAME_WORK.MSW_ONE), (2, Msg(13).Serialize())));
         Assert.Equal("h13", Assert.Single(pushed).hdr);
         Assert.Equal(Enumerable.Range(4, 10), MessengerManager.message_box.msg_list.Select(m => m.id));
     }
@@ -62,7 +51,7 @@ public class MessagesTests : SocialGameTest
         Assert.Equal(MSG_GAME_WORK.MGW_SET_SETTING, req.Parameters[1]);
         Assert.Equal(1, req.Parameters[2]);
         Assert.Equal(MSGW_SETT.MS_PUSH, req.Parameters[3]);
-        Push(Reply(OperationCodes.CC_MSG_WORK, (1, MSG_GAME_WORK.MGW_SET_SETTING), (2, 1), (3, MSGW_SETT.MS_PUSH), (4, true)));
+        Send(Reply(OperationCodes.CC_MSG_WORK, (1, MSG_GAME_WORK.MGW_SET_SETTING), (2, 1), (3, MSGW_SETT.MS_PUSH), (4, true)));
 
         // The whole set, as the profile now holds it: parameter 1, push slot = index 4.
         PlayerManager.SetAllMsgSetting();

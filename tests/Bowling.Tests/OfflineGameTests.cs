@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +8,7 @@ public class OfflineGameTests : GameTest
 
     public OfflineGameTests()
     {
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+        LoadGameData();
         GameParams.setGameModeSubmode(GameModes.FUN, GameSubMode.MODE1);
         GameParams.gameTypePl = GameType.ONE_PLAYER;
         GameParams.gameType = GAME_TYPE.GT_Bowling;

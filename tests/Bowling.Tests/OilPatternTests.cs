@@ -1,15 +1,10 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Job 13: oil patterns parsed into the lane's oil map, its texture, the saved oil file and oil to friction.</summary>
 public class OilPatternTests : GameTest
 {
-    public OilPatternTests()
-    {
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
-    }
+    public OilPatternTests() => LoadGameData();
 
     public override void Dispose()
     {

@@ -14,143 +14,6 @@ using UnityEngine;
 using Utils;
 using Xunit;
 
-/// <summary>
-/// A started game connected to the server stand-in, with a guest signed in the way the offline popup
-/// does it (ClientSideManager.LoginPlayer, the server answering the registration). Statics that outlive
-/// a test (singletons, static events holding handlers of destroyed objects) are cleared first.
-/// </summary>
-public abstract class SignedInGameTest : GameTest
-{
-    protected SignedInGameTest()
-    {
-        ClearStatics(typeof(PlayerReceiver), typeof(ItemManager), typeof(ConfigManager));
-        SetStatic(typeof(Client.Core.Director), "_instance", null);
-        SetStatic(typeof(Connector), "_server_base", null);   // the last test's connection
-        SetStatic(typeof(Connector), "_state", Connector.ConnectState.STATE_OFFLINE);
-        SetStatic(typeof(PlayerManager), "Player", null);
-        SetStatic(typeof(PlayerManager), "_playerAuthorized", false);
-        SetStatic(typeof(ItemBuyHelper), "m_StoreController", null);
-        SetStatic(typeof(ItemBuyHelper), "m_StoreExtensionProvider", null);
-        ItemManager.player_inventory = new mdl_Inventory();
-    }
-
-    protected static void SetStatic(Type t, string name, object value) =>
-        t.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, value);
-
-    /// <summary>Removes every handler from the static events of the given types.</summary>
-    protected static void ClearStatics(params Type[] types)
-    {
-        foreach (var t in types)
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType) && t.GetEvent(f.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
-                    f.SetValue(null, null);
-    }
-
-    protected static T Make<T>(GameObject parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    protected static Button MakeButton(GameObject parent)
-    {
-        var b = Make<Button>(parent);
-        Make<Text>(b.gameObject);
-        return b;
-    }
-
-    /// <summary>
-    /// The popup controller of the menu canvas, as the scene holds it: a root for popups, a blur, and the
-    /// popup prefabs the given setup fills in.
-    /// </summary>
-    protected static PopupController Popups(Action<PopupController> prefabs)
-    {
-        var canvas = new GameObject("MenuCanvas", typeof(Canvas), typeof(GraphicRaycaster));
-        var go = new GameObject("Popups");
-        go.SetActive(false);
-        go.transform.SetParent(canvas.transform);
-        var pc = go.AddComponent<PopupController>();
-        pc.PopupList = new List<IPopup>();
-        pc.root = new GameObject("root");
-        pc.blur = new GameObject("blur");
-        pc.menu = UnityEngine.Object.FindObjectOfType<FloatingMenu>();
-        prefabs(pc);
-        go.SetActive(true);
-        return pc;
-    }
-
-    /// <summary>A popup prefab object: inactive, with a RectTransform.</summary>
-    protected static T PopupPrefab<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
-
-    /// <summary>The buy popup with the parts its Init fills, as its prefab holds them.</summary>
-    protected static PopupBuy BuyPopup()
-    {
-        var p = Make<PopupBuy>();
-        p.txt = Make<Text>(p.gameObject);
-        p.btnYes = MakeButton(p.gameObject); p.btnNo = MakeButton(p.gameObject);
-        p.Chips = Make<Image>(p.gameObject); p.Coins = Make<Image>(p.gameObject); p.priceLabel = Make<Text>(p.gameObject);
-        p.shoes = Make<LoadDLCIconuGUI>(p.gameObject); p.balls = Make<LoadDLCIconuGUI>(p.gameObject); p.gloves = Make<LoadDLCIconuGUI>(p.gameObject);
-        p.silver = new GameObject(); p.gold = new GameObject(); p.rackspot = new GameObject();
-        p.pins = new List<LoadDLCIconuGUI>();
-        return p;
-    }
-
-    /// <summary>The bought popup's prefab.</summary>
-    protected static void BoughtPrefab(PopupController pc)
-    {
-        var p = pc.bougthPopup = PopupPrefab<PopupBought>();
-        p.txt = Make<Text>(p.gameObject); p.txt1 = Make<Text>(p.gameObject);
-        p.btnOk = MakeButton(p.gameObject); p.btnYes = MakeButton(p.gameObject); p.btnNo = MakeButton(p.gameObject);
-        p.withArsenal = Make<Transform>(p.gameObject).gameObject; p.withoutArsenal = Make<Transform>(p.gameObject).gameObject;
-        p.pack = new GameObject(); p.coins = new GameObject(); p.chips = new GameObject(); p.rackspot = new GameObject();
-        p.shoes = Make<LoadDLCIconuGUI>(p.gameObject); p.balls = Make<LoadDLCIconuGUI>(p.gameObject); p.gloves = Make<LoadDLCIconuGUI>(p.gameObject);
-        p.pins = new List<LoadDLCIconuGUI>();
-    }
-
-    /// <summary>A reply as the Photon client hands it to the connected PhotonBase.</summary>
-    protected static void Feed(byte op, params (byte key, object value)[] p) => Connector.server.OnOperationResponse(Reply(op, p));
-
-    /// <summary>A config piece as the server sends it.</summary>
-    protected static void FeedConfig(PARSER_WORK piece, object data) =>
-        Feed((byte)SERIAL_NUMBERS.CONFIG, (1, CONF_WORK.CW_GET_CF), (2, piece), (3, 1), (4, FastSerialize.Serialize(data)), (5, true));
-
-    protected List<OperationRequest> Sent(byte op)
-    {
-        lock (Server.Requests) return Server.Requests.Where(r => r.OperationCode == op).ToList();
-    }
-
-    protected static mdl_Player_Data Profile() =>
-        (mdl_Player_Data)typeof(PlayerManager).GetField("Player", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-
-    protected static mdl_Player_Data NewPlayer() => new mdl_Player_Data
-    {
-        p_ID = 77, p_Pass = "pw", p_Alias = "Guest", p_Balance = 500, p_Balance1 = 20, p_Level = 2, cur_level = 2,
-        isTutorialComplete = true, p_StatPoints = 3, p_Strength = 10, p_Speed = 10, p_Smartness = 10,
-    };
-
-    /// <summary>Starts and connects the game, loads the given shop, and signs the guest in.</summary>
-    protected void StartSignedIn(mdl_Player_Data player = null, List<mdl_Shop_Item> shop = null)
-    {
-        StartServer();
-        StartGame();
-        Assert.True(RunUntil(() => Connector.IsConnected));
-        FeedConfig(PARSER_WORK.P_ACHIV, new Dictionary<int, mdl_Achievement_Date>());
-        FeedConfig(PARSER_WORK.P_SHOP, shop ?? new List<mdl_Shop_Item>());
-        player ??= NewPlayer();
-        Server.Answer((byte)SERIAL_NUMBERS.PLAYER_REGISTR, r => Reply((byte)SERIAL_NUMBERS.PLAYER_REGISTR,
-            (1, (int)TRANS_ERROR_TYPE.NO_ERROR), (2, player.Serialize())));
-        ClientSideManager._instance.LoginPlayer();
-        Assert.True(RunUntil(() => PlayerManager.isPlayerAuthorized));
-    }
-}
-
 public class ProfileTests : SignedInGameTest
 {
     [Fact]
@@ -235,5 +98,24 @@ public class ProfileTests : SignedInGameTest
         Assert.Equal(new[] { (40f, 2.5f) }, stashes);
         Assert.Equal((40f, 2.5f), (PlayerManager.stackedCoins, PlayerManager.stackedChips));
         Assert.Equal(new List<int> { 8, 9 }, PlayerManager.friendsList);
+    }
+
+    [Fact]
+    public void StatPointsSpentAreAskedOfTheServerAndItsAnswerRaisesTheStats()
+    {
+        StartSignedIn();   // 3 stat points, 10 in each stat
+        int stats = 0;
+        PlayerReceiver.plyStatChanged += () => stats++;
+
+        PlayerManager.increaseStat(PlayerStatAction.PS_ADD, 1f, 2f, 0f);
+        PlayerHost.Frames(3);
+        Assert.Equal(new object[] { PlayerStatAction.PS_ADD, 1f, 2f, 0f }, new[] { 1, 2, 3, 4 }.Select(k => Sent(29).Single().Parameters[(byte)k]));
+        Feed((byte)SERIAL_NUMBERS.STATISTICS, (1, PlayerStatAction.PS_ADD), (2, 1f), (3, 2f), (4, 0f));
+        Assert.Equal((11f, 12f, 10f, 0f), (Profile().p_Strength, Profile().p_Speed, Profile().p_Smartness, Profile().p_StatPoints));
+        Assert.Equal(1, stats);
+
+        // With no points left an answer changes nothing.
+        Feed((byte)SERIAL_NUMBERS.STATISTICS, (1, PlayerStatAction.PS_ADD), (2, 0f), (3, 0f), (4, 1f));
+        Assert.Equal((10f, 0f, 1), (Profile().p_Smartness, Profile().p_StatPoints, stats));
     }
 }

@@ -12,7 +12,7 @@ public class QuestsTests : SocialGameTest
     public QuestsTests()
     {
         QuestManager.active_quest = null;
-        typeof(QuestManager).GetField("questUpdated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        SetStatic(typeof(QuestManager), "questUpdated", null);
     }
 
     static T Part<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
@@ -31,7 +31,7 @@ public class QuestsTests : SocialGameTest
     }
 
     void ServerQuest(int id, QuestStatus status, float progress = 0f) =>
-        Push(Reply(OperationCodes.QUEST, (1, QuestActionType.UPD_STATE), (2, new mdl_Procotol_Quest_Model
+        Send(Reply(OperationCodes.QUEST, (1, QuestActionType.UPD_STATE), (2, new mdl_Procotol_Quest_Model
         {
             quest_id = id, quest_status = status, quest_progress = progress,
             quest_title = "Roll%ntwo strikes", quest_reward = "100 coins", reward_text = "Reward"

@@ -75,4 +75,52 @@ public class ReplayNetworkTests : SocialGameTest
         Assert.Equal(new byte[] { 1, 2, 3, 250 }, loaded[0]);
         Assert.Null(loaded[1]);
     }
+
+    [Fact]
+    public void ReplayIsSharedAndLoadedByItsHashAndSharedReplaysAreListed()
+    {
+        Connect();
+        // The share manager the connector adds, pointed at the local server as a setting would.
+        var share = Connector.shr_worker;
+        foreach (var (field, page) in new[] { ("upload_url", "upload.php"), ("show_url", "show.php"), ("getinfo_url", "getinfo.php") })
+            typeof(NetworkShareReplayManager).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(share, http.Root + page);
+        http.Answers["/upload.php"] = Encoding.UTF8.GetBytes("REP:ab12");
+        http.Answers["/show.php"] = new byte[] { 5, 6, 7, 200 };
+        http.Answers["/getinfo.php"] = Encoding.UTF8.GetBytes("42|2024-05-01|fb9|3|2|300|ab12" + Environment.NewLine + "8|2024-05-02||0|1|250|cd34");
+        string hash = null; byte[] replay = null; List<mdl_Shared_Replay_Info> infos = null;
+        Action<string> onShared = h => { hash = h; share.TryLoadReplay(h); };   // as the share window does
+        ReplayLoadEventHandler onReplay = b => replay = b;
+        ReplayInfoLoaded onInfo = l => infos = l;
+        NetworkShareReplayManager.replay_share_ok += onShared;
+        NetworkShareReplayManager.replay_load_ok += onReplay;
+        NetworkShareReplayManager.replay_info_loaded += onInfo;
+        try
+        {
+            share.ShareReplayToServer(42, "pw", new byte[] { 5, 6, 7, 200 }, "fb9", NetworkShareReplayManager.Replay_TYpe.RT_IS_FRAME, 0, 0);
+            http.WaitAnswered();
+            Assert.True(RunUntil(() => hash != null));
+            Assert.Equal("ab12", hash);
+            http.WaitAnswered();
+            Assert.True(RunUntil(() => replay != null));
+            Assert.Equal(new byte[] { 5, 6, 7, 200 }, replay);
+            var (path, body) = http.Requests[0];
+            Assert.Equal("/upload.php", path);
+            foreach (var field in new[] { "u", "p", "fb_id", "type", "score", "split_id", "r" }) Assert.Matches("name=\"?" + field + "\"?[;\r]", body);
+            Assert.Contains("\u0005\u0006\u0007\u00c8", body);
+            Assert.Equal("/show.php?h=ab12", http.Requests[1].path);
+
+            share.GetLastSharedReplay(2);
+            http.WaitAnswered();
+            Assert.True(RunUntil(() => infos != null));
+            Assert.Equal("/getinfo.php?a=1&n=2", http.Requests[2].path);
+            Assert.Equal(new[] { (42, "fb9", 3, NetworkShareReplayManager.Replay_TYpe.RT_IS_FRAME, 300, "ab12"), (8, "", 0, NetworkShareReplayManager.Replay_TYpe.RT_IS_GAME, 250, "cd34") },
+                infos.Select(i => (i.user_id, i.fb_id, i.split_id, i.r_type, i.score, i.replay_hash)));
+        }
+        finally
+        {
+            NetworkShareReplayManager.replay_share_ok -= onShared;
+            NetworkShareReplayManager.replay_load_ok -= onReplay;
+            NetworkShareReplayManager.replay_info_loaded -= onInfo;
+        }
+    }
 }

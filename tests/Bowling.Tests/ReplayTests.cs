@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Models;
 using UnityEngine;
 using Xunit;
@@ -10,8 +9,7 @@ public class ReplayTests : GameTest
 {
     public ReplayTests()
     {
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+        LoadGameData();
         GameParams.setGameModeSubmode(GameModes.FUN, GameSubMode.MODE1);
         GameParams.gameTypePl = GameType.ONE_PLAYER;
         GameParams.gameType = GAME_TYPE.GT_Bowling;

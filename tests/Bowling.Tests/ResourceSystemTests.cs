@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using Client.Core;
 using Client.ResourceSystem;
 using UnityEngine;
 using Xunit;
@@ -13,8 +11,6 @@ public class ResourceSystemTests : GameTest
 
     public ResourceSystemTests()
     {
-        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(ResourceSystem).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ResourceSystem.Instance.OnResourceSystemInited += inited.Add;
         ResourceSystem.Instance.OnLoadOperationPing += pings.Add;
     }

@@ -14,16 +14,6 @@ public class ScrollViewTests : GameTest
 {
     const string RowPath = "Assets\\Resources\\UI\\Row.prefab";
 
-    static void Set(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(field);
-    }
-
     static RectTransform Rect(string name, Transform parent, Vector2 size)
     {
         var rt = new GameObject(name).AddComponent<RectTransform>();
@@ -40,13 +30,13 @@ public class ScrollViewTests : GameTest
         go.SetActive(false);
         var view = go.AddComponent<T>();
         var vp = Rect("Viewport", go.transform, viewport);
-        Set(view, "_viewport", vp);
-        Set(view, "_mask", vp);
-        Set(view, "_content", Rect("Content", vp, Vector2.zero));
-        Set(view, "_dragArea", Rect("DragArea", go.transform, viewport).gameObject.AddComponent<UIDragAreaView>());
-        Set(view, "_scrollVerticalDirection", vertical);
-        Set(view, "_scrollHorizontalDirection", horizontal);
-        Set(view, "_cellPrefabs", new[] { new UIScrollCellPrefab { key = "row", prefabPath = path } });
+        SetField(view, "_viewport", vp);
+        SetField(view, "_mask", vp);
+        SetField(view, "_content", Rect("Content", vp, Vector2.zero));
+        SetField(view, "_dragArea", Rect("DragArea", go.transform, viewport).gameObject.AddComponent<UIDragAreaView>());
+        SetField(view, "_scrollVerticalDirection", vertical);
+        SetField(view, "_scrollHorizontalDirection", horizontal);
+        SetField(view, "_cellPrefabs", new[] { new UIScrollCellPrefab { key = "row", prefabPath = path } });
         return view;
     }
 
@@ -88,14 +78,14 @@ public class ScrollViewTests : GameTest
 
     static void Drag(UIScrollView view, Vector2 from, params Vector2[] path)
     {
-        var area = (UIDragAreaView)typeof(UIScrollView).GetField("_dragArea", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        var area = (UIDragAreaView)GetField(view, "_dragArea");
         ((IBeginDragHandler)area).OnBeginDrag(At(from.x, from.y));
         foreach (var p in path) ((IDragHandler)area).OnDrag(At(p.x, p.y));
         ((IEndDragHandler)area).OnEndDrag(At(path.Last().x, path.Last().y));
     }
 
     static Vector2 ContentPos(UIScrollView view) =>
-        ((RectTransform)typeof(UIScrollView).GetField("_content", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).anchoredPosition;
+        ((RectTransform)GetField(view, "_content")).anchoredPosition;
 
     static ChallengeRewardsWindow RewardsWindow(string path)
     {
@@ -105,7 +95,7 @@ public class ScrollViewTests : GameTest
         var scroll = View<UIDynamicScrollView>(new Vector2(548, 400), UIScrollView.VerticalDirection.TopToBottom, UIScrollView.HorizontalDirection.None, path);
         scroll.transform.SetParent(window.transform, false);
         scroll.gameObject.SetActive(true);
-        Set(rewards, "_rewardScroll", scroll);
+        SetField(rewards, "_rewardScroll", scroll);
         var infoType = typeof(ChallengeRewardsWindow).GetNestedType("ChallengeCellVisualInfo", BindingFlags.NonPublic);
         var infos = Array.CreateInstance(infoType, 4);
         for (int i = 0; i < 4; i++)
@@ -115,7 +105,7 @@ public class ScrollViewTests : GameTest
             infoType.GetField("FrameColor").SetValue(info, new Color(i / 4f, 0, 0));
             infos.SetValue(info, i);
         }
-        Set(rewards, "_visualInfo", infos);
+        SetField(rewards, "_visualInfo", infos);
         return rewards;
     }
 
@@ -132,18 +122,18 @@ public class ScrollViewTests : GameTest
         var pool = (IScrollViewPool)ResourceSystemScrollPool.InstanceForCurrentScene();
         var cells = Pooled<ChallengeRewardCell>(pool, path, 4, new Vector2(548, 190), cell =>
         {
-            Set(cell, "_lblTitle", cell.gameObject.AddComponent<Text>());
-            Set(cell, "_frames", new[] { new GameObject("Frame").AddComponent<Image>() });
-            Set(cell, "_lblRewardMessage", new GameObject("Message").AddComponent<Text>());
+            SetField(cell, "_lblTitle", cell.gameObject.AddComponent<Text>());
+            SetField(cell, "_frames", new[] { new GameObject("Frame").AddComponent<Image>() });
+            SetField(cell, "_lblRewardMessage", new GameObject("Message").AddComponent<Text>());
         });
         var window = RewardsWindow(path);
         window.gameObject.SetActive(true); // as ChallengeMainWindow opens it, then hands it the room's rewards
         window.SetupRewards(new List<mdl_Procotol_Challenge_Place_Reward> { Place(5, 10), Place(1, 500), Place(3, 100), Place(2, 250), Place(4, 50) });
 
-        var view = (UIDynamicScrollView)typeof(ChallengeRewardsWindow).GetField("_rewardScroll", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+        var view = (UIDynamicScrollView)GetField(window, "_rewardScroll");
         var shown = Enumerable.Range(0, 5).Select(i => (ChallengeRewardCell)view.GetCellForIndex(i)).ToArray();
         Assert.Null(shown[4]); // only places 1-3 and one row for the rest
-        string Title(ChallengeRewardCell c) => ((Text)typeof(ChallengeRewardCell).GetField("_lblTitle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).text;
+        string Title(ChallengeRewardCell c) => ((Text)GetField(c, "_lblTitle")).text;
         Assert.Equal(new[] { "Place 1", "Place 2", "Place 3", "Others" }, shown.Take(4).Select(Title));
         Assert.Equal(new[] { 0f, -190f, -380f, -570f }, shown.Take(4).Select(c => ((RectTransform)c.transform).anchoredPosition.y));
         Assert.Equal(new Vector2(548, 124), ((RectTransform)shown[3].transform).sizeDelta);
@@ -196,7 +186,7 @@ public class ScrollViewTests : GameTest
         const string tilePath = "Assets\\Resources\\UI\\Tile.prefab";
         Pooled<UIScrollViewCell>(pool, tilePath, 30, new Vector2(100, 100));
         var grid = View<UIDynamicGridView>(new Vector2(300, 400), UIScrollView.VerticalDirection.TopToBottom, UIScrollView.HorizontalDirection.None, tilePath);
-        Set(grid, "_gridSize", 3);
+        SetField(grid, "_gridSize", 3);
         grid.gameObject.SetActive(true);
         var tiles = new Rows { Count = 30 };
         grid.Setup(tiles, tiles);
@@ -239,7 +229,7 @@ public class ScrollViewTests : GameTest
 
         // Without elasticity the content cannot be pulled past the top.
         view.ScrollToIndex(0);
-        Set(view, "_elasticity", 0f);
+        SetField(view, "_elasticity", 0f);
         Drag(view, new Vector2(0, 100), new Vector2(0, 55), new Vector2(0, 10));
         Assert.Equal(Vector2.zero, ContentPos(view));
 
@@ -247,7 +237,7 @@ public class ScrollViewTests : GameTest
         const string pagePath = "Assets\\Resources\\UI\\Page.prefab";
         Pooled<UIScrollViewCell>(pool, pagePath, 12, new Vector2(200, 200));
         var pager = View<UIDynamicScrollView>(new Vector2(300, 200), UIScrollView.VerticalDirection.None, UIScrollView.HorizontalDirection.LeftToRight, pagePath);
-        Set(pager, "_cellSnapping", true);
+        SetField(pager, "_cellSnapping", true);
         pager.gameObject.SetActive(true);
         var pages = new Rows { Count = 10 };
         pager.Setup(pages, pages);

@@ -16,7 +16,7 @@ public class ServerTimeTests : ClientGameTest
         StartGame(0);
 
         Assert.True(RunUntil(() => received > 0, ConnectFrames));
-        Assert.Equal(SYSTEM.DATETIME, RequestsOf((byte)OperationCode.SYSTEM)[0].Parameters[1]);
+        Assert.Equal(SYSTEM.DATETIME, Sent((byte)OperationCode.SYSTEM)[0].Parameters[1]);
         Assert.True(Managers.ConfigManager.IsAllConfigParseDone);
         Assert.Equal(serverNow, SystemManager.GetServerTime());
         // The client's clock runs an hour ahead of the server's; the corrected time follows the server.

@@ -17,16 +17,13 @@ public class SignInTests : ClientGameTest
     [Fact]
     public void LoginWithStoredAccountLoadsAndCachesProfile()
     {
-        StoreAccount(77, "secret");
+        var account = StoreAccount(77, "secret");
         var logins = new List<(int, string)>();
         PlayerReceiver.plyLoginSuccessfully += (id, pass) => logins.Add((id, pass));
         StartConnectedWithConfig();
-        Server.Answer(2, Success(2, Profile(77, "secret")));
+        SignIn(2, account);
 
-        ClientSideManager._instance.LoginPlayer();
-        Assert.True(RunUntil(() => PlayerManager.isPlayerAuthorized));
-
-        var login = RequestsOf(2).Single();
+        var login = Sent(2).Single();
         Assert.Equal(77, login.Parameters[1]);
         Assert.Equal("secret", login.Parameters[2]);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, login.Parameters[3]);
@@ -38,7 +35,7 @@ public class SignInTests : ClientGameTest
         var cached = FastSerialize.DeserializeFomStr<mdl_Player_Data>(PlayerPrefs.GetString(PlayerManager.cashed_player));
         Assert.Equal("Bowler77", cached.p_Alias);
         // Signed in, the client asks for the player's inventory.
-        Assert.True(RunUntil(() => RequestsOf(18).Count > 0));
+        Assert.True(RunUntil(() => Sent(18).Count > 0));
     }
 
     [Fact]
@@ -49,14 +46,14 @@ public class SignInTests : ClientGameTest
         PlayerReceiver.plyLoginUnSuccessfully += failures.Add;
         StartConnectedWithConfig();
         Server.Answer(2, req => Reply(2, (1, (int)TRANS_ERROR_TYPE.ERROR_ID)));
-        Server.Answer(3, Success(3, Profile(78, "fresh")));
+        Server.Answer(3, req => LoggedIn(3, Account(78, "fresh")));
 
         // The guest button of the offline window starts the sign-in.
         new GameObject("PopupOffline").AddComponent<PopupOffline>().PlayAsAGuest();
         Assert.True(RunUntil(() => PlayerManager.isPlayerAuthorized));
 
         Assert.Equal(new[] { (int)TRANS_ERROR_TYPE.ERROR_ID }, failures);
-        var guest = RequestsOf(3).Single();
+        var guest = Sent(3).Single();
         Assert.Equal("FREE", guest.Parameters[1]);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, guest.Parameters[6]);
         Assert.Equal(78, ClientSideManager.userId);
@@ -67,7 +64,7 @@ public class SignInTests : ClientGameTest
     [Fact]
     public void PushTokenIsSentOnceAfterSignIn()
     {
-        StoreAccount(77, "secret");
+        var account = StoreAccount(77, "secret");
         StartConnectedWithConfig();
         new GameObject("Notification").AddComponent<Notification>();
         PlayerHost.Frames(2);
@@ -76,13 +73,12 @@ public class SignInTests : ClientGameTest
             .GetField("TokenReceived", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
         tokenReceived(null, new TokenReceivedEventArgs("device-token"));
         PlayerHost.Frames(5);
-        Assert.Empty(RequestsOf(20));
+        Assert.Empty(Sent(20));
 
-        Server.Answer(2, Success(2, Profile(77, "secret")));
-        ClientSideManager._instance.LoginPlayer();
-        Assert.True(RunUntil(() => RequestsOf(20).Count > 0));
+        SignIn(2, account);
+        Assert.True(RunUntil(() => Sent(20).Count > 0));
         PlayerHost.Frames(30);
-        var sent = RequestsOf(20).Single();
+        var sent = Sent(20).Single();
         Assert.Equal(OTHER_SENDER_INDEX.OSI_ANDROID_TOKEN, sent.Parameters[1]);
         Assert.Equal("device-token", sent.Parameters[2]);
     }

@@ -1,69 +1,30 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
 /// <summary>
-/// Base of the social-feature tests: the game started and connected to the server stand-in, the player
-/// signed in as a login reply leaves it, and the server's part played through its recorded requests.
+/// Base of the social-feature tests: the game connected to the server stand-in, the player taken as signed in
+/// (with a profile cached by an earlier session, where given), and small web servers for the HTTP parts.
 /// </summary>
-public abstract class SocialGameTest : GameTest
+public abstract class SocialGameTest : ClientGameTest
 {
-    protected SocialGameTest()
-    {
-        if (PlayerHost.ResourcesFolder == null) PlayerHost.ResourcesFolder = Resources();
-        // Statics that outlive the engine objects of an earlier test.
-        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        foreach (var t in new[] { typeof(Client.Core.Director), typeof(Connector), typeof(ClientSideManager), typeof(ItemBuyHelper) })
-            t.GetField("_instance", all).SetValue(null, null);
-        foreach (var (name, value) in new (string, object)[] { ("_server_base", null), ("peer", null), ("_isConnecting", false),
-            ("wasDiscByServer", false), ("cTimeToReconnect", 0f), ("_state", Connector.ConnectState.STATE_OFFLINE) })
-            typeof(Connector).GetField(name, all).SetValue(null, value);
-        typeof(Managers.PlayerManager).GetField("Player", all).SetValue(null, null);
-    }
-
-    static string Resources([CallerFilePath] string file = "") =>
-        Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "../../002_Bowling/Resources"));
-
-    /// <summary>Starts the server and the game and runs until the game server is connected.</summary>
-    /// <summary>A given profile is the one cached in PlayerPrefs by an earlier sign-in, which the game loads at start.</summary>
+    /// <summary>Connects; a given profile is the one an earlier sign-in cached in PlayerPrefs, which the game loads at start.</summary>
     protected void StartConnected(bool authorized = true, Models.mdl_Player_Data cached = null)
     {
         if (cached != null) PlayerPrefs.SetString(Managers.PlayerManager.cashed_player, FSerialize.FastSerialize.SerializeToStr(cached));
-        StartServer();
-        StartGame(10);
-        if (!RunUntil(() => Connector.IsConnected)) throw new InvalidOperationException("not connected");
+        base.StartConnected();
         Managers.PlayerManager.isPlayerAuthorized = authorized;
     }
 
-    /// <summary>The requests sent on this operation code since the game started.</summary>
-    protected List<OperationRequest> Sent(byte code)
-    {
-        lock (Server.Requests) return Server.Requests.Where(r => r.OperationCode == code).ToList();
-    }
-
-    /// <summary>Runs frames until a request of this code arrives at the server, and returns the last one.</summary>
-    protected OperationRequest WaitSent(byte code, int count = 1)
-    {
-        if (!RunUntil(() => Sent(code).Count >= count, 120)) throw new InvalidOperationException("nothing sent on " + code);
-        return Sent(code).Last();
-    }
-
-    /// <summary>Hands the reply to the game as the Photon client does (inside the Connector's service).</summary>
-    protected void Push(OperationResponse response)
-    {
-        Server.Connections.Last().SendResponse(response);
-        PlayerHost.Frames(3);
-    }
+    /// <summary>Send, by the name the DLC tests use.</summary>
+    protected void Push(OperationResponse response) => Send(response);
 
     /// <summary>A tiny local HTTP server on a free port: records each request and answers with the body its path maps to.</summary>
     protected sealed class LocalHttp : IDisposable

@@ -1,6 +1,4 @@
-using System.Reflection;
 using Bowling.GUI;
-using Client.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,8 +7,7 @@ public class TutorialTests : GameTest
 {
     public TutorialTests()
     {
-        typeof(Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+        LoadGameData();
         // As Connector.OnConnectorAwake sets it up: the avatar loader the player cards call.
         Connector.ava_worker = new GameObject("Avatars").AddComponent<Managers.NetworkAvatarManager>();
         Connector.ava_worker.Init();

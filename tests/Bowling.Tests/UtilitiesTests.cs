@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Client.Core;
 using UnityEngine;
 using Xunit;
@@ -8,11 +7,6 @@ using ZalveTra;
 
 public class UtilitiesTests : GameTest
 {
-    static void ResetStatic(System.Type type, string field)
-    {
-        type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     [Fact]
     public void DHelpClassHashesUtf16AndSplitsNumbers()
     {
@@ -27,7 +21,6 @@ public class UtilitiesTests : GameTest
     [Fact]
     public void DirectorSchedulerRunsOnceAndRepeatedActionsAsFramesPass()
     {
-        ResetStatic(typeof(Director), "_instance");
         var scheduler = Director.Instance.GlobalScheduler;
         int once = 0, repeated = 0, failing = 0;
         System.Action onceAction = () => once++;
@@ -49,19 +42,19 @@ public class UtilitiesTests : GameTest
     [Fact]
     public void ProjectConfigurationPrefersTheSavedCopyOverTheResource()
     {
-        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        SetStatic(typeof(ProjectConfiguration), "_instance", null);
         Assert.Equal("127.0.0.1:5055", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
         Assert.True(ProjectConfiguration.Instance.ConfigurationData.CopyLocalBundles);
 
         ProjectConfiguration.Instance.ConfigurationData.ServerAdress = "127.0.0.1:6000";
         ProjectConfiguration.Instance.SaveConfig();
-        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        SetStatic(typeof(ProjectConfiguration), "_instance", null);
         Assert.Equal("127.0.0.1:6000", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
 
         ProjectConfiguration.Instance.ResaveLocalConfigFromResources();
-        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        SetStatic(typeof(ProjectConfiguration), "_instance", null);
         Assert.Equal("127.0.0.1:5055", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
-        ResetStatic(typeof(ProjectConfiguration), "_instance");
+        SetStatic(typeof(ProjectConfiguration), "_instance", null);
     }
 
     [Fact]
@@ -82,8 +75,7 @@ public class UtilitiesTests : GameTest
     [Fact]
     public void UguiHelperFormatsCountsAndPrices()
     {
-        ResetStatic(typeof(Director), "_instance");
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+        LoadGameData();
 
         Assert.Equal("12 M", UGUIHelper.KiloFormat(12345678));
         Assert.Equal("1.5 M", UGUIHelper.KiloFormat(1500000));

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using FSerialize;
 using Managers;
@@ -9,22 +8,12 @@ public class VotingTests : SocialGameTest
 {
     readonly List<bool> sended = new List<bool>();
     List<mdl_GameVote> loaded;
-    readonly Action<bool> onSended;
-    readonly Action<List<mdl_GameVote>> onLoaded;
 
     public VotingTests()
     {
-        onSended = b => sended.Add(b);
-        onLoaded = l => loaded = l;
-        VotingManager.voteIsSended += onSended;
-        VotingManager.voteIsLoaded += onLoaded;
-    }
-
-    public override void Dispose()
-    {
-        VotingManager.voteIsSended -= onSended;
-        VotingManager.voteIsLoaded -= onLoaded;
-        base.Dispose();
+        ClearEvents(typeof(VotingManager));
+        VotingManager.voteIsSended += b => sended.Add(b);
+        VotingManager.voteIsLoaded += l => loaded = l;
     }
 
     [Fact]
@@ -37,13 +26,13 @@ public class VotingTests : SocialGameTest
         Assert.Equal(3, req.Parameters[2]);
         Assert.Equal(7, req.Parameters[3]);
         Assert.Equal("yes", req.Parameters[4]);
-        Push(Reply(OperationCodes.CC_VOTING, (1, VOTING_ACTION.VOTING), (2, true)));
+        Send(Reply(OperationCodes.CC_VOTING, (1, VOTING_ACTION.VOTING), (2, true)));
         Assert.Equal(new[] { true }, sended);
 
         VotingManager.GetVote();
         Assert.Equal(VOTING_ACTION.GET, WaitSent(OperationCodes.CC_VOTING, 2).Parameters[1]);
         var votes = new List<mdl_GameVote> { new mdl_GameVote { questionGroup = 3, questionID = 7, answer = "yes" } };
-        Push(Reply(OperationCodes.CC_VOTING, (1, VOTING_ACTION.GET), (2, FastSerialize.Serialize(votes))));
+        Send(Reply(OperationCodes.CC_VOTING, (1, VOTING_ACTION.GET), (2, FastSerialize.Serialize(votes))));
         Assert.Equal("yes", Assert.Single(loaded).answer);
         Assert.Equal(7, loaded[0].questionID);
     }

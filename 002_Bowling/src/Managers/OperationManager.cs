@@ -869,9 +869,9 @@ namespace Managers
                     {
                         if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)1))
                         {
-                            // Key 1 is a PlayerStatAction. PS_ALL also passes the action itself
+                            // Key 1 is a PlayerStatAction. PS_ADD and PS_REMOVE also pass the action itself
                             // on, along with three floats from keys 2 to 4.
-                            if ((PlayerStatAction)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == PlayerStatAction.PS_ALL)
+                            if ((PlayerStatAction)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == PlayerStatAction.PS_ADD || (PlayerStatAction)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == PlayerStatAction.PS_REMOVE)
                             {
                                 PlayerManager._Returned_StatsResult((PlayerStatAction)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1],
                                     (float)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2], (float)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3],

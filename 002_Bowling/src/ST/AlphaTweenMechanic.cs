@@ -9,7 +9,7 @@ namespace ST
 	/// Graphic's colour alpha.
 	/// </summary>
 	[Serializable]
-	public class AlphaTweenMechanic : BaseTweenMechanic
+	public class AlphaTweenMechanic : ValueTweenMechanic<float>
 	{
 		[SerializeField]
 		private float _from = 0f;
@@ -18,48 +18,39 @@ namespace ST
 
 		private CanvasGroup _group;
 		private Graphic _graphic;
-		private float _initial;
 
 		protected override void Init()
 		{
 			_group = workingTarget.GetComponent<CanvasGroup>();
 			_graphic = workingTarget.GetComponent<Graphic>();
-			_initial = GetAlpha();
-		}
-
-		protected override void ResetInternalState()
-		{
-			SetAlpha(_initial);
-		}
-
-		protected override void UpdateProgress(float progress)
-		{
-			ApplyProgress(progress);
+			base.Init();
 		}
 
 		protected override void ApplyProgress(float progress)
 		{
-			SetAlpha(Mathf.Lerp(_from, _to, progress));
+			Value = Mathf.Lerp(_from, _to, progress);
 		}
 
-		private float GetAlpha()
+		protected override float Value
 		{
-			if (_group != null)
-				return _group.alpha;
-			return _graphic != null ? _graphic.color.a : 1f;
-		}
-
-		private void SetAlpha(float alpha)
-		{
-			if (_group != null)
+			get
 			{
-				_group.alpha = alpha;
+				if (_group != null)
+					return _group.alpha;
+				return _graphic != null ? _graphic.color.a : 1f;
 			}
-			else if (_graphic != null)
+			set
 			{
-				Color color = _graphic.color;
-				color.a = alpha;
-				_graphic.color = color;
+				if (_group != null)
+				{
+					_group.alpha = value;
+				}
+				else if (_graphic != null)
+				{
+					Color color = _graphic.color;
+					color.a = value;
+					_graphic.color = color;
+				}
 			}
 		}
 	}

@@ -8,7 +8,7 @@ namespace ST
 	/// Changes the colour of the target's Graphic from _from to _to.
 	/// </summary>
 	[Serializable]
-	public class ColorTweenMechanic : BaseTweenMechanic
+	public class ColorTweenMechanic : ValueTweenMechanic<Color>
 	{
 		[SerializeField]
 		private Color _from = Color.white;
@@ -16,27 +16,18 @@ namespace ST
 		private Color _to = Color.white;
 
 		private Graphic _graphic;
-		private Color _initial;
+
+		protected override Color Value { get { return _graphic.color; } set { _graphic.color = value; } }
 
 		protected override void Init()
 		{
 			_graphic = workingTarget.GetComponent<Graphic>();
-			_initial = _graphic.color;
-		}
-
-		protected override void ResetInternalState()
-		{
-			_graphic.color = _initial;
-		}
-
-		protected override void UpdateProgress(float progress)
-		{
-			ApplyProgress(progress);
+			base.Init();
 		}
 
 		protected override void ApplyProgress(float progress)
 		{
-			_graphic.color = Color.Lerp(_from, _to, progress);
+			Value = Color.Lerp(_from, _to, progress);
 		}
 	}
 }

@@ -8,31 +8,16 @@ namespace ST
 	/// back before that.
 	/// </summary>
 	[Serializable]
-	public class EnableTweenMechanic : BaseTweenMechanic
+	public class EnableTweenMechanic : ValueTweenMechanic<bool>
 	{
 		[SerializeField]
 		private bool _enable = true;
 
-		private bool _initial;
-
-		protected override void Init()
-		{
-			_initial = workingTarget.gameObject.activeSelf;
-		}
-
-		protected override void ResetInternalState()
-		{
-			workingTarget.gameObject.SetActive(_initial);
-		}
-
-		protected override void UpdateProgress(float progress)
-		{
-			ApplyProgress(progress);
-		}
+		protected override bool Value { get { return workingTarget.gameObject.activeSelf; } set { workingTarget.gameObject.SetActive(value); } }
 
 		protected override void ApplyProgress(float progress)
 		{
-			workingTarget.gameObject.SetActive(progress >= 1f ? _enable : !_enable);
+			Value = progress >= 1f ? _enable : !_enable;
 		}
 	}
 }

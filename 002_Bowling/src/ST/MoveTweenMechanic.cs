@@ -8,7 +8,7 @@ namespace ST
 	/// it had at init.
 	/// </summary>
 	[Serializable]
-	public class MoveTweenMechanic : BaseTweenMechanic
+	public class MoveTweenMechanic : ValueTweenMechanic<Vector2>
 	{
 		[SerializeField]
 		private ChangeType _changeType = ChangeType.Absolutely;
@@ -17,27 +17,12 @@ namespace ST
 		[SerializeField]
 		private Vector2 _to = Vector2.zero;
 
-		private Vector2 _initial;
-
-		protected override void Init()
-		{
-			_initial = workingTarget.anchoredPosition;
-		}
-
-		protected override void ResetInternalState()
-		{
-			workingTarget.anchoredPosition = _initial;
-		}
-
-		protected override void UpdateProgress(float progress)
-		{
-			ApplyProgress(progress);
-		}
+		protected override Vector2 Value { get { return workingTarget.anchoredPosition; } set { workingTarget.anchoredPosition = value; } }
 
 		protected override void ApplyProgress(float progress)
 		{
 			Vector2 value = Vector2.Lerp(_from, _to, progress);
-			workingTarget.anchoredPosition = _changeType == ChangeType.Relatively ? _initial + value : value;
+			Value = _changeType == ChangeType.Relatively ? _initial + value : value;
 		}
 	}
 }

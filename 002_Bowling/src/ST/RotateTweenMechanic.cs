@@ -8,7 +8,7 @@ namespace ST
 	/// it had at init.
 	/// </summary>
 	[Serializable]
-	public class RotateTweenMechanic : BaseTweenMechanic
+	public class RotateTweenMechanic : ValueTweenMechanic<Vector3>
 	{
 		[SerializeField]
 		private ChangeType _changeType = ChangeType.Absolutely;
@@ -17,27 +17,12 @@ namespace ST
 		[SerializeField]
 		private Vector3 _to = Vector3.zero;
 
-		private Vector3 _initial;
-
-		protected override void Init()
-		{
-			_initial = workingTarget.localEulerAngles;
-		}
-
-		protected override void ResetInternalState()
-		{
-			workingTarget.localEulerAngles = _initial;
-		}
-
-		protected override void UpdateProgress(float progress)
-		{
-			ApplyProgress(progress);
-		}
+		protected override Vector3 Value { get { return workingTarget.localEulerAngles; } set { workingTarget.localEulerAngles = value; } }
 
 		protected override void ApplyProgress(float progress)
 		{
 			Vector3 value = Vector3.Lerp(_from, _to, progress);
-			workingTarget.localEulerAngles = _changeType == ChangeType.Relatively ? _initial + value : value;
+			Value = _changeType == ChangeType.Relatively ? _initial + value : value;
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace ST
 	/// Scales the target from _from to _to; Relatively multiplies the scale it had at init.
 	/// </summary>
 	[Serializable]
-	public class ScaleTweenMechanic : BaseTweenMechanic
+	public class ScaleTweenMechanic : ValueTweenMechanic<Vector3>
 	{
 		[SerializeField]
 		private ChangeType _changeType = ChangeType.Absolutely;
@@ -16,27 +16,12 @@ namespace ST
 		[SerializeField]
 		private Vector3 _to = Vector3.one;
 
-		private Vector3 _initial;
-
-		protected override void Init()
-		{
-			_initial = workingTarget.localScale;
-		}
-
-		protected override void ResetInternalState()
-		{
-			workingTarget.localScale = _initial;
-		}
-
-		protected override void UpdateProgress(float progress)
-		{
-			ApplyProgress(progress);
-		}
+		protected override Vector3 Value { get { return workingTarget.localScale; } set { workingTarget.localScale = value; } }
 
 		protected override void ApplyProgress(float progress)
 		{
 			Vector3 value = Vector3.Lerp(_from, _to, progress);
-			workingTarget.localScale = _changeType == ChangeType.Relatively ? Vector3.Scale(_initial, value) : value;
+			Value = _changeType == ChangeType.Relatively ? Vector3.Scale(_initial, value) : value;
 		}
 	}
 }
