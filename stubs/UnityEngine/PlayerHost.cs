@@ -368,6 +368,7 @@ namespace UnityEngine
             foreach (var c in src.components)
             {
                 var n = (Component)Activator.CreateInstance(c.GetType(), true);
+                FillSerialized(n, 0); // what the copy below cannot copy (an event's listeners) starts empty, not null
                 g.Attach(n);
                 map[c] = n;
             }
