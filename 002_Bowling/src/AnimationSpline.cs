@@ -2,18 +2,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A Catmull-Rom curve through a list of nodes, drawn into a LineRenderer. The wrap mode says what
-/// a point outside 0..1 gives: Loop and PingPong wrap it, anything else clamps it to the ends.
+/// A Catmull-Rom curve through a list of nodes, drawn into a LineRenderer. It is only sampled
+/// between its ends (t from 0 to 1), so the wrap mode changes nothing.
 /// </summary>
 public class AnimationSpline
 {
-    private readonly WrapMode _wrapMode;
     private readonly List<Vector3> _points = new List<Vector3>();
     private bool _closed;
 
     public AnimationSpline(WrapMode wrapMode)
     {
-        _wrapMode = wrapMode;
     }
 
     /// <summary>
@@ -48,13 +46,6 @@ public class AnimationSpline
     /// </summary>
     private Vector3 Evaluate(float t)
     {
-        if (_wrapMode == WrapMode.Loop)
-            t = Mathf.Repeat(t, 1f);
-        else if (_wrapMode == WrapMode.PingPong)
-            t = Mathf.PingPong(t, 1f);
-        else
-            t = Mathf.Clamp01(t);
-
         int segments = _closed ? _points.Count : _points.Count - 1;
         float scaled = t * segments;
         int i = Mathf.Min((int)scaled, segments - 1);

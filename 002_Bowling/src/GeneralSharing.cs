@@ -1,14 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Shares the game's invitation text through the device's share sheet; where there is none, the
-/// text goes to the log.
+/// Shares the game's invitation through the device's share sheet; where there is none, the request
+/// goes to the log.
 /// </summary>
 public class GeneralSharing : MonoBehaviour
 {
     private static GeneralSharing _instance;
-
-    public string shareText;
 
     public static GeneralSharing instance
     {
@@ -20,13 +18,8 @@ public class GeneralSharing : MonoBehaviour
         }
     }
 
-    void Awake()
-    {
-        _instance = this;
-    }
-
     public void OnShareSimpleText()
     {
-        Debug.Log("Share: " + shareText);
+        Debug.Log("Share: no share sheet on this device");
     }
 }

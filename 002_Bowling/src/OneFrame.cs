@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,17 +29,17 @@ public class OneFrame
     /// </summary>
     public OneFrame(byte[] data)
     {
-        int objects = data[0];
         int sounds = data[1];
         int at = 2;
-        for (int i = 0; i < objects; i++)
+        for (int i = 0; i < data[0]; i++, at += OBJECT_SIZE)
         {
-            obj_id.Add(data[at++]);
-            positions.Add(ReadVector3(data, ref at));
-            rotations.Add(new Quaternion(ReadFloat(data, ref at), ReadFloat(data, ref at), ReadFloat(data, ref at), ReadFloat(data, ref at)));
+            obj_id.Add(data[at]);
+            positions.Add(ReplayManager.vector3Deserialize(data[(at + 1)..(at + 13)]));
+            rotations.Add(ReplayManager.quaternionDeserialize(data[(at + 13)..(at + OBJECT_SIZE)]));
         }
-        ball_velocty = ReadVector3(data, ref at);
-        ball_omega = ReadVector3(data, ref at);
+        ball_velocty = ReplayManager.vector3Deserialize(data[at..(at + 12)]);
+        ball_omega = ReplayManager.vector3Deserialize(data[(at + 12)..(at + BALL_SIZE)]);
+        at += BALL_SIZE;
         for (int i = 0; i < sounds; i++)
         {
             SoundEvent evt = new SoundEvent();
@@ -72,14 +71,15 @@ public class OneFrame
         data[0] = (byte)obj_id.Count;
         data[1] = (byte)sndEvents.Count;
         int at = 2;
-        for (int i = 0; i < obj_id.Count; i++)
+        for (int i = 0; i < obj_id.Count; i++, at += OBJECT_SIZE)
         {
-            data[at++] = (byte)obj_id[i];
-            WriteFloats(data, ref at, positions[i].x, positions[i].y, positions[i].z);
-            WriteFloats(data, ref at, rotations[i].x, rotations[i].y, rotations[i].z, rotations[i].w);
+            data[at] = (byte)obj_id[i];
+            ReplayManager.serializeVector3(positions[i]).CopyTo(data, at + 1);
+            ReplayManager.serializeQuaternion(rotations[i]).CopyTo(data, at + 13);
         }
-        WriteFloats(data, ref at, ball_velocty.x, ball_velocty.y, ball_velocty.z);
-        WriteFloats(data, ref at, ball_omega.x, ball_omega.y, ball_omega.z);
+        ReplayManager.serializeVector3(ball_velocty).CopyTo(data, at);
+        ReplayManager.serializeVector3(ball_omega).CopyTo(data, at + 12);
+        at += BALL_SIZE;
         foreach (SoundEvent evt in sndEvents)
         {
             data[at++] = (byte)evt.objType;
@@ -88,26 +88,5 @@ public class OneFrame
             data[at++] = evt.sound_id;
         }
         return data;
-    }
-
-    private static Vector3 ReadVector3(byte[] data, ref int at)
-    {
-        return new Vector3(ReadFloat(data, ref at), ReadFloat(data, ref at), ReadFloat(data, ref at));
-    }
-
-    private static float ReadFloat(byte[] data, ref int at)
-    {
-        float value = BitConverter.ToSingle(data, at);
-        at += 4;
-        return value;
-    }
-
-    private static void WriteFloats(byte[] data, ref int at, params float[] values)
-    {
-        foreach (float value in values)
-        {
-            BitConverter.GetBytes(value).CopyTo(data, at);
-            at += 4;
-        }
     }
 }

@@ -2,14 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface IYandexAppMetrica
-{
-    void ReportEvent(string message);
-    void ReportEvent(string message, IDictionary<string, object> parameters);
-    void SetUserProfileID(string userProfileID);
-}
-
-public class AppMetrica : IYandexAppMetrica
+public class AppMetrica
 {
     public static readonly AppMetrica Instance = new AppMetrica();
 

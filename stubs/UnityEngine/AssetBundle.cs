@@ -1,33 +1,24 @@
-// Stand-in for the Unity engine (UnityEngine): asset bundles. A bundle holds the bytes of the file it came from; a plain file holds no assets.
-using System.Collections.Generic;
+// Stand-in for the Unity engine (UnityEngine): asset bundles. A bundle is named after the file it came from and holds no assets.
 using System.IO;
 
 namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        private static readonly List<AssetBundle> loaded = new List<AssetBundle>();
-        public byte[] bytes { get; private set; }
-
-        internal static AssetBundle FromBytes(string path, byte[] data)
-        {
-            var b = new AssetBundle { name = Path.GetFileName(path), bytes = data };
-            lock (loaded) loaded.Add(b);
-            return b;
-        }
+        internal static AssetBundle Named(string path) { return new AssetBundle { name = Path.GetFileName(path) }; }
 
         /// <summary>Null when no file is at the path.</summary>
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            return FromBytes(path, File.ReadAllBytes(path));
+            return Named(path);
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
 
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { lock (loaded) loaded.Clear(); }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
 
-        public void Unload(bool unloadAllLoadedObjects) { lock (loaded) loaded.Remove(this); }
+        public void Unload(bool unloadAllLoadedObjects) { }
 
         public string[] GetAllAssetNames() { return new string[0]; }
 

@@ -99,18 +99,7 @@ namespace UnityEngine
             return default;
         }
 
-        public static GameObject Find(string name)
-        {
-            string[] path = name.TrimStart('/').Split('/');
-            foreach (var g in Engine.objects.ToArray())
-            {
-                if (g.destroyed || !g.activeInHierarchy || g.name != path[0]) continue;
-                if (path.Length == 1) return g;
-                var t = g._transform.Find(string.Join("/", path.Skip(1)));
-                if (t != null && t.go.activeInHierarchy) return t.go;
-            }
-            return null;
-        }
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
 
         public void SendMessage(string methodName, object value = null)
         {

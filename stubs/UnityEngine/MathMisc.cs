@@ -14,12 +14,8 @@ namespace UnityEngine
         public static int Abs(int v) => Math.Abs(v);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
-        public static float Min(params float[] v) { float m = v.Length > 0 ? v[0] : 0; foreach (float f in v) if (f < m) m = f; return m; }
-        public static int Min(params int[] v) { int m = v.Length > 0 ? v[0] : 0; foreach (int f in v) if (f < m) m = f; return m; }
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Max(params float[] v) { float m = v.Length > 0 ? v[0] : 0; foreach (float f in v) if (f > m) m = f; return m; }
-        public static int Max(params int[] v) { int m = v.Length > 0 ? v[0] : 0; foreach (int f in v) if (f > m) m = f; return m; }
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
@@ -43,9 +39,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        // int: max excluded (min if max <= min); float: both ends included
+        // max excluded (min if max <= min)
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-        public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next(0, 0x1000001) / (double)0x1000000);
     }
 
     public struct Rect
@@ -56,8 +51,6 @@ namespace UnityEngine
         public static Rect zero => new Rect(0, 0, 0, 0);
         public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
         public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-        public Vector2 min => new Vector2(xMin, yMin);
-        public Vector2 max => new Vector2(xMax, yMax);
         public float xMin => Math.Min(x, x + width);
         public float yMin => Math.Min(y, y + height);
         public float xMax => Math.Max(x, x + width);
@@ -100,14 +93,13 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time)); }
+        // Keys in time order, as the engine keeps them; a new curve has none and gives 0.
+        public Keyframe[] keys = new Keyframe[0];
         // Cubic Hermite between the two keys around t; clamped outside the keys.
         public float Evaluate(float t)
         {
@@ -125,7 +117,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Hash128 : IEquatable<Hash128>
+    public struct Hash128
     {
         ulong hi, lo;
         // 32 hex digits; a shorter or bad string yields the digits read so far.
@@ -141,7 +133,6 @@ namespace UnityEngine
         }
         public static bool operator ==(Hash128 a, Hash128 b) => a.hi == b.hi && a.lo == b.lo;
         public static bool operator !=(Hash128 a, Hash128 b) => !(a == b);
-        public bool Equals(Hash128 o) => this == o;
         public override bool Equals(object o) => o is Hash128 h && this == h;
         public override int GetHashCode() => HashCode.Combine(hi, lo);
         public override string ToString() => hi.ToString("x16") + lo.ToString("x16");

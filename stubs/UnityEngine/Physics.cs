@@ -31,22 +31,19 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
         public CollisionDetectionMode collisionDetectionMode;
 
-        // VelocityChange and Impulse change the velocity at once; Force and Acceleration need a physics step, and none runs.
+        // VelocityChange changes the velocity at once; the other modes need a physics step, and none runs.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
             sleeping = false;
             if (mode == ForceMode.VelocityChange) velocity += force;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
         }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
             sleeping = false;
             if (mode == ForceMode.VelocityChange) angularVelocity += torque;
-            else if (mode == ForceMode.Impulse) angularVelocity += new Vector3(Div(torque.x, inertiaTensor.x), Div(torque.y, inertiaTensor.y), Div(torque.z, inertiaTensor.z));
         }
-        static float Div(float a, float b) => b == 0 ? 0 : a / b;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Vector3 worldCenterOfMass => transform.position + transform.rotation * centerOfMass;
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
@@ -96,10 +93,7 @@ namespace UnityEngine
         public ContactPoint[] contacts = new ContactPoint[0];
     }
 
-    public struct JointLimits
-    {
-        public float min, max;
-    }
+    public struct JointLimits { }
 
     public class Joint : Component
     {

@@ -31,14 +31,9 @@ namespace UnityEngine
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { set => SetTextureOffset("_MainTex", value); }
         public void SetColor(string name, Color c) => props[Shader.PropertyToID(name)] = c;
-        public void SetColor(int id, Color c) => props[id] = c;
-        public void SetFloat(string name, float v) => props[Shader.PropertyToID(name)] = v;
         public void SetFloat(int id, float v) => props[id] = v;
         public void SetInt(int id, int v) => props[id] = (float)v;
-        public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
-        public float GetFloat(int id) => Get(id, 0f);
         public void SetTexture(string name, Texture t) => props[Shader.PropertyToID(name)] = t;
-        public void SetTexture(int id, Texture t) => props[id] = t;
         public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
         public void SetTextureOffset(string name, Vector2 v) => props[Shader.PropertyToID(name + "_ST_Offset")] = v;
     }
@@ -74,7 +69,6 @@ namespace UnityEngine
         // The pixels are cleared to the new size.
         public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color32[Math.Max(0, width * height)]; return true; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         // Plain own layout: width and height (little-endian int32), then RGBA bytes row by row from the bottom.
         public byte[] EncodeToPNG()
         {
@@ -89,7 +83,7 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect, textureRect;
+        public Rect textureRect;
     }
 
     public sealed class Font : Object { }

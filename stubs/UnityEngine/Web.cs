@@ -97,7 +97,7 @@ namespace UnityEngine
         public void LoadImageIntoTexture(Texture2D tex) { WebImage.CopyInto(WebImage.Decode(bytes), tex); }
 
         /// <summary>The body as a bundle (null when the request failed).</summary>
-        public AssetBundle assetBundle => isDone && Answer.error == null ? AssetBundle.FromBytes(url, Answer.data) : null;
+        public AssetBundle assetBundle => isDone && Answer.error == null ? AssetBundle.Named(url) : null;
 
         public void Dispose() { if (!task.IsCompleted) cancel.Cancel(); }
     }

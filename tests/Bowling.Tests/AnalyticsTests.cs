@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Bowling.GUI;
 using Common;
 using Models;
 using UnityEngine;
@@ -10,27 +6,12 @@ using Xunit;
 
 public class AnalyticsTests : SignedInGameTest
 {
-    static readonly mdl_Shop_Item Ball = new mdl_Shop_Item { itm_id = 101, itm_name = "Comet", i_type = SHOP_ITEM_TYPE.SIT_BALL, cost_type = COST_TYPE.CT_GAME, cost_count_g = 150, google_link = "ball.comet" };
     static readonly mdl_Shop_Item Chest = new mdl_Shop_Item { itm_id = 301, itm_name = "Chest", i_type = SHOP_ITEM_TYPE.SIT_COINS, cost_type = COST_TYPE.CT_REAL, cost_count_r = 25, google_link = "coins.chest" };
-
-    /// <summary>What the SDK stand-ins log while the action runs.</summary>
-    static string[] Logged(Action action)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(TextWriter.Synchronized(log));
-        try { action(); }
-        finally { Console.SetOut(old); }
-        return log.ToString().Split('\n').Select(l => l.Trim()).ToArray();
-    }
 
     [Fact]
     public void BuyEventsFanOutToTheSdksAndTheServerAndAConfirmedPurchaseLogsItsValue()
     {
-        StartSignedIn(shop: new List<mdl_Shop_Item> { Ball, Chest });
-        Make<Processing>()._canvas = new GameObject();
-        UnityEngine.Object.FindObjectOfType<FloatingMenu>().cWindow = Make<ArsenalBootsManager>();
-        Popups(BoughtPrefab);
+        StartShopping(out _, Ball, Chest);
         Assert.True(RunUntil(() => ItemBuyHelper.m_StoreController != null, 10));
         var popup = BuyPopup();
         popup.Init(Ball);

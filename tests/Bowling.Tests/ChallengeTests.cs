@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FSerialize;
 using Managers;
 using Models;
-using UnityEngine;
 using Xunit;
 
 public class ChallengeTests : OnlineGameTest
@@ -43,7 +42,7 @@ public class ChallengeTests : OnlineGameTest
         Assert.Equal(280u, ChallengeManager.GetRatingForChallenge(5).ranks[0].score);
 
         // When the running challenge ends, the list is asked for again.
-        int infoRequests() => Server.Requests.FindAll(r => r.OperationCode == CH && r.Parameters[1].Equals(ChallengeCommand.CHALLENGE_INFO)).Count;
+        int infoRequests() => Sent(CH).FindAll(r => r.Parameters[1].Equals(ChallengeCommand.CHALLENGE_INFO)).Count;
         Assert.True(RunUntil(() => infoRequests() == 2, 1200));
 
         var played = new List<ChallengeCommandResult>();

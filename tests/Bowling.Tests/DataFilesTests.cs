@@ -1,5 +1,3 @@
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 /// <summary>The shipped settings and data files, read by the classes that read them at start.</summary>
@@ -8,8 +6,7 @@ public class DataFilesTests : GameTest
     [Fact]
     public void ShippedSettingsAndDataFilesFillTheGamesTables()
     {
-        typeof(Client.Core.Director).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameScenes.FillData(new GameObject("DataObject").AddComponent<DataObject>());
+        LoadGameData();
 
         Assert.Equal("127.0.0.1:5055", ProjectConfiguration.Instance.ConfigurationData.ServerAdress);
         Assert.Equal("ball_straight", ClientItemManager.getShopItem(ClientItemManager.getItem(4, GameModes.TUTORIAL, GameSubMode.MODE1)).itm_name);

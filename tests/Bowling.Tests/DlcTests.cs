@@ -39,10 +39,10 @@ public class DlcTests : SocialGameTest
         StartConnected();
         DLCManager.GetEnabledDLC();
         Assert.Equal(DLC_WORK.DW_GET_ALL, WaitSent(OperationCodes.CC_DLC).Parameters[1]);
-        Push(Reply(OperationCodes.CC_DLC, (1, DLC_WORK.DW_GET_ALL), (2, ServerList((1, 1), (2, 3)))));
+        Send(Reply(OperationCodes.CC_DLC, (1, DLC_WORK.DW_GET_ALL), (2, ServerList((1, 1), (2, 3)))));
         Assert.Equal(new[] { 1, 2 }, reported[0]);
 
-        Push(Reply(OperationCodes.CC_DLC, (1, DLC_WORK.DW_GET_ALL), (2, ServerList((1, 1), (2, 4), (3, 1)))));
+        Send(Reply(OperationCodes.CC_DLC, (1, DLC_WORK.DW_GET_ALL), (2, ServerList((1, 1), (2, 4), (3, 1)))));
         Assert.Equal(new[] { 2, 3 }, reported[1]);
         Assert.Equal(4, DLCManager.all_server_dlc[2].dlc_version);
 
@@ -63,7 +63,7 @@ public class DlcTests : SocialGameTest
         StartConnected();
         Assert.True(RunUntil(() => Client.ResourceSystem.ResourceSystem.Instance.Inited));
         var list = new Dictionary<int, mdl_DLS_Item> { [5] = new mdl_DLS_Item { dlc_id = 5, dlc_version = 2, dlc_type = DLC_TYPE.DLC_TEXTURE, dlc_url = http.Root + "dlc/ball5.png" } };
-        Push(Reply(OperationCodes.CC_DLC, (1, DLC_WORK.DW_GET_ALL), (2, StringCompressor.CompressString(FastSerialize.SerializeToStr(list)))));
+        Send(Reply(OperationCodes.CC_DLC, (1, DLC_WORK.DW_GET_ALL), (2, StringCompressor.CompressString(FastSerialize.SerializeToStr(list)))));
         // The loader and a ball showing the item's texture, as the scene holds them.
         DLCClientManager._instance = null;
         new GameObject("DLC").AddComponent<DLCClientManager>();

@@ -1,9 +1,8 @@
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10: played games kept in session files, counted in the play-now statistics; practice positions kept in the practice session.</summary>
+/// <summary>Job 10: played games kept in session files (a match's frames as the server settles them), counted in the play-now
+/// statistics; practice positions kept in the practice session.</summary>
 public class GameHistoryTests : GameTest
 {
     public GameHistoryTests()
@@ -24,18 +23,12 @@ public class GameHistoryTests : GameTest
     public void MatchGameIsKeptInTheSessionFileAndCountedInStatistics()
     {
         GameParams.setGameModeSubmode(GameModes.COMPETE, GameSubMode.MODE1);
-        var info = new GameObject("InfoScreenManager").AddComponent<InfoScreenManager>();
-        info.loadRemoteSession();
-        info.session_pl2.getLastGame().endOfGame = true;
-        bool switchTurn = false;
-        uint replayID = 0;
-        void Throw(int down, bool foul = false, params int[] up) => info.ProcessThrow(down, foul, up.Length > 0 ? up : new int[10], null, true, ref switchTurn, ref replayID);
-
-        Throw(8, false, 3, 10); Throw(2);   // the 3-10 split, converted
-        Throw(10);                          // strike
-        Throw(4); Throw(2);                 // open
-        Throw(0, true); Throw(0);           // foul
-        for (int f = 4; f < 10; f++) { Throw(0); Throw(0); }
+        var info = OnePlayerSession(match: true);
+        Throw(info, 8, false, 3, 10); Throw(info, 2); // the 3-10 split, converted
+        Throw(info, 10); // strike
+        Throw(info, 4); Throw(info, 2); // open
+        Throw(info, 0, true); Throw(info, 0); // foul
+        for (int f = 4; f < 10; f++) { Throw(info, 0); Throw(info, 0); }
         Game played = info.session_pl1.getLastGame();
         Assert.True(played.endOfGame);
         Assert.Equal(42, played.getScore());
@@ -55,6 +48,34 @@ public class GameHistoryTests : GameTest
         stats.Colon = new GameObject("Colon").AddComponent<UnityEngine.UI.Text>();
         stats.OnOpen();
         Assert.Equal(new[] { "1", "42", "42", "1", "1", "8", "1", "1", "1" }, stats.Colon.text.Split(System.Environment.NewLine));
+    }
+
+    [Fact]
+    public void MatchFrameFromTheServerReplacesTheLocalOneAndTheGameIsRescored()
+    {
+        GameParams.setGameModeSubmode(GameModes.COMPETE, GameSubMode.MODE1);
+        var info = OnePlayerSession(match: true);
+        Game game = info.session_pl1.getLastGame();
+        Throw(info, 7); Throw(info, 2); Throw(info, 5); // frame 1 open, frame 2 under way
+        game.frames[0].frameModel.replayIDs[0] = 1234u; // the local throw's recording
+
+        // The server's frame 1, as H2HManager hands it on: a spare, where the second ball was counted locally as 2.
+        var fromServer = new FrameClass(FrameType.TWO_THROUGHT, 1);
+        fromServer.frameModel.isThrough[0] = fromServer.frameModel.isThrough[1] = true;
+        (fromServer.frameModel.throught_num[0], fromServer.frameModel.throught_num[1], fromServer.frameModel.isSpare) = (7, 3, true);
+        var log = Logged(() => info.newFrameRecived(fromServer, true, false));
+        Assert.Contains("AppMetrica event FRAME_SCORE_ERROR_1", log); // the differing second ball is reported
+        Assert.Same(fromServer, game.frames[0]);
+        Assert.Equal(1234u, fromServer.frameModel.replayIDs[0]);
+        Assert.False(game.frames[1].frameModel.isThrough[0]); // the frames after it start over
+        Assert.Equal(-1, game.frames[0].frameModel.score); // the spare waits for its bonus ball
+        Throw(info, 4);
+        Assert.Equal(14, game.frames[0].frameModel.score);
+
+        // Outside a match the local frames stay.
+        GameParams.setGameModeSubmode(GameModes.FUN, GameSubMode.MODE1);
+        info.newFrameRecived(new FrameClass(FrameType.TWO_THROUGHT, 1), true, false);
+        Assert.Same(fromServer, game.frames[0]);
     }
 
     [Fact]

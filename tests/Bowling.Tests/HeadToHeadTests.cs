@@ -76,7 +76,7 @@ public class HeadToHeadTests : OnlineGameTest
         Assert.Equal(Game_Code.G_TURN_REDY, LastRequest(GAMES)[1]);
         var frame = new mdl_Frame { frameNumber = 0 };
         H2HManager.sendThrowData(7, frame, false, new[] { 3, 7, 10 }, new[] { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 }, new byte[] { 1, 2, 3 }, 42u, new List<Vector3> { Vector3.zero, new Vector3(0, 0, 18f) });
-        Assert.True(RunUntil(() => Server.Requests.Exists(r => r.OperationCode == GAMES && r.Parameters[1].Equals(Game_Code.G_TURN_SEND)), 2000));
+        Assert.True(RunUntil(() => Sent(GAMES).Exists(r => r.Parameters[1].Equals(Game_Code.G_TURN_SEND)), 2000));
         var sent = LastRequest(GAMES);
         var through = new mdl_Client_Through().BeckDeSerialize<mdl_Client_Through>((byte[])sent[2]) as mdl_Client_Through;
         Assert.Equal(7, through.ct_downPins);

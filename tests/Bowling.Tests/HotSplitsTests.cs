@@ -25,7 +25,7 @@ public class HotSplitsTests : OnlineGameTest
         HotSplitsInfo.waveEnded += () => waves++;
         SignIn();
         // After sign-in the game asks for the split game's status and its free game count.
-        var asked = Server.Requests.FindAll(r => r.OperationCode == SPLIT).ConvertAll(Kind);
+        var asked = Sent(SPLIT).ConvertAll(Kind);
         Assert.Contains(SplitMoneyGame.SMD_GET_SPLIT_GAME_STATUS, asked);
         Assert.Contains(SplitMoneyGame.SMG_GET_ENABLE_PLAYE, asked);
 
@@ -93,7 +93,7 @@ public class HotSplitsTests : OnlineGameTest
         Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMG_SET_NEXT), (3, Ids(0, 1)), (4, 1)));
         // Split 0 is made and saved, but the connection drops before the server approves it.
         HotSplitsInfo.reportSplitsState(0, false);
-        int sets() { PlayerHost.Frames(2); return Server.Requests.FindAll(r => r.OperationCode == SPLIT && Kind(r).Equals(SplitMoneyGame.SMD_SET_SPLIT)).Count; }
+        int sets() { PlayerHost.Frames(2); return Sent(SPLIT).FindAll(r => Kind(r).Equals(SplitMoneyGame.SMD_SET_SPLIT)).Count; }
         Assert.Equal(1, sets());
 
         // After reconnecting, the status reply names game 42; the same game is continued, not a new one.

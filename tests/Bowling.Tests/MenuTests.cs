@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using Bowling.GUI;
 using UnityEngine;
@@ -10,28 +8,11 @@ public class MenuTests : GameTest
 {
     public MenuTests() => LoadGameData();
 
-    static FloatingMenu BuildMenu(IEnumerable<Type> windowTypes)
-    {
-        var menu = new GameObject("FloatingMenu").AddComponent<FloatingMenu>();
-        var nav = new GameObject("Navigation").AddComponent<FloatingNavigationManager>();
-        nav.Title = new GameObject("Title").AddComponent<Text>();
-        nav.Previos = new GameObject("Previous").AddComponent<Text>();
-        nav.back = new GameObject("Back");
-        nav.close = new GameObject("Close");
-        nav.infoclick = new GameObject("Info").AddComponent<Button>();
-        menu.navigationmanager = nav;
-        menu.floatingRenderCamera = new GameObject("RenderCamera").AddComponent<Camera>();
-        menu.windows = new List<FloatinMenuWnd>();
-        foreach (var type in windowTypes) SceneUI.AddWindow(menu, type);
-        return menu;
-    }
-
     [Fact]
     public void FloatingMenuKeepsAWindowStackThroughOpenBackAndClose()
     {
-        var menu = BuildMenu(new[] { typeof(ProfileMain), typeof(HTHFriends), typeof(HTHPreGame) });
+        var menu = SceneUI.Menu(Inactive("FloatingMenu").AddComponent<FloatingMenu>(), new[] { typeof(ProfileMain), typeof(HTHFriends), typeof(HTHPreGame) });
         var nav = menu.navigationmanager;
-        menu.history = new Stack<FloatinMenuWnd>();
         FloatingMenu.isShow = false;
         menu.showWindow(typeof(ProfileMain));
         Assert.Null(menu.cWindow); // nothing opens while the menu is hidden
@@ -69,24 +50,13 @@ public class MenuTests : GameTest
     [Fact]
     public void PopupControllerShowsQueuedPopupsOneAtATime()
     {
-        var canvas = new GameObject("PopupCanvas");
-        canvas.AddComponent<Canvas>();
-        canvas.AddComponent<GraphicRaycaster>();
-        var go = new GameObject("PopupController");
-        go.SetActive(false);
-        go.transform.SetParent(canvas.transform);
-        var popups = go.AddComponent<PopupController>();
-        popups.PopupList = new List<IPopup>(); // a serialized list: scene loading gives it empty
-        popups.blur = new GameObject("Blur");
-        popups.root = new GameObject("Root");
-        var prefab = new GameObject("TechPopup");
-        prefab.AddComponent<RectTransform>();
-        var tech = prefab.AddComponent<PopupTech>();
-        tech.txt = prefab.AddComponent<Text>();
-        tech.btn = new GameObject("Ok").AddComponent<Button>();
-        tech.btn.transform.SetParent(prefab.transform);
-        popups.techPopup = tech;
-        go.SetActive(true); // OnEnable starts an empty queue
+        var popups = Popups(pc =>
+        {
+            var tech = pc.techPopup = PopupPrefab<PopupTech>();
+            tech.txt = tech.gameObject.AddComponent<Text>();
+            tech.btn = MakeButton(tech.gameObject);
+        }); // OnEnable starts an empty queue
+        var canvas = popups.transform.parent;
 
         popups.CreateTech("first");
         popups.CreateTech("second");

@@ -18,9 +18,7 @@ public class OfflineGameTests : GameTest
         GameParams.setGameModeSubmode(GameModes.FUN, GameSubMode.MODE1);
         GameParams.gameTypePl = GameType.ONE_PLAYER;
         GameParams.gameType = GAME_TYPE.GT_Bowling;
-        info = new GameObject("InfoScreenManager").AddComponent<InfoScreenManager>();
-        info.loadSession(InfoScreenManager.localSessionPl1, InfoScreenManager.localSessionPl2);
-        info.session_pl2.getLastGame().endOfGame = true;
+        info = OnePlayerSession();
         info.isFirstPlayer = true;
     }
 
@@ -32,33 +30,25 @@ public class OfflineGameTests : GameTest
         base.Dispose();
     }
 
-    bool Throw(int down, bool foul = false)
-    {
-        bool switchTurn = false;
-        uint replayID = 0;
-        info.ProcessThrow(down, foul, new int[10], null, true, ref switchTurn, ref replayID);
-        return switchTurn;
-    }
-
     [Fact]
     public void TenPinGameIsScoredThrowByThrowAndSaved()
     {
         Game game = info.session_pl1.getLastGame();
         Assert.Equal(12, game.FRAME_COUNT);
-        Throw(10);                   // strike
-        Throw(7); Throw(3);          // spare
-        Throw(4); Throw(2);          // open
+        Throw(info, 10); // strike
+        Throw(info, 7); Throw(info, 3); // spare
+        Throw(info, 4); Throw(info, 2); // open
         Assert.Equal(20, game.frames[0].frameModel.score);
         Assert.Equal(34, game.frames[1].frameModel.score);
         Assert.Equal(40, game.frames[2].frameModel.score);
-        Throw(5, true); Throw(0);    // foul on the first ball
+        Throw(info, 5, true); Throw(info, 0); // foul on the first ball
         Assert.True(game.frames[3].frameModel.isFoul[0]);
-        for (int f = 4; f < 9; f++) { Throw(0); Throw(0); }
+        for (int f = 4; f < 9; f++) { Throw(info, 0); Throw(info, 0); }
         Assert.False(game.endOfGame);
-        Throw(10); Throw(10); Throw(10); // tenth frame strike and two bonus balls
+        Throw(info, 10); Throw(info, 10); Throw(info, 10); // tenth frame strike and two bonus balls
         Assert.True(game.endOfGame);
         Assert.Equal(45 + 30, game.getScore());
-        Throw(10); // the game is over: ignored
+        Throw(info, 10); // the game is over: ignored
         Assert.Equal(75, game.getScore());
 
         // Each throw saved the game to its file; the game read back has the same frames.
@@ -72,14 +62,6 @@ public class OfflineGameTests : GameTest
         Assert.Equal(75, saved.getScore());
         Assert.True(saved.frames[1].frameModel.isSpare);
         Assert.True(saved.frames[3].frameModel.isFoul[0]);
-    }
-
-    static GameObject Inactive(string name, Vector3 position = default)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.position = position;
-        return go;
     }
 
     /// <summary>Serialized arrays as a scene holds them: never null, empty when nothing is assigned.</summary>

@@ -1,12 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Common;
-using ExitGames.Client.Photon;
 using FSerialize;
 using Managers;
-using Models;
 using Receiver;
 using Bowling.GUI;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Bowling.GUI;
 using Common;
-using Managers;
 using Models;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -15,10 +14,7 @@ public class PurchaseTests : SignedInGameTest
     [Fact]
     public void RealMoneyBuyIsDeclinedByTheStoreThenAPaidOneIsCachedValidatedByTheServerAndCleared()
     {
-        StartSignedIn(shop: new List<mdl_Shop_Item> { Coins });
-        var processing = Make<Processing>(); processing._canvas = new GameObject();
-        UnityEngine.Object.FindObjectOfType<FloatingMenu>().cWindow = Make<ArsenalBootsManager>();
-        var popups = Popups(BoughtPrefab);
+        var popups = StartShopping(out var processing, Coins);
         var bought = new List<int>();
         ItemBuyHelper._instance.boughtProduct += bought.Add;
         // After sign-in the game sets up the store with the shop's real-money products.
@@ -64,9 +60,7 @@ public class PurchaseTests : SignedInGameTest
         var cached = new ItemBuyHelper.Transaction { id = 4, product = new Product { definition = new ProductDefinition { id = "pack.gold" }, receipt = "receipt-4" } };
         PlayerPrefs.SetString("iap_client_cach", FSerialize.FastSerialize.SerializeToStr(new List<ItemBuyHelper.Transaction> { cached }));
         PlayerPrefs.SetInt("iap_client_cach_id", 4);
-        StartSignedIn(shop: new List<mdl_Shop_Item> { pack });
-        UnityEngine.Object.FindObjectOfType<FloatingMenu>().cWindow = Make<ArsenalBootsManager>();
-        var popups = Popups(BoughtPrefab);
+        var popups = StartShopping(out _, pack);
 
         PlayerHost.Frames(3);
         var req = Sent(33).First().Parameters;

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using Bowling.GUI;
-using Managers;
 using Models;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,16 +13,14 @@ public class QuestsTests : SocialGameTest
         SetStatic(typeof(QuestManager), "questUpdated", null);
     }
 
-    static T Part<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
-
     static QuestWindowManager Window()
     {
-        var w = Part<QuestWindowManager>("QuestWindow");
+        var w = Make<QuestWindowManager>();
         foreach (var f in typeof(QuestWindowManager).GetFields())
         {
-            if (f.FieldType == typeof(Button)) f.SetValue(w, Part<Button>(f.Name));
-            else if (f.FieldType == typeof(Text)) f.SetValue(w, Part<Text>(f.Name));
-            else if (f.FieldType == typeof(Image)) f.SetValue(w, Part<Image>(f.Name));
+            if (f.FieldType == typeof(Button)) f.SetValue(w, Make<Button>());
+            else if (f.FieldType == typeof(Text)) f.SetValue(w, Make<Text>());
+            else if (f.FieldType == typeof(Image)) f.SetValue(w, Make<Image>());
         }
         w.floatingMenu = UnityEngine.Object.FindObjectOfType<FloatingMenu>();
         return w;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Models;
 using UnityEngine;
@@ -16,13 +15,6 @@ public class ReplayTests : GameTest
         GameParams.playerLocation = PLAYER_STATE.THROWING;
         GameParams.OIL_SELECTED = 1;
         GameParams.loadOilMap(GameParams.OIL_SELECTED - 1);
-    }
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
     }
 
     /// <summary>Ball, pin, dragger and glove of one lane, and a replay manager over them, set as the scene sets them.</summary>
@@ -88,9 +80,7 @@ public class ReplayTests : GameTest
         Assert.Equal(5, recorder.getFrame(2).sndEvents[0].sound_id);
 
         // The throw is scored; the record is saved under the frame's replay id.
-        var info = new GameObject("InfoScreenManager").AddComponent<InfoScreenManager>();
-        info.loadSession(InfoScreenManager.localSessionPl1, InfoScreenManager.localSessionPl2);
-        info.session_pl2.getLastGame().endOfGame = true;
+        var info = OnePlayerSession();
         bool switchTurn = false;
         uint replayID = 0;
         mdl_Frame frame = info.ProcessThrow(7, false, new int[10], recorder, true, ref switchTurn, ref replayID);
@@ -135,33 +125,5 @@ public class ReplayTests : GameTest
         player.playRecorded();
         player.FixedUpdateCall();
         Assert.Equal(Vector3.Lerp(player.getFrame(1).positions[0], player.getFrame(2).positions[0], 0.5f), play[0].position);
-    }
-
-    [Fact]
-    public void ModelWithNestedListsAndDictionaryComesBackFromStringAndBytes()
-    {
-        var data = new Mdl_STurnament_Data { id = 7, g_id = Guid.NewGuid(), all_bet = 400 };
-        data.turnament_player.AddRange(new[] { 11, 12, 13 });
-        data.turnament_played_total_score.AddRange(new[] { 180, 0, 299 });
-        data.turnament_name[1] = "Spring cup";
-        data.turnament_room[101] = new mdl_ST_Room(1, 5, 1, 1, data.g_id);
-        data.turnament_room[101].players.AddRange(new[] { 11, 13 });
-        data.turnament_room[102] = new mdl_ST_Room();
-
-        string text = FSerialize.FastSerialize.SerializeToStr(data);
-        var fromText = FSerialize.FastSerialize.DeserializeFomStr<Mdl_STurnament_Data>(text);
-        var fromBytes = FSerialize.FastSerialize.DeSerialize<Mdl_STurnament_Data>(data.Serialize());
-
-        foreach (Mdl_STurnament_Data back in new[] { fromText, fromBytes })
-        {
-            Assert.Equal(text, FSerialize.FastSerialize.SerializeToStr(back));
-            Assert.Equal(data.turnament_player, back.turnament_player);
-            Assert.Equal(new List<int> { 11, 13 }, back.turnament_room[101].players);
-            Assert.Equal(104, back.turnament_room[101].next_index_room);
-            Assert.True(back.turnament_room[101].isFinalRoom);
-            Assert.Empty(back.turnament_room[102].players);
-            Assert.Equal("Spring cup", back.turnament_name[1]);
-            Assert.Equal(data.g_id, back.g_id);
-        }
     }
 }

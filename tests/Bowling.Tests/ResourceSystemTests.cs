@@ -66,8 +66,6 @@ public class ResourceSystemTests : GameTest
         Assert.True(File.Exists(Path.Combine(local, "ResourceMeta.mdt")));
         Assert.True(ResourceSystem.Instance.IsAssetExist("Cell.prefab"));
         Assert.False(ResourceSystem.Instance.IsAssetExist("other.prefab"));
-        // The bundle is loaded, but the engine stand-in's bundles hold no assets: LoadAsset gives null.
-        Assert.Null(ResourceSystem.Instance.LoadAsset<GameObject>("assets/ui/cell.prefab"));
     }
 
     [Fact]

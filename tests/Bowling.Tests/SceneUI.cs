@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,8 +7,18 @@ using UnityEngine.UI;
 /// <summary>Sets a component's unassigned serialized engine-object references as a scene would: blank objects.</summary>
 static class SceneUI
 {
+    /// <summary>The floating menu as the scene holds it: its parts set, the given windows each on a canvas of its own, no history.</summary>
+    public static FloatingMenu Menu(FloatingMenu menu, IEnumerable<Type> windows)
+    {
+        Wire(menu);
+        menu.windows = new List<FloatinMenuWnd>();
+        foreach (var type in windows) AddWindow(menu, type);
+        menu.history = new Stack<FloatinMenuWnd>();
+        return menu;
+    }
+
     /// <summary>A window of the floating menu as the scene holds it: on a canvas of its own, its parts set before it wakes.</summary>
-    public static FloatinMenuWnd AddWindow(FloatingMenu menu, Type type)
+    static FloatinMenuWnd AddWindow(FloatingMenu menu, Type type)
     {
         var canvas = new GameObject(type.Name + "Canvas", typeof(Canvas), typeof(GraphicRaycaster));
         var go = new GameObject(type.Name);

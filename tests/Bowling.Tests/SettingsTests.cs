@@ -1,6 +1,5 @@
 using System.Linq;
 using Bowling.GUI;
-using Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -7,22 +7,16 @@ using Managers;
 using Models;
 using Receiver;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests : SignedInGameTest
 {
-    static readonly mdl_Shop_Item Ball = new mdl_Shop_Item { itm_id = 101, itm_name = "Comet", i_type = SHOP_ITEM_TYPE.SIT_BALL, cost_type = COST_TYPE.CT_GAME, cost_count_g = 150, google_link = "ball.comet" };
     static readonly mdl_Shop_Item Shoes = new mdl_Shop_Item { itm_id = 102, itm_name = "Runner", i_type = SHOP_ITEM_TYPE.SIT_SHOES, cost_type = COST_TYPE.CT_GAME1, cost_count_g1 = 4, google_link = "shoes.runner" };
 
     [Fact]
     public void InventoryLoadsAndTheBuyPopupBuysForCoinsThenTheServerAddsTheItem()
     {
-        StartSignedIn(shop: new List<mdl_Shop_Item> { Ball, Shoes });
-        var processing = Make<Processing>(); processing._canvas = new GameObject();
-        var menu = UnityEngine.Object.FindObjectOfType<FloatingMenu>();
-        menu.cWindow = Make<ArsenalBootsManager>();
-        var popups = Popups(BoughtPrefab);
+        var popups = StartShopping(out var processing, Ball, Shoes);
         var loads = new List<ITEM_GET_TYPE>(); var bought = new List<int>(); var balances = new List<BalanceType>();
         ItemManager.inventarLoad += loads.Add;
         ItemBuyHelper._instance.boughtProduct += bought.Add;

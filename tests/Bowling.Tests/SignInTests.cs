@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bowling.GUI;
-using ExitGames.Client.Photon;
 using Firebase.Messaging;
 using FSerialize;
 using Managers;

@@ -1,7 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Bowling.GUI;
+using Common;
 using Managers;
 using Models;
 using UnityEngine;
@@ -9,54 +9,11 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A started game connected to the server stand-in, with a guest signed in the way the offline popup
-/// does it (ClientSideManager.LoginPlayer, the server answering the registration), and the menu's popups built
-/// as the scene holds them.
+/// does it (ClientSideManager.LoginPlayer, the server answering the registration), and the buy popups built
+/// as their prefabs hold them.
 /// </summary>
 public abstract class SignedInGameTest : ClientGameTest
 {
-    protected static T Make<T>(GameObject parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    protected static Button MakeButton(GameObject parent)
-    {
-        var b = Make<Button>(parent);
-        Make<Text>(b.gameObject);
-        return b;
-    }
-
-    /// <summary>
-    /// The popup controller of the menu canvas, as the scene holds it: a root for popups, a blur, and the
-    /// popup prefabs the given setup fills in.
-    /// </summary>
-    protected static PopupController Popups(Action<PopupController> prefabs)
-    {
-        var canvas = new GameObject("MenuCanvas", typeof(Canvas), typeof(GraphicRaycaster));
-        var go = new GameObject("Popups");
-        go.SetActive(false);
-        go.transform.SetParent(canvas.transform);
-        var pc = go.AddComponent<PopupController>();
-        pc.PopupList = new List<IPopup>();
-        pc.root = new GameObject("root");
-        pc.blur = new GameObject("blur");
-        pc.menu = UnityEngine.Object.FindObjectOfType<FloatingMenu>();
-        prefabs(pc);
-        go.SetActive(true);
-        return pc;
-    }
-
-    /// <summary>A popup prefab object: inactive, with a RectTransform.</summary>
-    protected static T PopupPrefab<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
-
     /// <summary>The buy popup with the parts its Init fills, as its prefab holds them.</summary>
     protected static PopupBuy BuyPopup()
     {
@@ -80,6 +37,20 @@ public abstract class SignedInGameTest : ClientGameTest
         p.pack = new GameObject(); p.coins = new GameObject(); p.chips = new GameObject(); p.rackspot = new GameObject();
         p.shoes = Make<LoadDLCIconuGUI>(p.gameObject); p.balls = Make<LoadDLCIconuGUI>(p.gameObject); p.gloves = Make<LoadDLCIconuGUI>(p.gameObject);
         p.pins = new List<LoadDLCIconuGUI>();
+    }
+
+    /// <summary>A ball the shop sells for coins.</summary>
+    protected static readonly mdl_Shop_Item Ball = new mdl_Shop_Item { itm_id = 101, itm_name = "Comet", i_type = SHOP_ITEM_TYPE.SIT_BALL, cost_type = COST_TYPE.CT_GAME, cost_count_g = 150, google_link = "ball.comet" };
+
+    /// <summary>Signs in with the given shop and builds what a purchase shows: the busy spinner, the arsenal window
+    /// the buy starts from, and the menu's popups with the bought popup.</summary>
+    protected PopupController StartShopping(out Processing spinner, params mdl_Shop_Item[] shop)
+    {
+        StartSignedIn(shop: new List<mdl_Shop_Item>(shop));
+        spinner = Make<Processing>();
+        spinner._canvas = new GameObject();
+        UnityEngine.Object.FindObjectOfType<FloatingMenu>().cWindow = Make<ArsenalBootsManager>();
+        return Popups(BoughtPrefab);
     }
 
     protected static mdl_Player_Data Profile() =>

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
-using ExitGames.Client.Photon;
 using UnityEngine;
 
 /// <summary>
@@ -22,9 +21,6 @@ public abstract class SocialGameTest : ClientGameTest
         base.StartConnected();
         Managers.PlayerManager.isPlayerAuthorized = authorized;
     }
-
-    /// <summary>Send, by the name the DLC tests use.</summary>
-    protected void Push(OperationResponse response) => Send(response);
 
     /// <summary>A tiny local HTTP server on a free port: records each request and answers with the body its path maps to.</summary>
     protected sealed class LocalHttp : IDisposable
@@ -70,5 +66,4 @@ public abstract class SocialGameTest : ClientGameTest
 
         public void Dispose() { listener.Stop(); listener.Close(); }
     }
-
 }

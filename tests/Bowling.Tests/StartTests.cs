@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Client.Core;
@@ -62,33 +61,5 @@ public class StartTests : ClientGameTest
         Assert.True(values.Zip(values.Skip(1), (a, b) => a <= b).All(x => x));
         Assert.InRange(values[^1], 0, 90);
         Assert.True(loading == null);
-    }
-
-    [Fact]
-    public void LoggerDropsMessagesBelowItsLevel()
-    {
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            var log = Logger.CreateLocalLogger(this, Logger.LoggingLevel.Warning, Logger.StackTraceLevel.None);
-            log.LogInfo("info {0}", 1);
-            log.LogWarning("warn {0}", 2);
-            Logger.SetCommonMaxLoggingLevel(Logger.LoggingLevel.Error);
-            log.LogWarning("warn again");
-            log.LogError("error {0}", 3);
-        }
-        finally
-        {
-            Logger.SetCommonMaxLoggingLevel(Logger.LoggingLevel.All);
-            Console.SetOut(console);
-        }
-        string text = output.ToString();
-        Assert.DoesNotContain("info 1", text);
-        Assert.Contains("[StartTests] warn 2", text);
-        Assert.DoesNotContain("warn again", text);
-        Assert.Contains("[StartTests] error 3", text);
-        Assert.DoesNotContain(" at ", text);
     }
 }

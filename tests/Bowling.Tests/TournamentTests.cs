@@ -124,7 +124,7 @@ public class TournamentTests : OnlineGameTest
         ReconnectManager.request = null;
         // After a drop the server reports tournament 4 to rejoin, then a match in room 5.
         Send(Reply(TUR, (1, (int)Tur_Code.T_CAN_RECONNECT), (2, 4)));
-        int turRequests() { UnityEngine.PlayerHost.Frames(2); return Server.Requests.FindAll(r => r.OperationCode == TUR && r.Parameters[1].Equals(Tur_Code.T_TRY_RECONNECT)).Count; }
+        int turRequests() { UnityEngine.PlayerHost.Frames(2); return Sent(TUR).FindAll(r => r.Parameters[1].Equals(Tur_Code.T_TRY_RECONNECT)).Count; }
         Assert.Equal(0, turRequests());
         const byte GAMES = (byte)SERIAL_NUMBERS.GAMES;
         Send(Reply(GAMES, (1, (int)Game_Code.G_TRY_RECONECT), (2, 5), (3, new mdl_Reconnect_Request { room_id = 5 }.Serialize())));

@@ -116,6 +116,31 @@ public class UtilitiesTests : GameTest
     }
 
     [Fact]
+    public void LoggerDropsMessagesBelowItsLevel()
+    {
+        var log = Logger.CreateLocalLogger(this, Logger.LoggingLevel.Warning, Logger.StackTraceLevel.None);
+        string[] lines;
+        try
+        {
+            lines = Logged(() =>
+            {
+                log.LogInfo("info {0}", 1);
+                log.LogWarning("warn {0}", 2);
+                Logger.SetCommonMaxLoggingLevel(Logger.LoggingLevel.Error);
+                log.LogWarning("warn again");
+                log.LogError("error {0}", 3);
+            });
+        }
+        finally { Logger.SetCommonMaxLoggingLevel(Logger.LoggingLevel.All); }
+        string text = string.Join("\n", lines);
+        Assert.DoesNotContain("info 1", text);
+        Assert.Contains("[UtilitiesTests] warn 2", text);
+        Assert.DoesNotContain("warn again", text);
+        Assert.Contains("[UtilitiesTests] error 3", text);
+        Assert.DoesNotContain(" at ", text);
+    }
+
+    [Fact]
     public void TickTimerGivesItsTimeOncePerStartAndOnlyWhenStopped()
     {
         var timer = Director.Instance.SimpleTimer;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bowling.GUI;
-using Common;
 using FSerialize;
 using Models;
 using UISystem;
@@ -31,14 +30,11 @@ public class WindowTests : SignedInGameTest
     /// <summary>The menu with the given windows, as the scene holds it, shown.</summary>
     static FloatingMenu Menu(FloatingMenu menu, Type[] windows)
     {
-        SceneUI.Wire(menu);
-        menu.windows = new List<FloatinMenuWnd>();
-        foreach (var type in windows) SceneUI.AddWindow(menu, type);
+        SceneUI.Menu(menu, windows);
         var lanes = new GameObject("InventaryData"); // the lane scene's inventory display, which the arsenal windows use
         lanes.SetActive(false);
         SceneUI.Wire(lanes.AddComponent<InventaryData>());
         lanes.SetActive(true);
-        menu.history = new Stack<FloatinMenuWnd>();
         FloatingMenu.isShow = true;
         return menu;
     }
@@ -76,9 +72,7 @@ public class WindowTests : SignedInGameTest
     public void FloatingMenuOpensEachWindowItNamesByType()
     {
         LoadGameData();
-        var go = new GameObject("FloatingMenu");
-        go.SetActive(false);
-        var menu = Menu(go.AddComponent<FloatingMenu>(), MenuWindows);
+        var menu = Menu(Inactive("FloatingMenu").AddComponent<FloatingMenu>(), MenuWindows);
         menu.SetDontShowDisconnect();
         OpensEach(menu, MenuWindows);
         Assert.Equal(MenuWindows.Length - 1, menu.history.Count(w => w != null));

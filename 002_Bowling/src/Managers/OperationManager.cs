@@ -838,7 +838,7 @@ namespace Managers
                     {
                         if ((VOTING_ACTION)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == VOTING_ACTION.VOTING)
                         {
-                            // SEND returns a bool in key 2, while GET returns bytes in key 2.
+                            // VOTING returns a bool in key 2, while GET returns bytes in key 2.
                             VotingManager._Return_SendVote((bool)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
                         }
                         else if ((VOTING_ACTION)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)1] == VOTING_ACTION.GET)

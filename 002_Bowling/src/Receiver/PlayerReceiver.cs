@@ -6,7 +6,8 @@ namespace Receiver
 {
     /// <summary>
     /// Hub between PlayerManager's server handlers and the interface: each call raises the event
-    /// the windows listen to. An event with no subscriber is skipped.
+    /// the windows listen to. An event with no subscriber is skipped; a call no window listens
+    /// for ends here.
     /// </summary>
     public static class PlayerReceiver
     {
@@ -15,35 +16,22 @@ namespace Receiver
         public static event ActionIntEventHandler plyLoginUnSuccessfully;
         public static event ActionIntEventHandler plyRegistrUnSuccessfully;
         public static event PlayerDateLoadEventHandler plyDateLoadSuccessfully;
-        public static event ServerLoadPlayerDataError plyDateLoadUnSuccessfully;
-        public static event PlayerDateLoadEventHandler otherPlayerDataLoad;
         public static event Action<UPDATE_PLAYER_DATE> plyDateUpdate;
         public static event ActionEventHandler nameCheng;
         public static event ActionEventHandler locationCheng;
         public static event ActionEventHandler genderCheng;
         public static event ActionEventHandler updDebugFlag;
-        public static event ActionEventHandler keyPairSettingUpdate;
         public static event ActionAuthenticationEventHandler actionAuthenticationMsg;
         public static event PlayerEnableAut playerEnableAuthResiver;
-        public static event PlayerStatusRes playerStatusResiver;
-        public static event ActionEventHandler noAutorization;
-        public static event global::SplitStatisticLoad splitStatisticLoad;
-        public static event global::SplitShareLoad splitShareLoad;
         public static event BalanceEventHandler plyBalanceChenge;
         public static event ActionEventHandler serviceCardExpire;
         public static event ActionEventHandler goldDayCardReceived;
-        public static event ActionEventHandler platformIdComplit;
-        public static event Action<List<mdl_GameResult>> gameResoultLoad;
         public static event ActionEventHandler updateLevel;
         public static event ActionIntEventHandler updateExperience;
         public static event ActionEventHandler plyStatChanged;
         public static event StashedBalanceEventHandler stashedBalanceUpdate;
-        public static event StashedFriendsEventHandler stashedFriendsUpdate;
-        public static event StashedDataEventHandler stashedDataUpdate;
-        public static event RoomStatsUpd roomStatsUpdate;
         public static event ActionIntEventHandler dailyRevardAvailable;
         public static event ActionIntEventHandler dailyRevardRecived;
-        public static event RoomStatisticLoad roomStatLoad;
 
         public static void LoginSuccessfully(int p_id, string pass)
         {
@@ -72,12 +60,10 @@ namespace Receiver
 
         public static void LoadPlayerDateUnSuccessfully(int error)
         {
-            plyDateLoadUnSuccessfully?.Invoke(error);
         }
 
         public static void GetOtherPlayerData(mdl_Player_Data ply)
         {
-            otherPlayerDataLoad?.Invoke(ply);
         }
 
         /// <summary>
@@ -99,7 +85,6 @@ namespace Receiver
 
         public static void KeyPairSettingUpdate()
         {
-            keyPairSettingUpdate?.Invoke();
         }
 
         public static void AuthenticationMsg(sAuthenticationMethod metod, int answer, sAuthenticationType type, int ret_p_id, string ret_key)
@@ -114,22 +99,18 @@ namespace Receiver
 
         public static void _Returned_PlayerStatusSendResiver(int p_id, PlayerStatus status)
         {
-            playerStatusResiver?.Invoke(p_id, status);
         }
 
         public static void _Returned_NoAutorization()
         {
-            noAutorization?.Invoke();
         }
 
         public static void SplitStatisticLoad(List<mdl_Split_Statistic_Data> ss_list)
         {
-            splitStatisticLoad?.Invoke(ss_list);
         }
 
         public static void SplitShareLoad(bool isEnable, List<int> shareSplit)
         {
-            splitShareLoad?.Invoke(isEnable, shareSplit);
         }
 
         public static void PlayerBalanceCheng(PlayerBalance type_trance, int curent_trans, BalanceType balancetype)
@@ -149,12 +130,10 @@ namespace Receiver
 
         public static void SetPlatformIdComplit()
         {
-            platformIdComplit?.Invoke();
         }
 
         public static void GameResoult(List<mdl_GameResult> results)
         {
-            gameResoultLoad?.Invoke(results);
         }
 
         /// <summary>
@@ -179,17 +158,14 @@ namespace Receiver
 
         public static void UpdateStashedFriends(List<int> stashed_friends)
         {
-            stashedFriendsUpdate?.Invoke(stashed_friends);
         }
 
         public static void UpdateStashedData(float coins, float chips, List<int> stashed_friends)
         {
-            stashedDataUpdate?.Invoke(coins, chips, stashed_friends);
         }
 
         public static void UpdateRoomStats(int room_id)
         {
-            roomStatsUpdate?.Invoke(room_id);
         }
 
         public static void UpdateDailyRewardAwailableStatus(int reward_id)
@@ -204,7 +180,6 @@ namespace Receiver
 
         public static void RoomStatLoad(Dictionary<int, int> room_stat)
         {
-            roomStatLoad?.Invoke(room_stat);
         }
     }
 }
