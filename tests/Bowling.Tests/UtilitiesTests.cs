@@ -154,4 +154,27 @@ public class UtilitiesTests : GameTest
         Assert.Equal(-1, timer.GetTime(id)); // already collected
         Assert.Equal(-1, timer.GetTime("unknown"));
     }
+    [Fact]
+    public void ModelWithNestedListsAndDictionaryComesBackFromStringAndBytes()
+    {
+        var data = new Models.Mdl_STurnament_Data { id = 7, g_id = System.Guid.NewGuid(), all_bet = 400 };
+        data.turnament_player.AddRange(new[] { 11, 12, 13 });
+        data.turnament_name[1] = "Spring cup";
+        data.turnament_room[101] = new Models.mdl_ST_Room(1, 5, 1, 1, data.g_id);
+        data.turnament_room[101].players.AddRange(new[] { 11, 13 });
+        data.turnament_room[102] = new Models.mdl_ST_Room();
+
+        string text = FSerialize.FastSerialize.SerializeToStr(data);
+        var fromText = FSerialize.FastSerialize.DeserializeFomStr<Models.Mdl_STurnament_Data>(text);
+        var fromBytes = FSerialize.FastSerialize.DeSerialize<Models.Mdl_STurnament_Data>(data.Serialize());
+
+        foreach (Models.Mdl_STurnament_Data back in new[] { fromText, fromBytes })
+        {
+            Assert.Equal(text, FSerialize.FastSerialize.SerializeToStr(back));
+            Assert.Equal(new List<int> { 11, 13 }, back.turnament_room[101].players);
+            Assert.True(back.turnament_room[101].isFinalRoom);
+            Assert.Empty(back.turnament_room[102].players);
+            Assert.Equal("Spring cup", back.turnament_name[1]);
+        }
+    }
 }
