@@ -42,17 +42,24 @@ public class ShopTests : SignedInGameTest
         Assert.True(processing._canvas.activeSelf);
 
         // The server takes the coins, adds the ball and confirms.
-        var ball = new mdl_Item_Ball { item_id = 101, base_ide = 6, item_type = SHOP_ITEM_TYPE.SIT_BALL };
+        var ball = new mdl_Item_Ball { item_id = 101, base_ide = 6, item_type = SHOP_ITEM_TYPE.SIT_BALL, conditionCurrent = 40 };
         Feed((byte)SERIAL_NUMBERS.BALANCE_WORK, (1, PlayerBalance.MINUS), (2, 350f), (3, 150), (4, 20f));
         Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_ONE_ITEM), (2, FastSerialize.Serialize(ball)), (3, SHOP_ITEM_TYPE.SIT_BALL), (4, ItemActionType.AT_ADD));
         Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_MSG), (2, Buy_Item_Type.IT_ITEM), (3, 101), (4, TRANS_ERROR_TYPE.NO_ERROR), (5, -1));
         Assert.Equal(new[] { BalanceType.COINS }, balances);
         Assert.Equal((350, 20), (PlayerManager.getCoins(), PlayerManager.getChips()));
-        Assert.Equal(101, ItemManager.player_inventory.GetItemInInventary(6).item_id);
+        Assert.Equal(40, Assert.IsType<mdl_Item_Ball>(ItemManager.player_inventory.GetItemInInventary(6)).conditionCurrent);
         Assert.Equal(new[] { 101 }, bought);
         var shown = Assert.IsType<PopupBought>(Assert.Single(popups.PopupList));   // the menu shows the bought popup
         Assert.True(shown.withoutArsenal.activeSelf);
         Assert.False(processing._canvas.activeSelf);
+
+        // The next full inventory load replaces the inventory.
+        owned.Remove(5); owned[6] = ball;
+        Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_GET), (2, ITEM_GET_TYPE.IGT_GET_ALL), (3, FastSerialize.Serialize(owned)),
+            (4, FastSerialize.Serialize(new Dictionary<OfferType, mdl_Services>())));
+        Assert.Equal(2, loads.Count);
+        Assert.Equal(new[] { 6 }, ItemManager.player_inventory.item_list.Keys);
 
         // Equip and pull off go out for the inventory id.
         ItemManager.EquipItem(6);

@@ -14,11 +14,13 @@ public class TournamentTests : OnlineGameTest
 
     static Mdl_STurnament_Data Bracket()
     {
-        // Two semi-final rooms whose winners meet in the final room 2.
+        // Rooms 0-3 feed rooms 4 and 5, whose winners meet in the final room 6.
         var t = new Mdl_STurnament_Data { id = 1 };
-        t.turnament_room[0] = new mdl_ST_Room { index = 0, players = { 7, 8 }, next_index_room = 2 };
-        t.turnament_room[1] = new mdl_ST_Room { index = 1, players = { 9, 10 }, next_index_room = 2 };
-        t.turnament_room[2] = new mdl_ST_Room { index = 2, isFinalRoom = true };
+        for (int i = 0; i < 4; i++)
+            t.turnament_room[i] = new mdl_ST_Room { index = i, players = { 7 + 2 * i, 8 + 2 * i }, next_index_room = 4 + i / 2 };
+        t.turnament_room[4] = new mdl_ST_Room { index = 4, next_index_room = 6 };
+        t.turnament_room[5] = new mdl_ST_Room { index = 5, next_index_room = 6 };
+        t.turnament_room[6] = new mdl_ST_Room { index = 6, isFinalRoom = true };
         return t;
     }
 
@@ -45,20 +47,21 @@ public class TournamentTests : OnlineGameTest
 
         Send(Event(TUR, (1, (int)Tur_Code.T_START_TUR), (4, Bracket().Serialize())));
         Assert.Equal(1, started);
-        Assert.Equal(3, STurnamentManager.tur.turnament_room.Count);
+        Assert.Equal(7, STurnamentManager.tur.turnament_room.Count);
 
-        // Player 7 wins room 0 and moves on to the final, which becomes this client's room.
+        // This client (7) wins room 0 and moves on to room 4; player 11 wins room 2 and moves on to room 5.
         Send(Event(TUR, (1, (int)Tur_Code.T_MSG), (2, (int)Game_MSG_Type.WINER_ROOM), (3, 0), (4, 7), (5, 8)));
-        Assert.True(STurnamentManager.tur.turnament_room[0].isGameEnd);
+        Send(Event(TUR, (1, (int)Tur_Code.T_MSG), (2, (int)Game_MSG_Type.WINER_ROOM), (3, 2), (4, 11), (5, 12)));
         Assert.Equal(7, STurnamentManager.tur.turnament_room[0].winer_id);
-        Assert.Equal(new[] { 7 }, STurnamentManager.tur.turnament_room[2].players);
+        Assert.Equal(new[] { 7 }, STurnamentManager.tur.turnament_room[4].players);
+        Assert.Equal(new[] { 11 }, STurnamentManager.tur.turnament_room[5].players);
         STurnamentManager.RedyToNextPlay();
         var ready = LastRequest(TUR);
         Assert.Equal(Tur_Code.T_REDY_TO_NEXT_PLAY, ready[1]);
-        Assert.Equal(2, ready[2]);
+        Assert.Equal(4, ready[2]);
 
-        Send(Event(TUR, (1, (int)Tur_Code.T_MSG), (2, (int)Game_MSG_Type.WINER_TUR), (3, 2), (4, 7), (5, 7)));
-        Assert.Equal(new[] { Game_MSG_Type.WINER_ROOM, Game_MSG_Type.WINER_TUR }, messages);
+        Send(Event(TUR, (1, (int)Tur_Code.T_MSG), (2, (int)Game_MSG_Type.WINER_TUR), (3, 6), (4, 7), (5, 7)));
+        Assert.Equal(new[] { Game_MSG_Type.WINER_ROOM, Game_MSG_Type.WINER_ROOM, Game_MSG_Type.WINER_TUR }, messages);
         Assert.Equal(1, ended);
         Assert.False(STurnamentManager.isTurnametnPlay);
         Assert.Null(STurnamentManager.tur);
@@ -112,7 +115,7 @@ public class TournamentTests : OnlineGameTest
         Assert.Equal(true, LastRequest(TUR)[2]);
         Send(Reply(TUR, (1, (int)Tur_Code.T_TRY_RECONNECT), (2, Bracket().Serialize())));
         Assert.Equal(1, rejoined);
-        Assert.Equal(3, STurnamentManager.tur.turnament_room.Count);
+        Assert.Equal(7, STurnamentManager.tur.turnament_room.Count);
     }
 
     [Fact]

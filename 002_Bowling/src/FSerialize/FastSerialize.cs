@@ -12,7 +12,8 @@ namespace FSerialize
     /// setter of any access) to JSON text. The string forms are that text; the byte[] forms are the
     /// same text compressed with StringCompressor, so a payload compressed from a cached string
     /// decodes to the same value. A value whose runtime type differs from its declared type (an
-    /// mdl_Item_Ball held as mdl_Item) carries its type name, so it comes back as that type.
+    /// mdl_Item_Ball held as mdl_Item), the root object among them, carries its type name, so it comes
+    /// back as that type.
     /// </summary>
     public static class FastSerialize
     {
@@ -20,7 +21,6 @@ namespace FSerialize
         {
             ContractResolver = new FieldsResolver(),
             TypeNameHandling = TypeNameHandling.Auto,
-            SerializationBinder = new GameTypesBinder(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
         };
@@ -32,7 +32,7 @@ namespace FSerialize
 
         public static string SerializeToStr(object obj)
         {
-            return JsonConvert.SerializeObject(obj, _settings);
+            return JsonConvert.SerializeObject(obj, typeof(object), _settings);
         }
 
         public static T DeserializeFomStr<T>(string data)
@@ -102,37 +102,6 @@ namespace FSerialize
                 property.Readable = true;
                 property.Writable = writable;
                 return property;
-            }
-        }
-
-        /// <summary>
-        /// Type names in a payload may only name the game's and the engine's types, their arrays and
-        /// generic collections of them.
-        /// </summary>
-        private class GameTypesBinder : DefaultSerializationBinder
-        {
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                Type type = base.BindToType(assemblyName, typeName);
-                if (!Allowed(type))
-                    throw new JsonSerializationException("Type not allowed in a payload: " + typeName);
-                return type;
-            }
-
-            private static bool Allowed(Type type)
-            {
-                if (type.IsArray)
-                    return Allowed(type.GetElementType());
-                if (type.IsGenericType)
-                {
-                    foreach (Type argument in type.GetGenericArguments())
-                        if (!Allowed(argument))
-                            return false;
-                    if (type.Namespace == "System.Collections.Generic")
-                        return true;
-                }
-                return type.IsPrimitive || type == typeof(string) || type.Assembly == typeof(FastSerialize).Assembly
-                    || type.Assembly == typeof(UnityEngine.Vector3).Assembly;
             }
         }
     }

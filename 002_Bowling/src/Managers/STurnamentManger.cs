@@ -213,10 +213,11 @@ namespace Managers
 					// not pId.
 					_curentTurnaments.turnament_room[roomIndex].isGameEnd = true;
 					_curentTurnaments.turnament_room[roomIndex].winer_id = msg;
-					// The winner is moved into the next room and that room becomes this client's
-					// current room; a final room advances nobody.
+					// The winner is moved into the next room, which becomes this client's current room
+					// when this client won; a final room advances nobody.
 					if(!_curentTurnaments.turnament_room[roomIndex].isFinalRoom){
 						_curentTurnaments.turnament_room[_curentTurnaments.turnament_room[roomIndex].next_index_room].players.Add(msg);
+						if(msg == PlayerManager.PlayerIdentifier())
 						CurentPlayerRoomId = _curentTurnaments.turnament_room[roomIndex].next_index_room;
 
 						Loger.Log("Next room id - " + _curentTurnaments.turnament_room[roomIndex].next_index_room + " add - " + msg);
