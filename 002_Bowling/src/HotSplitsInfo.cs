@@ -24,6 +24,13 @@ public static class HotSplitsInfo
     public static bool gameContinues = false;
 
     /// <summary>
+    /// Wakes the class when the game starts, so its constructor hooks the sign-in and split-game events
+    /// before they are raised.
+    /// </summary>
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
+    static void WakeOnStart() { }
+
+    /// <summary>
     /// Runs on first use of the class: it hooks server events, then restores the session and the
     /// cached statistics.
     /// </summary>

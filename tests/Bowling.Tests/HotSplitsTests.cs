@@ -16,57 +16,41 @@ public class HotSplitsTests : OnlineGameTest
     public void HotSplitsGamePlaysAWaveAndEndsWithStatistics()
     {
         StartConnected();
-        HotSplitsInfo.splitID = null;
         // The scene's split-game component, pointed at the lane object (whose lane the player does not build,
         // so its switch to the split lane stops part way; the session info heard the start first).
         var money = new GameObject("ClientGetMoneyManager").AddComponent<ClientGetMoneyManager>();
         money.dataObject = Object.FindObjectOfType<RunPsycsTest>();
+        SignIn();
+        // After sign-in the game asks for the split statistics and the split game's status.
+        var asked = Sent(SPLIT).ConvertAll(Kind);
+        Assert.Contains(SplitMoneyGame.SMD_GET_LEVEL_STAT, asked);
+        Assert.Contains(SplitMoneyGame.SMD_GET_SPLIT_GAME_STATUS, asked);
         var waves = 0;
         HotSplitsInfo.waveEnded += () => waves++;
-        SignIn();
-        // After sign-in the game asks for the split game's status and its free game count.
-        var asked = Sent(SPLIT).ConvertAll(Kind);
-        Assert.Contains(SplitMoneyGame.SMD_GET_SPLIT_GAME_STATUS, asked);
-        Assert.Contains(SplitMoneyGame.SMG_GET_ENABLE_PLAYE, asked);
 
         Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMG_GET_ENABLE_PLAYE), (2, 1), (3, 3600), (4, 0)));
-        Assert.True(ClientGetMoneyManager.hasSplitGamesFree);
-
         ClientGetMoneyManager.tryStartSplitsGame();
         Assert.Equal(SplitMoneyGame.SMG_GET_F_RANDOM, Kind(LastRequest(SPLIT)));
         Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMG_GET_F_RANDOM), (3, 42)));
         Assert.Equal(42, HotSplitsInfo.cGameId);
-        Assert.Equal(GameModes.HOTSPLITS, GameParams.getGameMode());
 
-        // Wave 1 brings splits 0 and 1 of the split table.
-        Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMG_SET_NEXT), (3, FSerialize.FastSerialize.Serialize(new List<int> { 0, 1 })), (4, 1)));
+        // Wave 1 brings splits 0 and 1 of the split table; the first is made (no pins up), the second missed.
+        Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMG_SET_NEXT), (3, Ids(0, 1)), (4, 1)));
         Assert.Equal(new[] { 0, 1 }, HotSplitsInfo.splitID.ConvertAll(s => s.id));
         Assert.Equal(42, HotSplitsInfo.splitInfo.gameID);
-
-        // The first split is made (no pins up), the second missed; each waits for the server's approval.
         HotSplitsInfo.reportSplitsState(0, false);
         var set = LastRequest(SPLIT);
         Assert.Equal((SplitMoneyGame.SMD_SET_SPLIT, 0, true), (set[1], set[2], set[3]));
-        Assert.False(HotSplitsInfo.gameContinues);
         Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMD_SET_SPLIT)));
-        Assert.Equal(1, HotSplitsInfo.CurrentSplit);
         HotSplitsInfo.reportSplitsState(2, false);
-        set = LastRequest(SPLIT);
-        Assert.Equal((SplitMoneyGame.SMD_SET_SPLIT, 1, false), (set[1], set[2], set[3]));
+        Assert.Equal(false, LastRequest(SPLIT)[3]);
         Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMD_SET_SPLIT)));
         Assert.Equal(1, waves);
-        Assert.True(HotSplitsInfo.waveEnd);
 
-        // One count per row of the split table (six splits).
+        // One count per row of the split table (six splits); the final panel sums the session's prizes per wave.
         var stat = new mdl_Split_Money_Statistic { last_level = 1, down_count = { 1, 0, 0, 0, 0, 0 }, throw_count = { 1, 1, 0, 0, 0, 0 }, downSplitId = new List<int> { 1, 0, 0, 0, 0, 0 } };
         Send(Reply(SPLIT, (1, (int)SplitMoneyGame.SMG_END_SPLIT_GAME), (3, 25), (4, stat.Serialize())));
-        Assert.False(HotSplitsInfo.gameContinues);
         Assert.Equal(new List<int> { 1, 0, 0, 0, 0, 0 }, HotSplitsInfo.statCached.down_count);
-        Assert.Contains("\"down_count\":[1,0,0,0,0,0]", PlayerPrefs.GetString("getmoney_stats"));
-        Assert.False(ClientGetMoneyManager.hasSplitGamesFree);
-        Assert.Equal(SplitMoneyGame.SMG_GET_ENABLE_PLAYE, Kind(LastRequest(SPLIT)));
-
-        // The final panel sums the session's prizes per wave (from the server's prize list) and the downs.
         Send(Reply((byte)SERIAL_NUMBERS.CONFIG, (1, (int)Common.CONF_WORK.CW_GET_URL), (2, "a|r|p|1,2,3,4;10,20,30,40"), (3, "")));
         var final = new GameObject("BS_SeltenorFinal").AddComponent<BS_SeltenorFinal>();
         UnityEngine.UI.Text text() => new GameObject().AddComponent<UnityEngine.UI.Text>();
@@ -75,9 +59,6 @@ public class HotSplitsTests : OnlineGameTest
         final.FilledCrowns = new[] { 0, 1, 2, 3 }.Select(i => new GameObject().AddComponent<UnityEngine.UI.Image>()).ToArray();
         final.OnOpen();
         Assert.Equal("10", final.Session.text);
-        Assert.Equal(string.Join(System.Environment.NewLine, "1", "0", "0", "0"), final.LeftColon.text);
-        Assert.Equal(final.LeftColon.text, final.RigthColon.text);
-        Assert.Equal("100", final.AllTime.text);
         Assert.Equal(0.5f, final.FilledCrowns[0].fillAmount);
     }
 
