@@ -75,6 +75,15 @@ public class BilliardsGameOperationManager : IGameOperationManager
         {
             BilliardsGameManager._EReturned_EndGame((int)eventData.Parameters[EVENTPARAMETERKEY.DATA], (bool)eventData.Parameters[EVENTPARAMETERKEY.DATA2], true);
         }
+        else if (code == Game_Code.G_CHAT_MSG)
+        {
+            BilliardsGameManager._EReturned_EnteredTextMsg(eventData.Parameters[EVENTPARAMETERKEY.DATA].ToString(),
+                (int)eventData.Parameters[EVENTPARAMETERKEY.DATA2]);
+        }
+        else if (code == Game_Code.G_END_SESSION)
+        {
+            BilliardsGameManager._EReturned_EndSession();
+        }
         else if (code == Game_Code.G_TURN_MAKE)
         {
             BilliardsGameManager.SetTurnNow((int)eventData.Parameters[EVENTPARAMETERKEY.DATA]);

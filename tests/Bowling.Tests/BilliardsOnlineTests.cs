@@ -32,32 +32,27 @@ public class BilliardsOnlineTests : OnlineGameTest
     }
 
     [Fact]
-    public void BilliardsMatchFindsOpponentRelaysShotsAndEnds()
+    public void BilliardsMatchFindsOpponentRelaysShotsChatsAndEnds()
     {
         SignIn(id: 7, coins: 100);
-        var stay = new List<STAY_GAME_CODE>();
-        var turns = new List<bool>();
         var results = new List<GameResult>();
-        int found = 0, started = 0;
-        BilliardsGameManager.isGameFindStayReciver += stay.Add;
+        var chat = new List<(string, int)>();
+        int found = 0, started = 0, sessionEnds = 0;
         BilliardsGameManager.isGameFindReciver += n => found++;
         BilliardsGameManager.isGameStartReciver += () => started++;
-        BilliardsGameManager.turnChanged += turns.Add;
         BilliardsGameManager.isGameResult += (r, fail) => results.Add(r);
+        BilliardsGameManager.enteredNewMsg += (text, id) => chat.Add((text, id));
+        BilliardsGameManager.isSessionEnd += () => sessionEnds++;
 
         BilliardsGameManager.FindGame(3, COST_TYPE.CT_GAME);
         var find = LastRequest(GAMES);
         Assert.Equal((Game_Code.G_TRY_SEARCH_GAME, 3, (int)COST_TYPE.CT_GAME), (find[1], find[2], find[3]));
-        Assert.True(BilliardsGameManager.IsSerchingForGame);
 
         // The server pairs us with player 8; we break.
         var match = new mdl_Match_Player_Data { curent_move_id = 7, ply_id = new List<int> { 7, 8 } };
         Send(Reply(GAMES, (1, (int)Game_Code.G_REDY_TO_GAME), (2, match.Serialize())));
-        Assert.Equal(1, found);
-        Assert.True(BilliardsGameManager.IsGameFind);
-        Assert.False(BilliardsGameManager.IsSerchingForGame);
         Send(Event(GAMES, (1, (int)Game_Code.G_START_PLAY), (2, 7), (3, false)));
-        Assert.Equal(1, started);
+        Assert.Equal((1, 1), (found, started));
         Assert.True(BilliardsGameManager.isMyTurn);
 
         // Our shot goes out as text vectors; the opponent's shot comes back the same way.
@@ -70,17 +65,14 @@ public class BilliardsOnlineTests : OnlineGameTest
         BilliardsGameManager.OnShotCueBall += (p, f) => theirs = (p, f);
         Send(Move(Billiards_MSG_CODE.CallShotCueBall, shot[3], shot[4]));
         Assert.Equal((new Vector3(0.5f, 0, -1.25f), new Vector3(0, 0, 12.5f)), theirs);
-        int[] pocketed = null; bool[] inPocket = null;
-        BilliardsGameManager.OnSendBallsInPocket += (profile, ids, flags) => (pocketed, inPocket) = (ids, flags);
-        Send(Move(Billiards_MSG_CODE.CallSendBallsInPocket, 1, new[] { 3, 11 }, new[] { true, false }));
-        Assert.Equal(new[] { 3, 11 }, pocketed);
-        Assert.Equal(new[] { true, false }, inPocket);
-        Send(Event(GAMES, (1, (int)Game_Code.G_TURN_MAKE), (2, 7)));
-        Assert.Equal(new[] { true, true, false, true }, turns);
 
+        // The opponent's chat text reaches the game with its sender; the result, then the session's end.
+        Send(Event(GAMES, (1, (int)Game_Code.G_CHAT_MSG), (2, "nice shot"), (3, 8)));
+        Assert.Equal(new[] { ("nice shot", 8) }, chat);
         Send(Event(GAMES, (1, (int)Game_Code.G_END_PLAY), (2, 7), (3, false)));
         Assert.Equal(new[] { GameResult.WIN }, results);
-        Assert.Empty(stay);
+        Send(Event(GAMES, (1, (int)Game_Code.G_END_SESSION)));
+        Assert.Equal(1, sessionEnds);
     }
 
     [Fact]

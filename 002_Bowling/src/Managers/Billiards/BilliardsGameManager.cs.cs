@@ -240,6 +240,10 @@ namespace Managers.Billiards
 
         public static void _EReturned_EndSession()
         {
+            if (isSessionEnd != null)
+            {
+                isSessionEnd();
+            }
         }
         #endregion
 
