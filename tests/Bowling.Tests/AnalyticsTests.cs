@@ -17,12 +17,12 @@ public class AnalyticsTests : SignedInGameTest
         popup.Init(Ball);
 
         var log = Logged(() => { popup.btnYes.onClick.Invoke(); PlayerHost.Frames(3); });
-        Assert.Contains("AppMetrica event CC_BUY_ITEM_Comet", log);
-        Assert.Contains("Firebase LogEvent CC_BUY_ITEM_Comet", log);
-        Assert.Contains(log, l => l.StartsWith("Analytics CC_BUY_ITEM_Comet"));
-        Assert.Contains(log, l => l.StartsWith("AppsFlyer event CC_BUY_ITEM_Comet"));
+        Assert.Contains("AppMetrica event CC_BUY_ITEM_ball_hook", log);
+        Assert.Contains("Firebase LogEvent CC_BUY_ITEM_ball_hook", log);
+        Assert.Contains(log, l => l.StartsWith("Analytics CC_BUY_ITEM_ball_hook"));
+        Assert.Contains(log, l => l.StartsWith("AppsFlyer event CC_BUY_ITEM_ball_hook"));
         var info = Sent(30).Single().Parameters;
-        Assert.Equal((LOG_EVENTS.BUY_ITEM, (int)TypeData.CC_BUY_ITEM + ":Comet"), ((LOG_EVENTS)info[1], (string)info[2]));
+        Assert.Equal((LOG_EVENTS.BUY_ITEM, (int)TypeData.CC_BUY_ITEM + ":ball_hook"), ((LOG_EVENTS)info[1], (string)info[2]));
 
         // A real-money purchase the server confirms (with its cache id) is logged with its value in 20s and 5s.
         log = Logged(() => Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_MSG), (2, Buy_Item_Type.IT_ITEM), (3, 301), (4, TRANS_ERROR_TYPE.NO_ERROR), (5, 4)));

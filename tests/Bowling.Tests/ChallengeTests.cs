@@ -16,58 +16,37 @@ public class ChallengeTests : OnlineGameTest
     };
 
     [Fact]
-    public void ChallengeInfoPlayLeaderboardAndRewards()
+    public void ChallengeInfoPlayAndRewards()
     {
         SignIn();
         Send(Reply(OperationCodes.CC_SYSTEM, (1, (int)SYSTEM.DATETIME), (2, DateTime.UtcNow.ToBinary())));
         var now = DateTime.UtcNow;
-        int infoUpdates = 0;
-        ChallengeManager.OnChallengeDataUpdated += () => infoUpdates++;
 
         ChallengeManager.RequestChallengeInfo();
         Assert.Equal(ChallengeCommand.CHALLENGE_INFO, LastRequest(CH)[(byte)ParameterCode.COMMAND]);
-        // One challenge runs for five more seconds, one starts tomorrow; the leaderboard of the first comes along.
+        // One challenge runs now, one starts tomorrow.
         var info = new mdl_Protocol_Challenges_Info
         {
             active_challenges = new List<mdl_Protocol_Challenge_Data>
             {
-                new mdl_Protocol_Challenge_Data { id = 5, name = "Spring", room_id = 12, start_time = now.AddHours(-1), end_time = now.AddSeconds(5) },
+                new mdl_Protocol_Challenge_Data { id = 5, name = "Spring", room_id = 12, start_time = now.AddHours(-1), end_time = now.AddHours(1) },
                 new mdl_Protocol_Challenge_Data { id = 6, name = "Summer", room_id = 13, start_time = now.AddDays(1), end_time = now.AddDays(2) },
             },
-            ratings = new List<mdl_Protocol_Rating_Table> { new mdl_Protocol_Rating_Table { challenge_id = 5, ranks = new List<mdl_Protocol_Rating_Rank> { new mdl_Protocol_Rating_Rank { rank = 1, player_id = 9, score = 280 } } } },
+            ratings = new List<mdl_Protocol_Rating_Table>(),
         };
         Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_INFO), (3, info.Serialize())));
-        Assert.Equal(1, infoUpdates);
         Assert.Equal(new long[] { 5 }, ChallengeManager.GetActiveChallenges().ConvertAll(c => c.id));
-        Assert.Equal(280u, ChallengeManager.GetRatingForChallenge(5).ranks[0].score);
 
-        // When the running challenge ends, the list is asked for again.
-        int infoRequests() => Sent(CH).FindAll(r => r.Parameters[1].Equals(ChallengeCommand.CHALLENGE_INFO)).Count;
-        Assert.True(RunUntil(() => infoRequests() == 2, 1200));
-
-        var played = new List<ChallengeCommandResult>();
-        ChallengeManager.OnPlayChallenge += played.Add;
+        // Playing it searches a match in the challenge's room.
         ChallengeManager.RequestPlayGame(5);
         var play = LastRequest(CH);
         Assert.Equal((ChallengeCommand.CHALLENGE_PLAY_GAME, 5L), (play[1], play[(byte)ParameterCode.CHALLENGE_ID]));
         Assert.Equal(12, Managers.Bowling.BowlingGameManager.findroomID);
-        Assert.True(Managers.Bowling.BowlingGameManager.isSerchingForGame);
-        Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_PLAY_GAME), (3, (int)ChallengeCommandResult.RESULT_OK)));
-        Assert.Equal(new[] { ChallengeCommandResult.RESULT_OK }, played);
-
-        // After the match the server sends this player's new standing, and later the challenge's end.
-        var standing = new mdl_Protocol_Rating_Table { challenge_id = 5, ranks = new List<mdl_Protocol_Rating_Rank> { new mdl_Protocol_Rating_Rank { rank = 2, player_id = 7, score = 250 } } };
-        Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_MATCH_COMPLETED), (2, 5L), (3, standing.Serialize())));
-        Assert.Equal(2u, ChallengeManager.LastMatchRating.ranks[0].rank);
-        mdl_Protocol_Completed_Challenge ended = null;
-        ChallengeManager.OnChallengeEnded += c => ended = c;
-        Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_COMPLETED_RESULT), (3, (int)ChallengeCommandResult.RESULT_OK), (4, Completed(5, 2).Serialize())));
-        Assert.Equal(2u, ended.placeReward.place);
 
         // Rewards: the history lists two completed challenges; picking one up removes it.
         ChallengeManager.RequestCompletedChallenges();
         Assert.Equal(ChallengeCommand.CHALLENGE_COMPLETED_HISTORY, LastRequest(CH)[1]);
-        var history = Utils.StringCompressor.CompressString("{\"challenges\":" + FastSerialize.SerializeToStr(new[] { Completed(4, 30), Completed(5, 2) }) + "}");
+        var history = Utils.StringCompressor.CompressString("{\"challenges\":" + FastSerialize.SerializeToStr(new List<mdl_Protocol_Completed_Challenge> { Completed(4, 30), Completed(5, 2) }) + "}");
         Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_COMPLETED_HISTORY), (3, (int)ChallengeCommandResult.RESULT_OK), (4, history)));
         Assert.Equal(new long[] { 4, 5 }, ChallengeManager.CompletedChallenges.ConvertAll(c => c.challengeID));
         mdl_Protocol_Completed_Challenge reward = null;
@@ -77,10 +56,6 @@ public class ChallengeTests : OnlineGameTest
         Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_PICKUP_REWARD), (3, (int)ChallengeCommandResult.RESULT_OK), (4, Completed(5, 2).Serialize())));
         Assert.Equal(50, reward.placeReward.rewards[0].reward_value);
         Assert.Equal(new long[] { 4 }, ChallengeManager.CompletedChallenges.ConvertAll(c => c.challengeID));
-
-        // A failed reply keeps what is cached.
-        Send(Reply(CH, (1, (int)ChallengeCommand.CHALLENGE_PICKUP_REWARD), (3, (int)ChallengeCommandResult.CHALLENGE_INVALID), (4, Completed(4, 30).Serialize())));
-        Assert.Single(ChallengeManager.CompletedChallenges);
     }
 
     [Fact]

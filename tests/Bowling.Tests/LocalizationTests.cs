@@ -1,4 +1,5 @@
 using System;
+using Bowling.GUI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,7 +21,7 @@ public class LocalizationTests : GameTest
 
         go.SetActive(true);
 
-        string value = "You need a higher level." + Environment.NewLine + "Play more games to level up.";
+        string value = "You need [n] more strength for this ball." + Environment.NewLine + "Level up to gain strength.";
         Assert.Equal(value, label.Value);
         Assert.Equal("<color=#ffcc00>" + value + "</color>", text.text);
     }
@@ -31,5 +32,13 @@ public class LocalizationTests : GameTest
         Assert.Equal("Strike!", SpriteTextHelper.GetTextFromXMLByKey("fun_state_msg_Strike"));
         Assert.Equal("no_such_key", SpriteTextHelper.GetTextFromXMLByKey("no_such_key"));
         Assert.Equal(string.Empty, SpriteTextHelper.GetTextFromXMLByKey(null));
+    }
+
+    [Fact]
+    public void MinLevelPopupShowsTheLevelTheLockedItemNeeds()
+    {
+        var popups = Popups(pc => SceneUI.Wire(pc.minLevel = PopupPrefab<PopupMinLevel>()));
+        popups.CreateMinLevel(4);
+        Assert.Equal("You need level 4 for this.", Assert.IsType<PopupMinLevel>(Assert.Single(popups.PopupList)).txt.text);
     }
 }

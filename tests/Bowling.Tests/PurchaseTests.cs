@@ -48,7 +48,7 @@ public class PurchaseTests : SignedInGameTest
         // The server's answer for that transaction clears the cache and reports the purchase.
         Feed((byte)SERIAL_NUMBERS.INVENTAR, (1, ITEM_WORK.IW_MSG), (2, Buy_Item_Type.IT_ITEM), (3, 201), (4, TRANS_ERROR_TYPE.NO_ERROR), (5, 1));
         Assert.Empty(ItemBuyHelper._instance.products);
-        Assert.Equal("[]", PlayerPrefs.GetString("iap_client_cach"));
+        Assert.Empty(FSerialize.FastSerialize.DeSerializeList<ItemBuyHelper.Transaction>(PlayerPrefs.GetString("iap_client_cach")));
         Assert.Equal(new[] { 201 }, bought);
         Assert.IsType<PopupBought>(Assert.Single(popups.PopupList));
     }

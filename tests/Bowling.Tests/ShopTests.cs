@@ -35,6 +35,7 @@ public class ShopTests : SignedInGameTest
         var popup = BuyPopup();
         popup.Init(Ball);
         Assert.Equal(("150", true, false), (popup.priceLabel.text, popup.Coins.gameObject.activeSelf, popup.Chips.gameObject.activeSelf));
+        Assert.Equal("Buy Hook Ball?", popup.txt.text);
         popup.btnYes.onClick.Invoke();
         PlayerHost.Frames(3);
         var buy = Sent(18).Last().Parameters;
