@@ -84,4 +84,28 @@ public class ResourceSystemTests : GameTest
         Assert.False(ResourceSystem.Instance.Inited);
         Assert.Null(ResourceSystem.Instance.LoadAsset<GameObject>("cell.prefab"));
     }
+
+    [Fact]
+    public void TwoBundlesSharingADependencyLoadItOnce()
+    {
+        string server = Path.Combine(DataFolder, "cdn");
+        Directory.CreateDirectory(server);
+        ResourceBundleMap Map(string name, params ResourceBundleMap[] deps) => new ResourceBundleMap
+        {
+            Name = name, Hash = "0123456789abcdef0123456789abcdef", Size = 1,
+            Assets = new[] { new ResourceData { BundleName = "assets/" + name + ".prefab", FileName = name + ".prefab", Size = 1 } },
+            Dependencies = deps
+        };
+        new ResourceMetaData { Bundles = new[] { Map("a", Map("shared")), Map("b", Map("shared")) } }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
+        foreach (var name in new[] { "a", "b", "shared", "AssetBundles" }) File.WriteAllBytes(Path.Combine(server, name), new byte[] { 1 });
+
+        ResourceSystem.Instance.Init(new ResourceInitData { URL = server });
+
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.Equal(new[] { true }, inited);
+        Resource? shared = null;
+        ResourceSystem.Instance.LoadResourceAsync("shared.prefab", ResourceType.GameObject, r => shared = r);
+        Assert.True(RunUntil(() => shared != null));
+        Assert.False(shared.Value.IsEmpty());
+    }
 }

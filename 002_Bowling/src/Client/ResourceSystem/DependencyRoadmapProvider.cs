@@ -71,10 +71,10 @@ namespace Client.ResourceSystem
         private void FillBundlesSlicedWithDependenciesRecurcively(Dictionary<string, int> slicedMap, int layerDepth, ResourceBundleMap bundleMap, bool isParentLoadOnPurpose)
         {
             bool isForceLoad = !isParentLoadOnPurpose || !bundleMap.LoadOnPurpose;
-            if (isForceLoad)
+            // A bundle reached twice through shared dependencies keeps the depth it was first
+            // added at.
+            if (isForceLoad && !slicedMap.ContainsKey(bundleMap.Name))
             {
-                // Dictionary.Add throws on a duplicate name, so a bundle that is reached twice
-                // through shared dependencies throws here.
                 slicedMap.Add(bundleMap.Name, layerDepth);
             }
             for (int i = 0, length = bundleMap.Dependencies.Length; i < length; i++)

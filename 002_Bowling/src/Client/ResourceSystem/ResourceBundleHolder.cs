@@ -205,6 +205,8 @@ namespace Client.ResourceSystem
             //Cycle for main
             for (int i = 0, count = bundlesToLoad.Count; i < count; i++)
             {
+                if (_bundles.ContainsKey(bundlesToLoad[i]))
+                    continue;
                 string path = Path.Combine(assetBundlesRoot, bundlesToLoad[i]);
                 var bundle = AssetBundle.LoadFromFile(path);
                 if (bundle != null)
@@ -244,6 +246,8 @@ namespace Client.ResourceSystem
         {
             for (int i = 0, count = bundlesToLoad.Count; i < count; i++)
             {
+                if (_bundles.ContainsKey(bundlesToLoad[i]))
+                    continue;
                 string path = Path.Combine(assetBundleDirectory, bundlesToLoad[i]);
 
                 AssetBundleCreateRequest loadOperation = AssetBundle.LoadFromFileAsync(path);

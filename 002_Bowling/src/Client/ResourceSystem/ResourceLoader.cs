@@ -195,6 +195,8 @@ namespace Client.ResourceSystem
 
             for (int i = 0, count = bundlesToLoad.Count; i < count; i++)
             {
+                if (_loadedBundles.ContainsKey(bundlesToLoad[i]))
+                    continue;
                 _request = UnityWebRequest.Get(Path.Combine(_rootPath, bundlesToLoad[i]));
                 _request.SendWebRequest();
 
