@@ -26,6 +26,7 @@ public static class GameScenes
             var finder = new GameObject("SceneObjectsFinder").AddComponent<SceneObjectsFinder>();
             var menu = new GameObject("FloatingMenu").AddComponent<FloatingMenu>();
             menu.TopMenuHolder = Wired<Bowling.GUI.TopMenuHolder>("TopMenuHolder");
+            Wired<Processing>("Processing");
             Set(finder, "_floatingMenu", menu);
             Set(finder, "_runPsycsTest", new GameObject("RunPsycsTest").AddComponent<RunPsycsTest>());
             Set(finder, "_connector", new GameObject("Connector").AddComponent<Connector>());

@@ -46,9 +46,10 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfValue == value || destroyed) return;
-            bool was = activeInHierarchy;
             activeSelfValue = value;
-            if (was != activeInHierarchy) Engine.ActiveChanged(this);
+            // Each behaviour below is brought in line with its object's activity, also one that a parent's
+            // deactivation moved out of the hierarchy before its OnDisable was sent.
+            Engine.ActiveChanged(this);
         }
 
         public void SetActiveRecursively(bool state)

@@ -54,9 +54,6 @@ public class ConnectionTests : ClientGameTest
             Assert.True(RunUntil(() => Server.Connections.Count > 0, ConnectFrames));
             Assert.Single(failedAt);
             Assert.True(RunUntil(() => Connector.IsConnected, ConnectFrames));
-            // The scene's busy spinner, which the menu hides on a drop.
-            var spinner = new GameObject("Processing").AddComponent<Processing>();
-            spinner._canvas = new GameObject("ProcessingCanvas");
 
             // An ordinary drop counts down and starts over from the configured address, then the relay.
             Server.Connections.Single(c => c.IsConnected).Disconnect(StatusCode.TimeoutDisconnect);

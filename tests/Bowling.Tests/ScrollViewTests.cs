@@ -125,6 +125,7 @@ public class ScrollViewTests : GameTest
             SetField(cell, "_lblTitle", cell.gameObject.AddComponent<Text>());
             SetField(cell, "_frames", new[] { new GameObject("Frame").AddComponent<Image>() });
             SetField(cell, "_lblRewardMessage", new GameObject("Message").AddComponent<Text>());
+            SetField(cell, "_rewards", new[] { Slot(), Slot() });
         });
         var window = RewardsWindow(path);
         window.gameObject.SetActive(true); // as ChallengeMainWindow opens it, then hands it the room's rewards
@@ -144,11 +145,26 @@ public class ScrollViewTests : GameTest
         window.gameObject.SetActive(false); // closing hands the cells back to the pool
         Assert.All(cells, c => Assert.False(c.gameObject.activeSelf));
         Assert.All(cells, c => Assert.NotSame(view.transform, c.transform.parent.parent));
+        // Reopened with other places, the reused cells show the new rewards: place 1 now also gives chips.
         window.gameObject.SetActive(true);
-        window.SetupRewards(new List<mdl_Procotol_Challenge_Place_Reward> { Place(1, 500), Place(2, 250) });
+        var first = Place(1, 500);
+        first.rewards.Add(new mdl_Procotol_Challenge_Reward { reward_type = ChallengeRewardType.RewardTypeChips, reward_value = 30 });
+        window.SetupRewards(new List<mdl_Procotol_Challenge_Place_Reward> { first, Place(2, 250) });
         Assert.Equal("Place 2", Title((ChallengeRewardCell)view.GetCellForIndex(1)));
-        Assert.Contains((ChallengeRewardCell)view.GetCellForIndex(1), cells);
         Assert.Null(view.GetCellForIndex(2));
+        var slots = (PackPrefabManager[])GetField(view.GetCellForIndex(0), "_rewards");
+        Assert.True(slots[1].gameObject.activeSelf);
+        Assert.Equal(("Coins", "Chips"), (slots[0].label.text, slots[1].label.text));
+    }
+
+    /// <summary>A reward slot of the cell prefab, its coin, chip and card parts set.</summary>
+    static PackPrefabManager Slot()
+    {
+        var slot = new GameObject("Reward").AddComponent<PackPrefabManager>();
+        SceneUI.Wire(slot);
+        foreach (var part in new[] { slot.coins, slot.chips }) (part.root, part.txt) = (new GameObject(), new GameObject().AddComponent<Text>());
+        slot.card.root = new GameObject();
+        return slot;
     }
 
     static string Ids(IEnumerable<int> ids) => string.Join(",", ids);

@@ -71,7 +71,6 @@ public class SettingsTests : SignedInGameTest
     public void PromoCodeGoesToTheServerAndTheWindowShowsItsResult()
     {
         StartSignedIn();
-        Make<Processing>()._canvas = new GameObject();
         var w = Window();
         w.Init();
         w.promo.text = "BOWL10";

@@ -42,13 +42,12 @@ public abstract class SignedInGameTest : ClientGameTest
     /// <summary>A ball the shop sells for coins.</summary>
     protected static readonly mdl_Shop_Item Ball = new mdl_Shop_Item { itm_id = 101, itm_name = "ball_hook", i_type = SHOP_ITEM_TYPE.SIT_BALL, cost_type = COST_TYPE.CT_GAME, cost_count_g = 150, google_link = "ball.comet" };
 
-    /// <summary>Signs in with the given shop and builds what a purchase shows: the busy spinner, the arsenal window
+    /// <summary>Signs in with the given shop (the scene's busy spinner comes out) and builds what a purchase shows: the arsenal window
     /// the buy starts from, and the menu's popups with the bought popup.</summary>
     protected PopupController StartShopping(out Processing spinner, params mdl_Shop_Item[] shop)
     {
         StartSignedIn(shop: new List<mdl_Shop_Item>(shop));
-        spinner = Make<Processing>();
-        spinner._canvas = new GameObject();
+        spinner = Processing._instance;
         UnityEngine.Object.FindObjectOfType<FloatingMenu>().cWindow = Make<ArsenalBootsManager>();
         return Popups(BoughtPrefab);
     }

@@ -78,12 +78,11 @@ public class WindowTests : SignedInGameTest
         Assert.Equal(MenuWindows.Length - 1, menu.history.Count(w => w != null));
     }
 
-    /// <summary>The scene's parts that these windows use beyond their own: tutorial, spinner and popups of the menu
+    /// <summary>The scene's parts that these windows use beyond their own: tutorial and popups of the menu
     /// canvas, and the parts of the windows' prefabs that hold lists (pack card, room cells, dots, style toggles).</summary>
     static void SceneParts(FloatingMenu menu)
     {
         new GameObject("TutorialManager").AddComponent<TutorialManager>();
-        Make<Processing>()._canvas = new GameObject();
         // The pack card prefab holds a slot for the sub-offer.
         var card = ((PackFloatingManager)menu.getWindow(typeof(PackFloatingManager))).Prefab.complexpack;
         card.subpacks.Add(new ComplexSubPack { Chips = Make<Text>(), Coins = Make<Text>(), price = Make<Text>(), percent = Make<Text>(), button = Make<Button>(),
