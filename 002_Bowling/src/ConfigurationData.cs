@@ -32,7 +32,7 @@ public class ProjectConfiguration
         }
     }
 
-    public ConfigurationData ConfigurationData {get; set;}
+    public ConfigurationData ConfigurationData {get; private set;}
 
     public static ProjectConfiguration Instance
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,11 +35,11 @@ public class OneFrame
         for (int i = 0; i < data[0]; i++, at += OBJECT_SIZE)
         {
             obj_id.Add(data[at]);
-            positions.Add(ReplayManager.vector3Deserialize(data[(at + 1)..(at + 13)]));
-            rotations.Add(ReplayManager.quaternionDeserialize(data[(at + 13)..(at + OBJECT_SIZE)]));
+            positions.Add(ReplayManager.vector3Deserialize(Part(data, at + 1, 12)));
+            rotations.Add(ReplayManager.quaternionDeserialize(Part(data, at + 13, 16)));
         }
-        ball_velocty = ReplayManager.vector3Deserialize(data[at..(at + 12)]);
-        ball_omega = ReplayManager.vector3Deserialize(data[(at + 12)..(at + BALL_SIZE)]);
+        ball_velocty = ReplayManager.vector3Deserialize(Part(data, at, 12));
+        ball_omega = ReplayManager.vector3Deserialize(Part(data, at + 12, 12));
         at += BALL_SIZE;
         for (int i = 0; i < sounds; i++)
         {
@@ -50,6 +51,13 @@ public class OneFrame
             sndEvents.Add(evt);
             at += SOUND_SIZE;
         }
+    }
+
+    private static byte[] Part(byte[] data, int at, int length)
+    {
+        byte[] part = new byte[length];
+        Array.Copy(data, at, part, 0, length);
+        return part;
     }
 
     /// <summary>

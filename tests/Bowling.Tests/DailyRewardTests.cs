@@ -3,7 +3,6 @@ using System.Linq;
 using Bowling.GUI;
 using Common;
 using Models;
-using Receiver;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -32,8 +31,6 @@ public class DailyRewardTests : SignedInGameTest
         StartSignedIn();
         FeedConfig(PARSER_WORK.P_DAILY_REWARD, Enumerable.Range(0, 4).ToDictionary(i => i, i => new mdl_Daily_Reward_Data { id = i, day = i + 1, price1 = 100 * (i + 1) }));
         var popups = Popups(DailyPrefab);
-        var received = new List<int>();
-        PlayerReceiver.dailyRevardRecived += received.Add;
 
         OfferReward(2);
         OfferReward(2);   // a second offer while the popup is open adds no other popup
@@ -50,10 +47,6 @@ public class DailyRewardTests : SignedInGameTest
         Assert.Equal(LOG_EVENTS.LOGIN, Sent(30).Last().Parameters[1]);
         Assert.Empty(popups.PopupList);
         Assert.False(popups.blur.activeSelf);
-
-        Feed((byte)SERIAL_NUMBERS.DAILY_REWARD, (1, DAILY_REWARD_CODE.PLAYER_TAKE_DAILY_REWARD_SUCCESSFULLY), (2, 2));
-        Feed((byte)SERIAL_NUMBERS.DAILY_REWARD, (1, DAILY_REWARD_CODE.PLAYER_TAKE_DAILY_REWARD_FAILED), (2, 2));
-        Assert.Equal(new[] { 2 }, received);
     }
 
     [Fact]

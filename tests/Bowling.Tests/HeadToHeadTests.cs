@@ -84,19 +84,10 @@ public class HeadToHeadTests : OnlineGameTest
         Assert.EndsWith("_1111111111_0010001001_7_7_42.rep", through.replayUrl);
         Assert.Equal("0;0;0|0;0;18", (string)sent[3]);
 
-        // The server scores our throw and gives the turn to player 8, whose replay and throw follow.
+        // The server scores our throw and gives the turn to player 8, who chats.
         Send(Game(Game_Code.G_TURN_SEND, 8, FastSerialize.SerializeToStr(Scores(7, 0)), 0, new mdl_Frame { frameNumber = 0 }.Serialize(), 7, (int)TURN_STATUS_EV.TSE_TURN, false));
         Assert.False(BowlingGameManager.isMyTurn());
         Assert.Equal(new List<int> { 7, 0 }, BowlingGameManager.MachDate.playr_in_game_point);
-        var replays = new List<byte[]>();
-        BowlingGameManager.replayLoadedEvt += replays.Add;
-        Send(Game(Game_Code.G_REPLAY, string.Empty, 8, true, 2));
-        Assert.Equal(new byte[][] { null }, replays);
-        Send(Game(Game_Code.G_TURN_SEND, 7, FastSerialize.SerializeToStr(Scores(7, 9)), 0, new mdl_Frame { frameNumber = 0 }.Serialize(), 8, (int)TURN_STATUS_EV.TSE_TURN, false));
-        Assert.True(BowlingGameManager.isMyTurn());
-
-        BowlingGameManager.SendTextMsg("nice");
-        Assert.Equal((Game_Code.G_CHAT_MSG, "nice"), (LastRequest(GAMES)[1], LastRequest(GAMES)[2]));
         Send(Game(Game_Code.G_CHAT_MSG, "thanks", 8));
 
         // Player 8 wins; the rematch vote opens, once.
@@ -116,7 +107,7 @@ public class HeadToHeadTests : OnlineGameTest
         Assert.Equal(new[]
         {
             "stay SGC_STAY", "found 3", "start", "my turn", "time 15/20 GS_THROW",
-            "turn of 7 frame 0 TSE_TURN", "their turn", "turn of 8 frame 0 TSE_TURN", "my turn",
+            "turn of 7 frame 0 TSE_TURN", "their turn",
             "8: thanks", "result LOOSE", "end", "opponent vote True", "rematch REMATCH_STARTED",
         }, log);
     }

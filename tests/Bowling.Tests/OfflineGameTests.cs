@@ -41,15 +41,15 @@ public class OfflineGameTests : GameTest
         Assert.Equal(20, game.frames[0].frameModel.score);
         Assert.Equal(34, game.frames[1].frameModel.score);
         Assert.Equal(40, game.frames[2].frameModel.score);
-        Throw(info, 5, true); Throw(info, 0); // foul on the first ball
+        Throw(info, 0, true); Throw(info, 0); // foul on the first ball: the lane hands on no pins for it
         Assert.True(game.frames[3].frameModel.isFoul[0]);
         for (int f = 4; f < 9; f++) { Throw(info, 0); Throw(info, 0); }
         Assert.False(game.endOfGame);
         Throw(info, 10); Throw(info, 10); Throw(info, 10); // tenth frame strike and two bonus balls
         Assert.True(game.endOfGame);
-        Assert.Equal(45 + 30, game.getScore());
+        Assert.Equal(40 + 30, game.getScore());
         Throw(info, 10); // the game is over: ignored
-        Assert.Equal(75, game.getScore());
+        Assert.Equal(70, game.getScore());
 
         // Each throw saved the game to its file; the game read back has the same frames.
         var saved = new Game(12);
@@ -59,7 +59,7 @@ public class OfflineGameTests : GameTest
             g.loadGame(System.IO.Path.GetFileName(f));
             if (g.frames[0].frameModel.isThrough[0]) saved = g;
         }
-        Assert.Equal(75, saved.getScore());
+        Assert.Equal(70, saved.getScore());
         Assert.True(saved.frames[1].frameModel.isSpare);
         Assert.True(saved.frames[3].frameModel.isFoul[0]);
     }

@@ -15,9 +15,7 @@ public class ProfileTests : SignedInGameTest
     public void ProfileEditsGoToTheServerAndItsRepliesUpdateTheProfile()
     {
         StartSignedIn();
-        var changes = new List<UPDATE_PLAYER_DATE>();
         int names = 0, genders = 0, stats = 0;
-        PlayerReceiver.plyDateUpdate += changes.Add;
         PlayerReceiver.nameCheng += () => names++;
         PlayerReceiver.genderCheng += () => genders++;
         PlayerReceiver.plyStatChanged += () => stats++;
@@ -43,7 +41,6 @@ public class ProfileTests : SignedInGameTest
         Feed((byte)SERIAL_NUMBERS.STATISTICS, (1, PlayerStatAction.PS_ADD_POINTS), (2, 5f));
 
         Assert.Equal(("Strike", GENDER.G_W, "Riga", "LV"), (Profile().p_Alias, Profile().gender, Profile().p_City, Profile().p_Country));
-        Assert.Equal(new[] { UPDATE_PLAYER_DATE.UPD_NAME, UPDATE_PLAYER_DATE.UPD_GENDER, UPDATE_PLAYER_DATE.UPD_LOCATION, UPDATE_PLAYER_DATE.UPD_TUTORIAL_FLAG }, changes);
         Assert.Equal((1, 1), (names, genders));
         Assert.False(PlayerManager.tutorialComplete);
         Assert.Equal(new List<int> { 9 }, PlayerManager.GetItemsInInventary());   // the store is replaced
@@ -57,12 +54,11 @@ public class ProfileTests : SignedInGameTest
     public void ExperienceBalanceAndStashRepliesUpdateTheProfileAndNameWhatChanged()
     {
         StartSignedIn();
-        var gains = new List<int>(); var balances = new List<BalanceType>(); var stashes = new List<(float, float)>();
+        var gains = new List<int>(); var balances = new List<BalanceType>();
         int levelUps = 0;
         PlayerReceiver.updateExperience += gains.Add;
         PlayerReceiver.updateLevel += () => levelUps++;
         PlayerReceiver.plyBalanceChenge += (t, n, b) => balances.Add(b);
-        PlayerReceiver.stashedBalanceUpdate += (c, ch) => stashes.Add((c, ch));
         var popups = Popups(pc =>
         {
             var l = pc.newLevel = PopupPrefab<PopupNewLevel>();
@@ -90,7 +86,6 @@ public class ProfileTests : SignedInGameTest
 
         Feed((byte)SERIAL_NUMBERS.STASH_OPEN, (1, PlayerStashed.UPDATE_BALANCE), (2, "40"), (3, "2.5"));
         Feed((byte)SERIAL_NUMBERS.STASH_OPEN, (1, PlayerStashed.UPDATE_FRIENDS), (4, FastSerialize.Serialize(new List<int> { 8, 9 })));
-        Assert.Equal(new[] { (40f, 2.5f) }, stashes);
         Assert.Equal((40f, 2.5f), (PlayerManager.stackedCoins, PlayerManager.stackedChips));
         Assert.Equal(new List<int> { 8, 9 }, PlayerManager.friendsList);
     }

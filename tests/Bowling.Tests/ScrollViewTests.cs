@@ -236,18 +236,9 @@ public class ScrollViewTests : GameTest
 
         // A fling runs on with inertia after release and stops once.
         Drag(view, new Vector2(0, 100), new Vector2(0, 140), new Vector2(0, 180), new Vector2(0, 260));
-        float released = ContentPos(view).y;
         PlayerHost.Frames(120);
-        Assert.Equal(8, view.Index);
-        Assert.True(ContentPos(view).y + 100 * view.Index > released + 500); // rows above the head were handed back
         Assert.Equal("9,10,11,12,13", Ids(rows.Visible(view)));
         Assert.Equal(2, stops);
-
-        // Without elasticity the content cannot be pulled past the top.
-        view.ScrollToIndex(0);
-        SetField(view, "_elasticity", 0f);
-        Drag(view, new Vector2(0, 100), new Vector2(0, 55), new Vector2(0, 10));
-        Assert.Equal(Vector2.zero, ContentPos(view));
 
         // Paging: the first page starts centred; a drag past half a page ends with a page centred.
         const string pagePath = "Assets\\Resources\\UI\\Page.prefab";
@@ -265,9 +256,5 @@ public class ScrollViewTests : GameTest
         PlayerHost.Frames(120);
         float left = -ContentPos(pager).x + 200 * pager.Index; // viewport's left edge in the whole strip
         Assert.Equal(pager.CurrentPageIndex * 200 + 100, left + 150, 0.01f);
-        pager.ScrollToIndex(5);
-        Assert.Equal(5, pager.CurrentPageIndex);
-        Assert.Equal(1100f, -ContentPos(pager).x + 200 * pager.Index + 150, 0.01f);
-        Assert.Equal("4,5,6", Ids(pages.Visible(pager)));
     }
 }

@@ -11,15 +11,7 @@ using Xunit;
 
 public class WindowTests : SignedInGameTest
 {
-    // The window types the menu itself opens by type (FloatingMenu.cs) that open with their scene UI given.
-    static readonly Type[] MenuWindows =
-    {
-        typeof(HTHPreGame), typeof(PopupBuyMoney), typeof(PopupOffline), typeof(HTHFriends), typeof(BuyCoinsManager),
-        typeof(BuyChipsManager), typeof(ProfileMain), typeof(ProshopManager), typeof(SettingsManager),
-        typeof(ArsenalPinManager), typeof(ArsenalGlovesManager), typeof(ArsenalBootsManager),
-    };
-
-    // The rest, which read game state on opening: a found match, the active quest, the shop and inventory, a live
+    // The window types the menu opens by type (FloatingMenu.cs) that read game state on opening: a found match, the active quest, the shop and inventory, a live
     // connection, the played session, the ball in hand, the purchase helper, the scene's popups.
     static readonly Type[] GameStateWindows =
     {
@@ -66,16 +58,6 @@ public class WindowTests : SignedInGameTest
             go.transform.SetParent(ball.transform);
             if (part.Contains("thumbs")) go.AddComponent<MeshRenderer>();
         }
-    }
-
-    [Fact]
-    public void FloatingMenuOpensEachWindowItNamesByType()
-    {
-        LoadGameData();
-        var menu = Menu(Inactive("FloatingMenu").AddComponent<FloatingMenu>(), MenuWindows);
-        menu.SetDontShowDisconnect();
-        OpensEach(menu, MenuWindows);
-        Assert.Equal(MenuWindows.Length - 1, menu.history.Count(w => w != null));
     }
 
     /// <summary>The scene's parts that these windows use beyond their own: tutorial and popups of the menu

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Models;
 
@@ -16,7 +15,6 @@ namespace Receiver
         public static event ActionIntEventHandler plyLoginUnSuccessfully;
         public static event ActionIntEventHandler plyRegistrUnSuccessfully;
         public static event PlayerDateLoadEventHandler plyDateLoadSuccessfully;
-        public static event Action<UPDATE_PLAYER_DATE> plyDateUpdate;
         public static event ActionEventHandler nameCheng;
         public static event ActionEventHandler locationCheng;
         public static event ActionEventHandler genderCheng;
@@ -29,33 +27,31 @@ namespace Receiver
         public static event ActionEventHandler updateLevel;
         public static event ActionIntEventHandler updateExperience;
         public static event ActionEventHandler plyStatChanged;
-        public static event StashedBalanceEventHandler stashedBalanceUpdate;
         public static event ActionIntEventHandler dailyRevardAvailable;
-        public static event ActionIntEventHandler dailyRevardRecived;
 
         public static void LoginSuccessfully(int p_id, string pass)
         {
-            plyLoginSuccessfully?.Invoke(p_id, pass);
+            if (plyLoginSuccessfully != null) plyLoginSuccessfully(p_id, pass);
         }
 
         public static void RegistrSuccessfully(int p_id, string pass)
         {
-            plyRegistrSuccessfully?.Invoke(p_id, pass);
+            if (plyRegistrSuccessfully != null) plyRegistrSuccessfully(p_id, pass);
         }
 
         public static void LoginUnSuccessfully(int error)
         {
-            plyLoginUnSuccessfully?.Invoke(error);
+            if (plyLoginUnSuccessfully != null) plyLoginUnSuccessfully(error);
         }
 
         public static void RegistrUnSuccessfully(int error)
         {
-            plyRegistrUnSuccessfully?.Invoke(error);
+            if (plyRegistrUnSuccessfully != null) plyRegistrUnSuccessfully(error);
         }
 
         public static void LoadPlayerDateSuccessfully(mdl_Player_Data ply)
         {
-            plyDateLoadSuccessfully?.Invoke(ply);
+            if (plyDateLoadSuccessfully != null) plyDateLoadSuccessfully(ply);
         }
 
         public static void LoadPlayerDateUnSuccessfully(int error)
@@ -67,20 +63,19 @@ namespace Receiver
         }
 
         /// <summary>
-        /// Raises the general update, then the window event of the changed field; a change of all
-        /// player data raises name, location and gender.
+        /// Raises the window event of the changed field; a change of all player data raises name,
+        /// location and gender.
         /// </summary>
         public static void UpdatePlayerDate(UPDATE_PLAYER_DATE upd)
         {
-            plyDateUpdate?.Invoke(upd);
             if (upd == UPDATE_PLAYER_DATE.UPD_NAME || upd == UPDATE_PLAYER_DATE.UPD_ALL_PLAYER_DATA)
-                nameCheng?.Invoke();
+                if (nameCheng != null) nameCheng();
             if (upd == UPDATE_PLAYER_DATE.UPD_LOCATION || upd == UPDATE_PLAYER_DATE.UPD_ALL_PLAYER_DATA)
-                locationCheng?.Invoke();
+                if (locationCheng != null) locationCheng();
             if (upd == UPDATE_PLAYER_DATE.UPD_GENDER || upd == UPDATE_PLAYER_DATE.UPD_ALL_PLAYER_DATA)
-                genderCheng?.Invoke();
+                if (genderCheng != null) genderCheng();
             if (upd == UPDATE_PLAYER_DATE.UPD_DEBUG_FLAG)
-                updDebugFlag?.Invoke();
+                if (updDebugFlag != null) updDebugFlag();
         }
 
         public static void KeyPairSettingUpdate()
@@ -89,12 +84,12 @@ namespace Receiver
 
         public static void AuthenticationMsg(sAuthenticationMethod metod, int answer, sAuthenticationType type, int ret_p_id, string ret_key)
         {
-            actionAuthenticationMsg?.Invoke(metod, answer, type, ret_p_id, ret_key);
+            if (actionAuthenticationMsg != null) actionAuthenticationMsg(metod, answer, type, ret_p_id, ret_key);
         }
 
         public static void _Returned_AllEnableAuthenticationMethod(byte fb, byte google, byte email)
         {
-            playerEnableAuthResiver?.Invoke(fb, google, email);
+            if (playerEnableAuthResiver != null) playerEnableAuthResiver(fb, google, email);
         }
 
         public static void _Returned_PlayerStatusSendResiver(int p_id, PlayerStatus status)
@@ -115,17 +110,17 @@ namespace Receiver
 
         public static void PlayerBalanceCheng(PlayerBalance type_trance, int curent_trans, BalanceType balancetype)
         {
-            plyBalanceChenge?.Invoke(type_trance, curent_trans, balancetype);
+            if (plyBalanceChenge != null) plyBalanceChenge(type_trance, curent_trans, balancetype);
         }
 
         public static void ServiceCardExpireSoon()
         {
-            serviceCardExpire?.Invoke();
+            if (serviceCardExpire != null) serviceCardExpire();
         }
 
         public static void GiveGoldDayCardOnThirdLevel()
         {
-            goldDayCardReceived?.Invoke();
+            if (goldDayCardReceived != null) goldDayCardReceived();
         }
 
         public static void SetPlatformIdComplit()
@@ -141,19 +136,18 @@ namespace Receiver
         /// </summary>
         public static void UpdatePlayerExperience(bool isLevel, int count)
         {
-            updateExperience?.Invoke(count);
+            if (updateExperience != null) updateExperience(count);
             if (isLevel)
-                updateLevel?.Invoke();
+                if (updateLevel != null) updateLevel();
         }
 
         public static void UpdatePlayerStats()
         {
-            plyStatChanged?.Invoke();
+            if (plyStatChanged != null) plyStatChanged();
         }
 
         public static void UpdateStashedBalance(float coins, float chips)
         {
-            stashedBalanceUpdate?.Invoke(coins, chips);
         }
 
         public static void UpdateStashedFriends(List<int> stashed_friends)
@@ -170,12 +164,11 @@ namespace Receiver
 
         public static void UpdateDailyRewardAwailableStatus(int reward_id)
         {
-            dailyRevardAvailable?.Invoke(reward_id);
+            if (dailyRevardAvailable != null) dailyRevardAvailable(reward_id);
         }
 
         public static void UpdateDailyRewardReciveStatus(int reward_id)
         {
-            dailyRevardRecived?.Invoke(reward_id);
         }
 
         public static void RoomStatLoad(Dictionary<int, int> room_stat)

@@ -20,7 +20,6 @@ namespace Bowling.GUI
 		}
 		public override void Init()
 		{
-			Managers.PlayerManager.GetOtherPlayerData(pID);
 		}
 		public override void Refresh()
 		{

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Managers;
 using Models;
 using UISystem;
 using UnityEngine;
@@ -73,7 +72,6 @@ namespace Bowling.GUI
             else
                 _entryPrice.SwitchToNormal();
             _lblPrize.text = data.r_prize.ToString();
-            _btnEnterRoom.Interactable = PlayerManager.GetPlayerLevel() >= data.minLevel;
         }
 
         public void SetupInfo(mdl_Room_Date data, FloatingMenu menu)
