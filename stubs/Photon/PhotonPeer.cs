@@ -29,7 +29,6 @@ namespace ExitGames.Client.Photon
     {
         public byte OperationCode;
         public Dictionary<byte, object> Parameters;
-        public bool SendReliable;
     }
 
     public class OperationResponse
@@ -137,7 +136,7 @@ namespace ExitGames.Client.Photon
         public bool OpCustom(byte customOpCode, Dictionary<byte, object> customOpParameters, bool sendReliable)
         {
             if (connection == null) return false;
-            outgoing.Enqueue(new OperationRequest { OperationCode = customOpCode, Parameters = customOpParameters, SendReliable = sendReliable });
+            outgoing.Enqueue(new OperationRequest { OperationCode = customOpCode, Parameters = customOpParameters });
             return true;
         }
 
