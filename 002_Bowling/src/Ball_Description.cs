@@ -25,11 +25,17 @@ public class Ball_Description : MonoBehaviour
 
     void Start()
     {
-        // Subscribed in Start and never removed here, so the handlers outlive a destroyed
-        // instance.
+        // Subscribed in Start and removed in OnDestroy.
         GameParams.locationChange += HandlelocationChange;
         DragManager.dragchange += Handledragchange;
         FloatingMenu.showFloatingMenu += FloatingMenu_showFloatingMenu;
+    }
+
+    void OnDestroy()
+    {
+        GameParams.locationChange -= HandlelocationChange;
+        DragManager.dragchange -= Handledragchange;
+        FloatingMenu.showFloatingMenu -= FloatingMenu_showFloatingMenu;
     }
 
     void FloatingMenu_showFloatingMenu(bool obj)
