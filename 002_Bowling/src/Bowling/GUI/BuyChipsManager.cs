@@ -45,12 +45,12 @@ namespace Bowling.GUI
 				items[i].name.text = SpriteTextHelper.GetTextFromXMLByKey(((mdl_Shop_Item_Coins1)list[i]).itm_name);
 				items[i].price.text = ((mdl_Shop_Item_Coins1)list[i]).coins_count.ToString("#,0",nfi);
 
-				// Uses the Google product id on every platform, and assumes the store controller
-				// is initialized; without a store product the configured USD price is shown.
-				if (ItemBuyHelper.m_StoreController.products.WithID(list[i].google_link) != null)
+				// Uses the Google product id on every platform; without an initialized store
+				// controller or a store product the configured USD price is shown.
+				if (ItemBuyHelper.m_StoreController != null && ItemBuyHelper.m_StoreController.products.WithID(list[i].google_link) != null)
 				{
 					items[i].realPrice.text = ItemBuyHelper.m_StoreController.products.WithID(list[i].google_link).metadata.isoCurrencyCode + " " +
-											  ItemBuyHelper.m_StoreController.products.WithID(list[i].google_link).metadata.localizedPrice.ToString("#,0",nfi);
+											  ItemBuyHelper.m_StoreController.products.WithID(list[i].google_link).metadata.localizedPrice.ToString("#,0.###",nfi);
 				}
 				else 
 				{
