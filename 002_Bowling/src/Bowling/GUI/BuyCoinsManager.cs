@@ -59,7 +59,7 @@ namespace Bowling.GUI
 					if (ItemBuyHelper.m_StoreController.products.WithID(id) != null)		
 					{							
 						items[i].realPrice.text = ItemBuyHelper.m_StoreController.products.WithID(id).metadata.isoCurrencyCode + " " +
-												  ItemBuyHelper.m_StoreController.products.WithID(id).metadata.localizedPrice.ToString("#,0",nfi);
+												  ItemBuyHelper.m_StoreController.products.WithID(id).metadata.localizedPrice.ToString("#,0.###",nfi);
 					}
 				}
 				else
