@@ -51,9 +51,8 @@ namespace Bowling.GUI
         protected internal GameObject Add(GameObject objectToAdd, bool cloneObject = true, bool checkAllow = true)
         {
             var handler = objectToAdd.GetComponent<DragHandeler>();
-            // Contains compares against infoObject, but here it gets the handler itself, so the
-            // duplicate test only matches a handler whose infoObject is that handler.
-            if (!Contains(handler) && AllowPlace(handler, checkAllow))
+            // Contains compares against infoObject, so the handler's infoObject is passed.
+            if (!Contains(handler.infoObject) && AllowPlace(handler, checkAllow))
             {
                 if (multiply == false)
                 {
