@@ -122,7 +122,7 @@ namespace Bowling.GUI
 					var service = item as mdl_Shop_Item_Service;
 					// Only subscription services show a card; any other service leaves the label
 					// empty and the slot with no texture set here.
-					if (item != null && service.offerType == OfferType.Subscription)
+					if (service != null && service.offerType == OfferType.Subscription)
 					{
 						if (service.serviceType == ServiceType.CombinedGold)
 						{
