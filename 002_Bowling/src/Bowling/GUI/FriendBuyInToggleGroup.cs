@@ -17,8 +17,8 @@ namespace Bowling.GUI
 		private int _initialIndex;
 
 		/// <summary>
-		/// Updated only by toggle events, so before any toggle fires GetSelectedBuyIn returns stake
-		/// 1, not _initialIndex.
+		/// Updated by toggle events and on enable, so before the first enable GetSelectedBuyIn returns
+		/// stake 1, not _initialIndex.
 		/// </summary>
 		private int _selectedIndex = 1;
 
@@ -34,9 +34,10 @@ namespace Bowling.GUI
 				}
 			}
 
-			// Set after the listeners are added so the change handler runs and updates scale and
-			// selection.
+			// Set after the listeners are added; the handler is also called directly because an
+			// already-on toggle fires no change event, so scale and selection are always updated.
 			_buyInToggles[_initialIndex].isOn = true;
+			HandleToggleChanged(true);
 		}
 
 		private void OnDisable()
