@@ -326,6 +326,7 @@ namespace Bowling.GUI
                         Singleton<PopupController>.Instance.menu.showWindow(typeof(FriendsOil));
                     });
 
+                    DeleteFromFriend.onClick.RemoveAllListeners();
                     DeleteFromFriend.onClick.AddListener(removeFromFriends);
                     break;
                 case TypeOfFriend.FRIENDS_REQUESTS:
