@@ -166,7 +166,11 @@ namespace Bowling.GUI {
      */
         private void playerDataLoaded(mdl_Player_Data data)
         {
+            if (instantiatedFriendPrefabs == null)
+                return;
             FriendPrefab prefab = findFriendPrefab(data.p_ID);
+            if (prefab == null)
+                return;
             prefab.plData = data;
             prefab.updateUser();
             prefab.placeListeners();
