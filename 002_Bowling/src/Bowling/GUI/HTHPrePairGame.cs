@@ -56,9 +56,8 @@ namespace Bowling.GUI
                 price.text = string.Format("{0}K", bet / 1000);
             else price.text = bet.ToString("#,0", numberFormatInfo);
 
-            // The delay is set in Init after this call returns, so this schedule uses the value
-            // left from the previous Init: 3 seconds at first, 0.1 only if the last match shown
-            // was a challenge.
+            // The delay is set in Init before this call, so this schedule uses 3 seconds for a
+            // normal match and 0.1 for a challenge.
             this.BetterInvoke(this.SendReady, delay);
         }
 
@@ -109,8 +108,8 @@ namespace Bowling.GUI
             Dictionary<TypeData, object> Data = new Dictionary<TypeData, object>();
             Data.Add(TypeData.PREMATCH, null);
             InfoManager.SendEvent(LOG_EVENTS.CC_MATCH, Data);
-            // Called before the challenge branch below adjusts the delay, which is why the timing
-            // above lags by one match.
+            // The delay for the current match is set before StartTexting schedules Ready.
+            delay = Managers.Bowling.BowlingGameManager.IsChallengeGame ? 0.1f : 3f;
             StartTexting();
 
             OnInit.Invoke();
