@@ -53,6 +53,7 @@ namespace Bowling.GUI
                 _imgPodium.color = Color.white;
                 _btnAction.Interactable = true;
 
+                _objNotification.SetActive(false);
                 List<mdl_Protocol_Challenge_Data> challengeDatas = ChallengeManager.ChallengeDatas;
                 for (int i = 0, count = challengeDatas.Count; i < count; ++i)
                 {
