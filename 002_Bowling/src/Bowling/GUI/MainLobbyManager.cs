@@ -359,8 +359,9 @@ namespace Bowling.GUI
 				}
 			}
 
-			// The handler is added on every SetupWindow and Refresh but removed once in Hide.
-			// Repeated refreshes therefore call ManageQuests several times per update.
+			// The handler is removed before it is added on every SetupWindow and Refresh, so
+			// repeated refreshes keep one subscription until Hide removes it.
+			QuestManager.questUpdated -= QuestManager_QuestUpdated;
 			QuestManager.questUpdated += QuestManager_QuestUpdated;
 			ManageQuests();
 
@@ -372,6 +373,7 @@ namespace Bowling.GUI
 			{
 				Processing._instance.Show();
 				//setup callback for whon it will be ready
+				ItemManager.inventarLoad -= ItemManager_inventarLoad;
 				ItemManager.inventarLoad += ItemManager_inventarLoad;
 			}
 			else
