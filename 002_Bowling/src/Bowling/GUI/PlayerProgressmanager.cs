@@ -31,10 +31,6 @@ public class PlayerProgressmanager : MonoBehaviour
 
     public void Start () {
 
-        // This runs before the null check below, so a missing ItemBuyHelper instance throws here;
-        // when present, the handler is attached twice.
-        ItemBuyHelper._instance.boughtProduct += ItemBuyHelper__instance_boughtProduct;
-
 		Receiver.PlayerReceiver.updateLevel += PlayerReceiver_UpdateLevel;
 		Receiver.PlayerReceiver.updateExperience += PlayerReceiver_UpdateExperience;
 		Receiver.PlayerReceiver.plyLoginSuccessfully += PlayerReceiver_LoginSuccessfully;
@@ -88,7 +84,8 @@ public class PlayerProgressmanager : MonoBehaviour
 		Receiver.PlayerReceiver.genderCheng -= PlayerReceiver_GenderCheng;
 		Receiver.PlayerReceiver.locationCheng -= PlayerReceiver_GenderCheng;
 		Receiver.PlayerReceiver.nameCheng -= PlayerReceiver_GenderCheng;
-		ItemBuyHelper._instance.boughtProduct -= ItemBuyHelper__instance_boughtProduct;
+		if (ItemBuyHelper._instance != null)
+			ItemBuyHelper._instance.boughtProduct -= ItemBuyHelper__instance_boughtProduct;
 		PlayerReceiver.goldDayCardReceived -= PlayerReceiver_GoldDayCardReceived;
 		PlayerReceiver.plyStatChanged -= PlayerReceiver_plyStatChanged;
 	}
