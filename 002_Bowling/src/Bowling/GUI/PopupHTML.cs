@@ -32,9 +32,9 @@ namespace Bowling.GUI
             int left = Mathf.RoundToInt(this.viewZone.rectTransform.offsetMin.x + this.viewZone.rectTransform.anchorMin.x * this.viewZone.canvas.GetComponent<RectTransform>().sizeDelta.x);
             // Right and top are distances measured inward from the far edges, which is the form
             // SetMargins takes.
-            int right = Mathf.RoundToInt(this.viewZone.rectTransform.anchorMax.x * this.viewZone.canvas.GetComponent<RectTransform>().sizeDelta.x - this.viewZone.rectTransform.offsetMax.x);
+            int right = Mathf.RoundToInt((1f - this.viewZone.rectTransform.anchorMax.x) * this.viewZone.canvas.GetComponent<RectTransform>().sizeDelta.x - this.viewZone.rectTransform.offsetMax.x);
             int bottom = Mathf.RoundToInt(this.viewZone.rectTransform.offsetMin.y + this.viewZone.rectTransform.anchorMin.y * this.viewZone.canvas.GetComponent<RectTransform>().sizeDelta.y);
-            int top = Mathf.RoundToInt(this.viewZone.rectTransform.anchorMax.y * this.viewZone.canvas.GetComponent<RectTransform>().sizeDelta.y - this.viewZone.rectTransform.offsetMax.y);
+            int top = Mathf.RoundToInt((1f - this.viewZone.rectTransform.anchorMax.y) * this.viewZone.canvas.GetComponent<RectTransform>().sizeDelta.y - this.viewZone.rectTransform.offsetMax.y);
 
 
             // Converts to scaled canvas units; the x scale is used on both axes.
