@@ -418,7 +418,7 @@ namespace Bowling.GUI
         private void HandleBallBuyClick(int id)
         {
             var ballData = _ballsData[id];
-            if (PlayerManager.getCurrentStrength() >= ballData.power)
+            if (PlayerManager.getCurrentStrength() >= ballData.power || GameParams.getGameMode() == GameModes.TUTORIAL)
             {
                 Singleton<PopupController>.Instance.CreateBuyPopup(ballData);
             }
