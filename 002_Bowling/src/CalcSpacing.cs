@@ -19,6 +19,6 @@ public class CalcSpacing : MonoBehaviour {
 		// Minus one removes this element from the count of active RectTransforms.
 		int countActive = transform.GetComponentsInChildren<RectTransform>().Where(x => x.gameObject.activeInHierarchy).ToArray().Length - 1;
 		// Example: width 500, three children of width 100 gives (500-300)/4 = 50.
-		return (GetComponent<RectTransform>().rect.width - (maxWidth * transform.childCount)) / (countActive + 1);
+		return (GetComponent<RectTransform>().rect.width - (maxWidth * countActive)) / (countActive + 1);
 	}
 }
