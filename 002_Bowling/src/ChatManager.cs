@@ -40,6 +40,7 @@ public class ChatManager : MonoBehaviour
 
     public void OnDisable()
     {
+        UnSetListeners();
         Receiver.PlayerReceiver.plyLoginSuccessfully -= PlayerReceiver_PlyLoginSuccessfully;
         Receiver.PlayerReceiver.plyRegistrSuccessfully -= PlayerReceiver_PlyRegistrSuccessfully;
     }
@@ -57,8 +58,8 @@ public class ChatManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Highlights tab id and writes its phrases into the buttons. A category with more phrases than
-    /// buttons overruns the array; buttons past the phrase count keep old text.
+    /// Highlights tab id and writes its phrases into the buttons. Phrases beyond the button count are
+    /// not shown; buttons past the phrase count are cleared.
     /// </summary>
     public void SetTopButton(int id)
     {
@@ -77,9 +78,9 @@ public class ChatManager : MonoBehaviour
 
         Toptext.text = emoji[id].name;
         CurrentTop = id;
-        for (int i = 0; i < ChatMessages[id].Count; i++)
+        for (int i = 0; i < buttons.Length; i++)
         {
-            buttons[i].GetComponentInChildren<Text>().text = ChatMessages[id][i];
+            buttons[i].GetComponentInChildren<Text>().text = i < ChatMessages[id].Count ? ChatMessages[id][i] : "";
 
         }
     }
@@ -256,6 +257,10 @@ public class ChatManager : MonoBehaviour
 
     public void SendMssg(int i)
     {
+        if (i >= ChatMessages[CurrentTop].Count)
+        {
+            return;
+        }
 
         Managers.Bowling.BowlingGameManager.SendTextMsg(ChatMessages[CurrentTop][i]);
         var pars = new Dictionary<TypeData, object>();
