@@ -171,6 +171,7 @@ namespace Client.Quality
     private void ApplySettings(QualitySettings settings)
     {
       Logger.LogInfo("QualityManager: ApplySettings");
+      _settings = settings;
 
       _predictor = new QualityPredictor(settings.PredictorSettings);
       Logger.LogInfo("QUALITY PREDICTOR {0}", _predictor.GeneratePredictionDescription());
