@@ -397,7 +397,7 @@ public class ClientAnalitics
             PlayerPrefs.SetInt("player_converted", 1); ;
 
             Dictionary<string, object> eventValues = new Dictionary<string, object>() { { "tier id", productIdentifier } };
-            Analytics.CustomEvent("match_completed", eventValues);
+            Analytics.CustomEvent("player_converted", eventValues);
         }
     }
 
