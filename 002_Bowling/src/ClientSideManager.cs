@@ -56,7 +56,7 @@ public class ClientSideManager : MonoBehaviour
         int res = 0;
         foreach (KegsAwailable kw in dailyCash)
         {
-            if (kw.difficulty == level)
+            if (kw != null && kw.difficulty == level)
             {
                 res++;
             }
@@ -74,7 +74,7 @@ public class ClientSideManager : MonoBehaviour
         List<int> res = new List<int>();
         for (int i = 0; i < dailyCash.Length; i++)
         {
-            if (dailyCash[i].difficulty == level)
+            if (dailyCash[i] != null && dailyCash[i].difficulty == level)
             {
                 res.Add(i);
             }
@@ -91,9 +91,9 @@ public class ClientSideManager : MonoBehaviour
         int res = 0;
         for (int i = 0; i < dailyCash.Length; i++)
         {
-            // Rows left null for blank lines in the config throw here, as in the two methods
+            // Rows left null for blank lines in the config are skipped, as in the two methods
             // above.
-            if (dailyCash[i].difficulty == level && downSplitId[i] == 1)
+            if (dailyCash[i] != null && dailyCash[i].difficulty == level && downSplitId[i] == 1)
             {
                 res++;
             }
