@@ -176,11 +176,11 @@ public static class CommonTopScreen
 						}
 					}
 				}
-				througth[i].frames[0].text = tp[0];
-				througth[i].frames[1].text = tp[2];
+				througth[i - startFrame].frames[0].text = tp[0];
+				througth[i - startFrame].frames[1].text = tp[2];
 			}
 			// A score of -1 means the frame is not scored yet, and its score cell stays empty.
-			if (cFrame.frameModel.score != -1)
+			if (cFrame.frameModel.score != -1 && i >= startFrame)
 			{
 				througth[i - startFrame].score.text = cFrame.frameModel.score.ToString();
 			}
@@ -212,7 +212,7 @@ public static class CommonTopScreen
 				{
 					througth[game.FRAME_COUNT - 3].frames[0].text = Game.foulSign;
 				}
-				if (frame.frameModel.throught_num[0] != 0)
+				else if (frame.frameModel.throught_num[0] != 0)
 				{
 					if (frame.frameModel.isSplit)
 					{
@@ -280,7 +280,7 @@ public static class CommonTopScreen
 				{
 					througth[game.FRAME_COUNT - 3].frames[ind].text = Game.foulSign;
 				}
-				if (frame.frameModel.throught_num[0] != 0)
+				else if (frame.frameModel.throught_num[0] != 0)
 				{
 					if (frame.frameModel.isSplit)
 					{
@@ -342,7 +342,7 @@ public static class CommonTopScreen
 					{
 						througth[game.FRAME_COUNT - 3].frames[2].text = Game.foulSign;
 					}
-					if (frame.frameModel.throught_num[0] != 0)
+					else if (frame.frameModel.throught_num[0] != 0)
 					{
 						if (frame.frameModel.isSplit)
 						{
@@ -488,10 +488,10 @@ public static class CommonTopScreen
 						}
 					}
 				}
-				througth[i].frames[0].text = tp[0];
-				througth[i].frames[1].text = tp[2];
+				througth[i - startFrame].frames[0].text = tp[0];
+				througth[i - startFrame].frames[1].text = tp[2];
 			}
-			if (cFrame.frameModel.score != -1)
+			if (cFrame.frameModel.score != -1 && i >= startFrame)
 			{
 				througth[i - startFrame].score.text = cFrame.frameModel.score.ToString();
 			}
@@ -519,7 +519,7 @@ public static class CommonTopScreen
 				{
 					througth[game.FRAME_COUNT - 3].frames[0].text = Game.foulSign;
 				}
-				if (frame.frameModel.throught_num[0] != 0)
+				else if (frame.frameModel.throught_num[0] != 0)
 				{
 					if (frame.frameModel.isSplit)
 					{
@@ -585,7 +585,7 @@ public static class CommonTopScreen
 				{
 					througth[game.FRAME_COUNT - 3].frames[ind].text = Game.foulSign;
 				}
-				if (frame.frameModel.throught_num[0] != 0)
+				else if (frame.frameModel.throught_num[0] != 0)
 				{
 					if (frame.frameModel.isSplit)
 					{
@@ -644,7 +644,7 @@ public static class CommonTopScreen
 					{
 						througth[game.FRAME_COUNT - 3].frames[2].text = Game.foulSign;
 					}
-					if (frame.frameModel.throught_num[0] != 0)
+					else if (frame.frameModel.throught_num[0] != 0)
 					{
 						if (frame.frameModel.isSplit)
 						{
