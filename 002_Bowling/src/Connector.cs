@@ -242,10 +242,13 @@ public class Connector : MonoBehaviour
                         Logger.Global.LogInfo("Trying to reconnect " + Time.realtimeSinceStartup);
 				        // Each expiry tries the next relay and passes the rest along, so "a,b"
 				        // tries a with "b", then b with "". A relay attempt keeps the current
-				        // _state. When no relays are left, the full master sequence restarts from
+				        // _state, except that a dropped master connection goes back to connecting.
+				        // When no relays are left, the full master sequence restarts from
 				        // configuration.
 				        if (_relays.Count > 0)
 				        {
+						    if (_state == ConnectState.STATE_MASTER_CONNECTED)
+							    _state = ConnectState.STATE_MASTER_CONNECTING;
 						    var con = _relays.Dequeue();
 						    TryConnect(con, string.Join(",", _relays.ToArray()));
                         }
