@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using Managers;
 using Models;
 using System.IO;
@@ -19,7 +20,7 @@ public class DLCClientManager : MonoBehaviour
     public static event System.Action instanceCreated;
 
     public static DLCClientManager _instance = null;
-    DataToLoad _delayedLoadData = null;
+    List<DataToLoad> _delayedLoads = new List<DataToLoad>();
 
     void Awake()
     {
@@ -65,10 +66,6 @@ public class DLCClientManager : MonoBehaviour
             {
                 LoadCashedItem(id);
             }
-
-            // Runs after either branch, so the cached load starts even when a download was started
-            // too.
-            LoadCashedItem(id);
         }
         else
         {
@@ -217,25 +214,30 @@ public class DLCClientManager : MonoBehaviour
         }
         else
         {
-            // Only one delayed request is kept; a second call before init replaces the first.
-            _delayedLoadData = new DataToLoad();
-            _delayedLoadData.URL = url;
-            _delayedLoadData.Id = id;
-            _delayedLoadData.Cash = cash;
+            // Delayed requests are queued and retried together once init completes.
+            DataToLoad delayedLoadData = new DataToLoad();
+            delayedLoadData.URL = url;
+            delayedLoadData.Id = id;
+            delayedLoadData.Cash = cash;
+            _delayedLoads.Add(delayedLoadData);
 
+            Client.ResourceSystem.ResourceSystem.Instance.OnResourceSystemInited -= HandleResourceSystemInited;
             Client.ResourceSystem.ResourceSystem.Instance.OnResourceSystemInited += HandleResourceSystemInited;
         }
     }
 
     void HandleResourceSystemInited(bool isSuccess)
     {
-        // One-shot: unsubscribes before retrying, and a failed init drops the pending request.
+        // One-shot: unsubscribes before retrying, and a failed init drops the pending requests.
         Client.ResourceSystem.ResourceSystem.Instance.OnResourceSystemInited -= HandleResourceSystemInited;
 
-        if (isSuccess && _delayedLoadData != null)
+        List<DataToLoad> pending = new List<DataToLoad>(_delayedLoads);
+        _delayedLoads.Clear();
+
+        if (isSuccess)
         {
-            loadItemWWW(_delayedLoadData.URL, _delayedLoadData.Id, _delayedLoadData.Cash);
-            _delayedLoadData = null;
+            foreach (DataToLoad data in pending)
+                loadItemWWW(data.URL, data.Id, data.Cash);
         }
     }
 
