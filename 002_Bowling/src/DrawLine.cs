@@ -66,7 +66,7 @@ public class DrawLine : MonoBehaviour {
 		}
 		for(int j = 0; j < Points.Length - 1; j++){
 			// Segment j joins the vertex pair at 2j,2j+1 with the pair at 2j+2,2j+3.
-			t.AddRange(new int[]{j*2, j*2+1, j*2+3, j*2, j*2 + 2, j*2+3});
+			t.AddRange(new int[]{j*2, j*2+1, j*2+3, j*2, j*2+3, j*2 + 2});
 		}
 		for (int i = 1; i < Points.Length; i++) {
 			Vector3 StartPos = Points[i-1];
