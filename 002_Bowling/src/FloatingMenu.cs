@@ -64,7 +64,7 @@ public class FloatingMenu : MonoBehaviour {
 
 	
 	/// <summary>
-	/// Each handler must be removed in OnDisable, because the events are static or belong to
+	/// Each handler must be removed in OnDisable or OnDestroy, because the events are static or belong to
 	/// long-lived singletons.
 	/// </summary>
 	public void FloatingMenuOnEnable(){
@@ -550,6 +550,11 @@ public class FloatingMenu : MonoBehaviour {
 		TopMenuHolder.OnCoinStoreClick -= Show_Coins_Top_Menu;
 		TopMenuHolder.OnChipStoreClick -= Show_Chips_Top_Menu;
 		TopMenuHolder.OnProfileClick -= Show_Profile_Top_Menu;
+	}
+
+	void OnDestroy() {
+		ItemBuyHelper._instance.boughtProduct -= _instance_BoughtProduct;
+		ItemManager.inventaryUpdated -= ItemManager_inventaryUpdated;
 	}
 	
 	public void back(){
