@@ -256,8 +256,11 @@ public class ForCalculations : MonoBehaviour {
                 }
                 if (targetPin != -1)
                 {
-                    res[res.Count - 1].hasTargetPin=true;
-                    res[res.Count - 1].targetPin = foundOne + 1;
+                    if (res.Count > 0)
+                    {
+                        res[res.Count - 1].hasTargetPin=true;
+                        res[res.Count - 1].targetPin = foundOne + 1;
+                    }
                 }
                 else
                 {
