@@ -4,6 +4,7 @@ using System.Xml.Linq;
 using System.Linq;
 using System.IO;
 using System;
+using System.Globalization;
 using Client.Core;
 
 public static class GameParams
@@ -258,12 +259,12 @@ public static class GameParams
         {
             OilMapClass map = new OilMapClass();
             map.name = item.name;
-            // float.Parse follows the current culture, so the decimal separator in the data must
-            // match it.
-            map.lenght = float.Parse(item.lenght);
+            // float.Parse uses the invariant culture, so the data must use '.' as the decimal
+            // separator.
+            map.lenght = float.Parse(item.lenght, CultureInfo.InvariantCulture);
             map.longOilName = item.longOilName;
             map.oilDescription = item.oilDescription;
-            map.volume = float.Parse(item.volume);
+            map.volume = float.Parse(item.volume, CultureInfo.InvariantCulture);
 
             var oilMatrixList = Director.Instance.DataObject.OilDatas;
             TextAsset ta1 = null;
@@ -553,7 +554,7 @@ public static class GameParams
 
             for (int j = 0; j < ballOil.oilToFriction.Length; j++)
             {
-                float val = float.Parse(values[j]);
+                float val = float.Parse(values[j], CultureInfo.InvariantCulture);
                 ballOil.oilToFriction[j].friction[20 - i] = val;
             }
         }
