@@ -349,7 +349,7 @@ public class H2HManager : MonoBehaviour {
 
     /// <summary>
     /// Override flags and ball ids are queued in arrival order and consumed alongside replayData in
-    /// Update; a ball id below 0 is not queued.
+    /// Update; a ball id below 0 is queued as -1.
     /// </summary>
     private void OnReplayPatchLoaded(string patch, int fromId, bool overrideKegs, int overrideBallId)
     {
@@ -357,6 +357,10 @@ public class H2HManager : MonoBehaviour {
         if (overrideBallId >= 0)
         {
             replayOverrideBalls.Add(overrideBallId);
+        }
+        else
+        {
+            replayOverrideBalls.Add(-1);
         }
     }
 
