@@ -20,18 +20,19 @@ public class InfoScript : MonoBehaviour {
 			// Only static colliders are reported; moving objects such as balls and pins are
 			// skipped.
 			if (colliders[i].gameObject.isStatic) {
+				PhysicMaterial shared = colliders[i].sharedMaterial;
 				colliderData += "\n------------------\n"
 							+ "Name " + colliders[i].name
 							+ "\nCollider Class " + colliders[i].GetType().ToString().Replace("UnityEngine.", string.Empty)
-							+ "\nMaterial " + colliders[i].material.name.Replace("(Instance)", string.Empty)
+							+ "\nMaterial " + (shared != null ? shared.name.Replace("(Instance)", string.Empty) : string.Empty)
 							+ "\nTrigger " + colliders[i].isTrigger;
 				if (colliders[i].transform.parent != null) {
 					colliderData += "\n Parent name " + colliders[i].transform.parent.gameObject.name;
 				}
-				// Reading collider.material returns an instance per collider, so keys are instance
-				// names and the same asset can appear more than once.
-				if (!materials.ContainsKey(colliders[i].material.name)) {
-					materials.Add(colliders[i].material.name, colliders[i].material);
+				// Reading collider.sharedMaterial returns the asset itself, so keys are asset
+				// names and each asset appears once.
+				if (shared != null && !materials.ContainsKey(shared.name)) {
+					materials.Add(shared.name, shared);
 				}
 			}
 		}
