@@ -405,8 +405,13 @@ public class InventaryData : MonoBehaviour {
 		bool update = true;
 		
 		// The rebuild is skipped when the game mode and the set of ball IDs both match the last
-		// build, unless forced.
+		// build and the stored objects belong to this instance, unless forced.
 		bool idsSame = new HashSet<int> (dict.Keys).SetEquals (onReturnerRenderer.Keys);
+		foreach (GameObject g in onReturnerRenderer.Values) {
+			if (findBallOnReturner (g) < 0) {
+				idsSame = false;
+			}
+		}
 		if (ballForMode == GameParams.getGameMode() && idsSame) {
 			update = false;
 		}
