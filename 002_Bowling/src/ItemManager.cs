@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FSerialize;
 using Models;
@@ -319,7 +320,7 @@ public class ItemManager
 
     /// <summary>
     /// Vector3 is sent as an "x;y;z" string, so the server must split on ';'. The float text
-    /// follows the current culture's decimal separator.
+    /// uses the invariant culture's decimal separator.
     /// </summary>
     public static void ApplyDrillingServiceToItem(int inv_id, Vector3 drl,SpinType st)
     {
@@ -328,7 +329,7 @@ public class ItemManager
             {(byte) 1, ITEM_WORK.IW_SERVICE_USE_Drilling},
             {(byte) 2, inv_id},
             {(byte) 3, st},
-            {(byte) 4, $"{drl.x};{drl.y};{drl.z}"}
+            {(byte) 4, $"{drl.x.ToString(CultureInfo.InvariantCulture)};{drl.y.ToString(CultureInfo.InvariantCulture)};{drl.z.ToString(CultureInfo.InvariantCulture)}"}
         };
 
         Connector.Sender(18, data, true);
@@ -354,8 +355,8 @@ public class ItemManager
             {(byte) 1, ITEM_WORK.IW_SERVICE_USE_ReleaseTuning},
             {(byte) 2, inv_id},
             {(byte) 3, st},
-            {(byte) 4, $"{argz.x};{argz.y};{argz.z}"},
-            {(byte) 5, $"{argy.x};{argy.y};{argy.z}"}
+            {(byte) 4, $"{argz.x.ToString(CultureInfo.InvariantCulture)};{argz.y.ToString(CultureInfo.InvariantCulture)};{argz.z.ToString(CultureInfo.InvariantCulture)}"},
+            {(byte) 5, $"{argy.x.ToString(CultureInfo.InvariantCulture)};{argy.y.ToString(CultureInfo.InvariantCulture)};{argy.z.ToString(CultureInfo.InvariantCulture)}"}
         };
 
         Connector.Sender(18, data, true);
