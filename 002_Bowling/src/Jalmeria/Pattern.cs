@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -308,10 +309,10 @@ namespace Jalmeria
                     : 0;
 
                 // Speed and end footage have no blank fallback; empty or malformed text makes
-                // Parse throw FormatException. float.Parse follows the current culture's decimal
+                // Parse throw FormatException. float.Parse uses the invariant culture's decimal
                 // separator.
                 int fs = int.Parse(f.mForwardSpeed[i]);
-                float ef = float.Parse(f.mForwardEndFootage[i]);
+                float ef = float.Parse(f.mForwardEndFootage[i], CultureInfo.InvariantCulture);
 
                 // The returned message is discarded, so a rejected row is skipped and later rows
                 // are still tried.
@@ -336,7 +337,7 @@ namespace Jalmeria
                     : 0;
 
                 int rs = int.Parse(f.mReverseSpeed[i]);
-                float ef2 = float.Parse(f.mReverseEndFootage[i]);
+                float ef2 = float.Parse(f.mReverseEndFootage[i], CultureInfo.InvariantCulture);
 
                 mReverse.Add(sb2, eb2, loads2, rs, ef2);
             }
