@@ -66,8 +66,8 @@ namespace Jalmeria
 			int i=0;
 			
 			// The asset needs at least 256 lines, since indices up to 255 are read directly. With
-			// CRLF files int.Parse tolerates the trailing '\r', but Pattern and Notes keep it.
-			string[] sLines = Path.text.Split('\n');
+			// CRLF files have their '\r' removed, so they read the same as LF files.
+			string[] sLines = Path.text.Replace("\r", "").Split('\n');
 			
 			for (i=0; i<256; i++)
 			{
@@ -154,7 +154,7 @@ namespace Jalmeria
 					
 						if ( string.IsNullOrEmpty(sLines[255]) )
 						{
-							sLines[255] = Travel.ToString();
+							sLines[255] = sLines[12];
 						}
 						DropBrushInReverse = int.Parse(sLines[255]);
 						break;
