@@ -71,8 +71,7 @@ namespace Managers.Billiards
         #region Encapsulate field: isVoite
         private static bool _isVoite;
         /// <summary>
-        /// Nothing in this class sets _isVoite to true, so ReGameVoite sends only when it is set
-        /// elsewhere.
+        /// _isVoite is set to true when a game ends, so ReGameVoite sends one vote after each end.
         /// </summary>
         public static bool IsVoite => _isVoite;
         #endregion
@@ -234,6 +233,7 @@ namespace Managers.Billiards
 
         public static void _EReturned_EndGame(int win_id, bool draw, bool isFail)
         {
+            _isVoite = true;
             if (isGameResult != null)
                 isGameResult(draw ? GameResult.DRAW : (win_id == PlayerManager.PlayerIdentifier() ? GameResult.WIN : GameResult.LOOSE), isFail);
         }
