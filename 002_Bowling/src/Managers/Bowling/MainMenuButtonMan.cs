@@ -274,11 +274,13 @@ namespace Managers.Bowling
         }
 
         /// <summary>
-        /// Unsubscribes fewer events than OnEnable subscribes; the multiplayer and quick-replay end
-        /// handlers stay attached after disable.
+        /// Unsubscribes every event that OnEnable subscribes.
         /// </summary>
         private void OnDisable()
         {
+            RunPsycsTest.playMultiplayerEnd -= RunPsycsTest_playMultiplayerEnd;
+            RunPsycsTest.playMultiplayerStart -= RunPsycsTest_playMultiplayerStart;
+            RunPsycsTest.endQuick -= RunPsycsTest_endQuick;
             GameParams.locationChange -= HandlelocationChange;
             FloatingMenu.showFloatingMenu -= FloatingMenu_showFloatingMenu;
             RunPsycsTest.kegsupdate -= RunPsycsTest_kegsupdate;
