@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using FSerialize;
@@ -543,11 +544,11 @@ namespace Managers
             {
                 string[] coefs = data.Split('|');
 
-                // float.Parse uses the current culture, so the decimal separator the server sends
-                // must match the device locale.
-                REPAIR_PRICE_PERCENT_GOLD = float.Parse(coefs[0]);
-                REPAIR_PRICE_PERCENT = float.Parse(coefs[1]);
-                COIN_TO_CHIPS = float.Parse(coefs[2]);
+                // float.Parse uses the invariant culture, so the server's dot decimals are read
+                // the same on every device locale.
+                REPAIR_PRICE_PERCENT_GOLD = float.Parse(coefs[0], CultureInfo.InvariantCulture);
+                REPAIR_PRICE_PERCENT = float.Parse(coefs[1], CultureInfo.InvariantCulture);
+                COIN_TO_CHIPS = float.Parse(coefs[2], CultureInfo.InvariantCulture);
                 if (coefs[3] != null)
                 {
                     CLIENT_QUEST_CHECK_INTERVAL = int.Parse(coefs[3]);
