@@ -337,9 +337,9 @@ namespace Managers
 		public static void _Returned_ReciveRequestFromMe(byte[] requredData)
         {
             var request = new mdl_Request_To_Friend().BeckDeSerialize<mdl_Request_To_Friend>(requredData) as mdl_Request_To_Friend;
-            // Keyed by target id. Add throws on a duplicate key, and a payload that can't be read
-            // makes the cast yield null, which throws on dereference.
-            FromMeRequestList.Add(request.user_to, request);
+            // Keyed by target id. A second request to the same target replaces the earlier one,
+            // and a payload that can't be read makes the cast yield null, which throws on dereference.
+            FromMeRequestList[request.user_to] = request;
             if (friendsRequestFrom != null)
                 friendsRequestFrom(request);
         }
@@ -351,9 +351,9 @@ namespace Managers
         public static void _Returned_ReciveRequestToMe(byte[] requredData)
         {
             var request = new mdl_Request_To_Friend().BeckDeSerialize<mdl_Request_To_Friend>(requredData) as mdl_Request_To_Friend;
-            // Keyed by sender id. A second request from the same sender throws, because Add
-            // rejects duplicate keys.
-            ToMeRequestList.Add(request.user_from, request);
+            // Keyed by sender id. A second request from the same sender replaces the earlier
+            // one.
+            ToMeRequestList[request.user_from] = request;
             if (friendsRequestTo != null)
                 friendsRequestTo(request);
         }
