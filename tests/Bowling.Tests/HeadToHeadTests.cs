@@ -71,7 +71,8 @@ public class HeadToHeadTests : OnlineGameTest
         Send(Game(Game_Code.G_TIME_SEND, (int)Game_Status.GS_THROW, 15, 20));
         Assert.True(BowlingGameManager.isMyTurn());
 
-        // Our throw: pins 3, 7 and 10 stay up. It goes out once its replay upload has finished.
+        // Our throw: pins 3, 7 and 10 stay up. It goes out once its replay upload has ended; no replay server
+        // answers here, so it names no replay.
         BowlingGameManager.RedyToTurn();
         Assert.Equal(Game_Code.G_TURN_REDY, LastRequest(GAMES)[1]);
         var frame = new mdl_Frame { frameNumber = 0 };
@@ -81,7 +82,7 @@ public class HeadToHeadTests : OnlineGameTest
         var through = new mdl_Client_Through().BeckDeSerialize<mdl_Client_Through>((byte[])sent[2]) as mdl_Client_Through;
         Assert.Equal(7, through.ct_downPins);
         Assert.Equal(new[] { 0, 0, 1, 0, 0, 0, 1, 0, 0, 1 }, through.ct_up_pin_array);
-        Assert.EndsWith("_1111111111_0010001001_7_7_42.rep", through.replayUrl);
+        Assert.Equal("", through.replayUrl);
         Assert.Equal("0;0;0|0;0;18", (string)sent[3]);
 
         // The server scores our throw and gives the turn to player 8, who chats.

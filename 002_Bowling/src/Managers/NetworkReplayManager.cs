@@ -192,9 +192,21 @@ namespace Managers
                 timeout -= Time.deltaTime;
                 yield return null;
             }
+            int error_id = -1;
+            if (timeout < 0.0f || !string.IsNullOrEmpty(upload.error) || Int32.TryParse(upload.text, out error_id))
+            {
+                if (repUpLoadErrorMsg != null)
+                {
+                    repUpLoadErrorMsg((Replay_Error)error_id, sendTo);
+                }
+                Debug.LogError("Error Upload Repalay - " + error_id.ToString() + " " + timeout + " " + Time.realtimeSinceStartup);
+            }
+            else
+            {
+                repUpLoadComplit(replayFileURL, sendTo);
+            }
             uploadingReplay = false;
             upload.Dispose();
-            repUpLoadComplit(replayFileURL, sendTo);
         }
 
         public string PrepareReplayUrl(int p_id, int ballId, int oilId, mdl_Frame throwFrame, int kegsDown, int[] pinInStay, int[] startUpKegs, uint timeStamp)
