@@ -112,6 +112,11 @@ namespace Managers
                 replay_share_error(error_id);
                 Debug.Log("Error Upload Repalay - " + error_id.ToString());
             }
+            else
+            {
+                replay_share_error(error_id);
+                Debug.Log("Error Upload Repalay - " + upload.error);
+            }
 
             upload.Dispose();
         }
@@ -124,7 +129,7 @@ namespace Managers
 
             int error_id = -1;
 
-            if (Int32.TryParse(www.text, out error_id))
+            if (!string.IsNullOrEmpty(www.error) || Int32.TryParse(www.text, out error_id))
             {
                 replay_load_error(error_id);
             }
