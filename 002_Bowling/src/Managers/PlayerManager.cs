@@ -849,10 +849,10 @@ namespace Managers
         {
             string decompString = StringCompressor.DecompressString(b);
             string[] keyValues = decompString.Split('|');
-            // The payload is expected as "key:value|key:value". An entry without ':' throws an
-            // index error, and a repeated key throws from ToDictionary. A value containing ':'
-            // keeps only the text before its second ':'. The whole store is replaced, not merged.
-            Dictionary<string, string> dictionary = keyValues.ToDictionary(str => str.Split(':')[0], str => str.Split(':')[1]);
+            // The payload is expected as "key:value|key:value". An entry without ':' is skipped,
+            // and a repeated key throws from ToDictionary. A value containing ':' is kept whole
+            // after the first ':'. The whole store is replaced, not merged.
+            Dictionary<string, string> dictionary = keyValues.Where(str => str.Contains(":")).ToDictionary(str => str.Split(new[] { ':' }, 2)[0], str => str.Split(new[] { ':' }, 2)[1]);
             Player.p_Othe_Statistic_Dic = dictionary;
 
             PlayerReceiver.KeyPairSettingUpdate();
@@ -863,7 +863,7 @@ namespace Managers
         {
             // "NO KEY" is returned both when offline and when the key is missing, so callers
             // cannot tell the two cases apart.
-            if (!Connector.IsConnected)
+            if (!Connector.IsConnected || Player == null)
                 return "NO KEY";
 
             return Player.p_Othe_Statistic_Dic.ContainsKey(key) ? Player.p_Othe_Statistic_Dic[key] : "NO KEY";
