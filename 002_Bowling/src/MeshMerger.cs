@@ -98,6 +98,9 @@ public class MeshMerger : MonoBehaviour {
 		finalMesh.uv = finalUVs;
 		finalMesh.triangles = finalTriangles;
 		finalMesh.bindposes = bindPoses;
+		MeshRenderer ownRenderer = GetComponent<MeshRenderer>();
+		if(ownRenderer)
+			DestroyImmediate(ownRenderer);
 		SkinnedMeshRenderer r = gameObject.AddComponent(typeof(SkinnedMeshRenderer))
 			as SkinnedMeshRenderer;
 		r.sharedMesh = finalMesh;
