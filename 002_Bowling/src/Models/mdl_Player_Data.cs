@@ -84,7 +84,8 @@ namespace Models {
         
         public mdl_Player_Data(string data) {
             Initialization();
-            Loger.Log(player_msg_setting.MSG_SET.Length.ToString());
+            if (player_msg_setting != null)
+                Loger.Log(player_msg_setting.MSG_SET.Length.ToString());
         }
 
         /// <summary>
