@@ -55,9 +55,9 @@ public class OilMapGenerator : MonoBehaviour
         foreach (var item in items)
         {
             LayersToColor l = new LayersToColor();
-            l.layers = float.Parse(item.layers);
+            l.layers = float.Parse(item.layers, System.Globalization.CultureInfo.InvariantCulture);
             string[] colors = item.color.ToString().Split(',');
-            l.c = new Color(float.Parse(colors[0]), float.Parse(colors[1]), float.Parse(colors[2]), float.Parse(colors[3]));
+            l.c = new Color(float.Parse(colors[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(colors[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(colors[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(colors[3], System.Globalization.CultureInfo.InvariantCulture));
 
             layerCL.Add(l);
         }
