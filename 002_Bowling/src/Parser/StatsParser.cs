@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Xml;
 
@@ -37,10 +38,10 @@ namespace Parser {
 		private static void AddStat(XmlNode xmlNode) {
 			Models.mdl_Stats_Data _asd = new Models.mdl_Stats_Data();
 			_asd.id = int.Parse(xmlNode.Attributes["id"].Value);
-			// Parsed with the current culture, unlike the shop parser, so a decimal point may be
-			// read differently on comma-decimal devices.
-			_asd.strength = float.Parse(xmlNode.Attributes["strength"].Value);
-			_asd.speed = float.Parse(xmlNode.Attributes["speed"].Value);
+			// Parsed with the invariant culture, like the shop parser, so a decimal point is
+			// read the same on comma-decimal devices.
+			_asd.strength = float.Parse(xmlNode.Attributes["strength"].Value, CultureInfo.InvariantCulture);
+			_asd.speed = float.Parse(xmlNode.Attributes["speed"].Value, CultureInfo.InvariantCulture);
 			// A duplicate id throws and stops parsing the remaining stats.
 			stats_dic.Add(_asd.id, _asd);
 		}
