@@ -34,11 +34,11 @@ public class PathClassDraw: MonoBehaviour{
 		float b = 0 - k * tr.startX;
 
 		float startX;
-		// Extends the line back to start_line; with k == 0 the start falls to x = 0.
+		// Extends the line back to start_line; with k == 0 the start keeps the shot's x.
 		if(k != 0) {
 			startX = (dataObject.start_line -b)/k;
 		}else {
-			startX = 0;
+			startX = tr.startX;
 		}
 
 		// The small z keeps the path just in front of the lane.
@@ -145,7 +145,7 @@ public class PathClassDraw: MonoBehaviour{
 		{
 				// Two triangles join pair i (2i, 2i+1) to pair i+1 (2i+2, 2i+3).
 				triangles.AddRange (new int[6] {
-					i*2, i*2+1, i*2+3,
+					i*2, i*2+3, i*2+1,
 					i*2, i*2+2, i*2+3
 				});
 		}
