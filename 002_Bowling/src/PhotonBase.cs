@@ -54,6 +54,7 @@ public class PhotonBase : IPhotonPeerListener
 			}
 		}
 
+		PhotonPeer lockedPeer = _peer;
 		_peer = peer;
 		_serverAddress = serverAddress;
 		_appName = appName;
@@ -64,7 +65,7 @@ public class PhotonBase : IPhotonPeerListener
 
 		if (!lockWasTaken)
 		{
-			Monitor.Exit(_peer);
+			Monitor.Exit(lockedPeer);
 		}
 
 	}
