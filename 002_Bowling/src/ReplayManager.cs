@@ -49,7 +49,7 @@ public class ReplayManager : MonoBehaviour
     public int velocitySaveID;
     
     /// <summary>
-    /// Indices checked by doMirror. Callers pass the slot index inside a frame, not the object id.
+    /// Indices checked by doMirror. Callers pass the object id, not the slot index inside a frame.
     /// </summary>
     public int[] dontDoMirror;
 
@@ -2063,7 +2063,7 @@ public class ReplayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes a frame slot index, not an object id, because every caller passes the loop index.
+    /// Takes an object id, not a frame slot index.
     /// </summary>
     public bool doMirror(int id)
     {
@@ -2095,7 +2095,7 @@ public class ReplayManager : MonoBehaviour
                         // spin type, rather than set from recorded data.
                         if (i >= releaseFrameNum)
                         {
-                            if (isMirror && (i >= releaseFrameNum) && doMirror(j))
+                            if (isMirror && (i >= releaseFrameNum) && doMirror(id))
                             {
                                 position.x = -position.x;
                                 rotation.x = -rotation.x;
@@ -2156,7 +2156,7 @@ public class ReplayManager : MonoBehaviour
                     }
                     else
                     {
-                        if (isMirror && (i >= releaseFrameNum) && doMirror(j))
+                        if (isMirror && (i >= releaseFrameNum) && doMirror(id))
                         {
                             position.x = -position.x;
                             rotation.x = -rotation.x;
@@ -2371,7 +2371,7 @@ public class ReplayManager : MonoBehaviour
                                         setSlowFactor(1);
                                     }
 
-                                    if (isMirror && (curFrame >= releaseFrameNum) && doMirror(i))
+                                    if (isMirror && (curFrame >= releaseFrameNum) && doMirror(id))
                                     {
                                         position.x = -position.x;
                                         rotation.x = -rotation.x;
@@ -2430,7 +2430,7 @@ public class ReplayManager : MonoBehaviour
                             }
                             else
                             {
-                                if (isMirror && (curFrame >= releaseFrameNum) && doMirror(i))
+                                if (isMirror && (curFrame >= releaseFrameNum) && doMirror(id))
                                 {
                                     position.x = -position.x;
                                     rotation.x = -rotation.x;
