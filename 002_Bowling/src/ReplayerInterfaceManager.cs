@@ -375,7 +375,7 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 			// maxFrame frames.
 			int maxFoulFrame = Mathf.Max(replayManagers[curRecordId].firstFrameAfterFoul , replayManagers [curRecordId + playerOneRecords].firstFrameAfterFoul);
 			int maxFrame = Mathf.Max(replayManagers[curRecordId].getFrameCount() - replayManagers[curRecordId].firstFrameAfterFoul,
-			                         replayManagers[curRecordId].getFrameCount() - replayManagers[curRecordId + playerOneRecords].firstFrameAfterFoul);
+			                         replayManagers[curRecordId + playerOneRecords].getFrameCount() - replayManagers[curRecordId + playerOneRecords].firstFrameAfterFoul);
 
 			// Before the foul-line point, the record with the later foul frame follows the slider.
 			// The other starts difs frames later, so both cross the line together. With foul
@@ -615,7 +615,7 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 				Debug.Log("Switching to next");
 				// The next shot is only taken while still inside player one's range and when that
 				// record holds data.
-				if(curRecordId < playerOneRecords && replayManagers[curRecordId + 1].notEmpty()){
+				if(curRecordId + 1 < playerOneRecords && replayManagers[curRecordId + 1].notEmpty()){
 					Debug.Log("Switching to shot");
 					curRecordId ++;
 					switchReplay(false);
@@ -661,9 +661,9 @@ public class ReplayerInterfaceManager : MonoBehaviour {
     {
         // 0 for player one's records and 1 for player two's.
         int id = recordId / playerOneRecords;
-        Game game = session_pl1.getSessionGames()[currentGame];
-        Game game2 = session_pl2.getSessionGames()[currentGame];
-        if ((id == 0 && game.ourPlayer) || (id == 1 && game2.ourPlayer))
+        Game game = session_pl1 != null ? session_pl1.getSessionGames()[currentGame] : null;
+        Game game2 = session_pl2 != null ? session_pl2.getSessionGames()[currentGame] : null;
+        if ((id == 0 && (game == null || game.ourPlayer)) || (id == 1 && game2 != null && game2.ourPlayer))
         {
             if (replayManagers[recordId].notEmpty())
             {
@@ -739,6 +739,9 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 		}
 		if (i == curSlow.Length) {
 			return 1;
+		}
+		if (i == 0) {
+			return curSlow [0].val;
 		}
 		SlowFactor sl = curSlow [i];
 		SlowFactor slPrev = curSlow [i - 1];
@@ -1048,7 +1051,7 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 	/// </summary>
 	public void showPosition(){
 		int curRecordIdTmp = curRecordId % playerOneRecords;
-		updateRecordUniver (replayManagers[curRecordIdTmp].firstFrameAfterFoul, replayManagers[curRecordIdTmp + playerOneRecords].firstFrameAfterFoul);
+		updateRecordUniver (replayManagers[curRecordId].firstFrameAfterFoul, replayManagers[curRecordIdTmp + playerOneRecords].firstFrameAfterFoul);
 	}
 
 	/// <summary>
@@ -1087,11 +1090,11 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 	}
 	public void showTarget(){
 		int curRecordIdTmp = curRecordId % playerOneRecords;
-		updateRecordUniver (replayManagers[curRecordIdTmp].frameAfterTriangles, replayManagers[curRecordIdTmp + playerOneRecords].frameAfterTriangles);
+		updateRecordUniver (replayManagers[curRecordId].frameAfterTriangles, replayManagers[curRecordIdTmp + playerOneRecords].frameAfterTriangles);
 	}
 	public void showBreakPoint(){
 		int curRecordIdTmp = curRecordId % playerOneRecords;
-		updateRecordUniver (replayManagers[curRecordIdTmp].frameBreakPoint, replayManagers[curRecordIdTmp + playerOneRecords].frameBreakPoint);
+		updateRecordUniver (replayManagers[curRecordId].frameBreakPoint, replayManagers[curRecordIdTmp + playerOneRecords].frameBreakPoint);
 	}
 
 	public void OnEnable(){
@@ -2345,9 +2348,9 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 	/// </summary>
 	public void manageThroughtIndication(int recordId){
 		int playerId = recordId / playerOneRecords;
-		Game game = session_pl1.getSessionGames()[currentGame];
-		Game game2 = session_pl2.getSessionGames()[currentGame];
-		if ((playerId == 0 && game.ourPlayer) || (playerId == 1 && game2.ourPlayer)) {
+		Game game = session_pl1 != null ? session_pl1.getSessionGames()[currentGame] : null;
+		Game game2 = session_pl2 != null ? session_pl2.getSessionGames()[currentGame] : null;
+		if ((playerId == 0 && (game == null || game.ourPlayer)) || (playerId == 1 && game2 != null && game2.ourPlayer)) {
 			if (replayManagers [recordId].notEmpty ()) {
 				if (!replayManagers[recordId].crossedFoul) {
 					if(replayManagers[recordId].firstFrameAfterFoul != -1){
@@ -2755,7 +2758,7 @@ public class ReplayerInterfaceManager : MonoBehaviour {
 			break;
 		case ReplayPlayMode.DOUBLE_REPLAY_FOUL:
 			float maxFoulFrame = Mathf.Max(replayManagers[curRecordId].firstFrameAfterFoul, replayManagers[curRecordId + playerOneRecords].firstFrameAfterFoul);
-			float maxFrame = Mathf.Max(replayManagers[curRecordId].getFrameCount() - replayManagers[curRecordId].firstFrameAfterFoul, replayManagers[curRecordId].getFrameCount() - replayManagers[curRecordId + playerOneRecords].firstFrameAfterFoul);
+			float maxFrame = Mathf.Max(replayManagers[curRecordId].getFrameCount() - replayManagers[curRecordId].firstFrameAfterFoul, replayManagers[curRecordId + playerOneRecords].getFrameCount() - replayManagers[curRecordId + playerOneRecords].firstFrameAfterFoul);
 			
 			if(replayManagers[curRecordId].getCurFrame() <= replayManagers[curRecordId].firstFrameAfterFoul){
 				float maxCurCur = Mathf.Max(replayManagers [curRecordId].getCurFrame (), replayManagers [curRecordId + playerOneRecords].getCurFrame ());
