@@ -123,10 +123,12 @@ namespace ST
 
 			if (_progressDirection == 0)
 			{
-				// Direction is fixed on the first update: starting below 0.5 gives +1 (forward),
+				// Initial direction is set on the first update: starting below 0.5 gives +1 (forward),
 				// otherwise -1 (backward).
 				_progressDirection = Mathf.Sign(localProgress - 0.5f) * -1;
 			}
+			if (_tweenProgress != float.MinValue && localProgress != _tweenProgress)
+				_progressDirection = Mathf.Sign(localProgress - _tweenProgress);
 			bool inRange = IsInRange(localProgress);
 			bool wasInRange = _tweenProgress != float.MinValue ? IsInRange(_tweenProgress) : false;
 
@@ -145,9 +147,9 @@ namespace ST
 				inRange = true;
 			}
 			bool crossTheLine = false;
-			// Both frames outside but more than a whole window apart means the window was skipped;
+			// Both frames outside on opposite sides, more than a whole window apart, means the window was skipped;
 			// both edges are then played in order.
-			if (_tweenProgress != float.MinValue && !wasInRange && !inRange && Mathf.Abs(localProgress - _tweenProgress) > 1)
+			if (_tweenProgress != float.MinValue && !wasInRange && !inRange && Mathf.Abs(localProgress - _tweenProgress) > 1 && (localProgress < 0) != (_tweenProgress < 0))
 			{
 				crossTheLine = true;
 			}
