@@ -152,7 +152,7 @@ namespace ST
 
 				case LoopType.None:
 				default:
-					SetProgress(1);
+					SetProgress(1 - _progressModifier);
 					_isPlaying = false;
 					break;
 				}
