@@ -16,14 +16,16 @@ public class ShareReplayManager : MonoBehaviour {
        int sec=0;
        int frame=0;
         manager.ShareReplayToServer(PlayerManager.PlayerIdentifier(), PlayerManager.HESH_PASS, data, FB.ClientToken, NetworkShareReplayManager.Replay_TYpe.RT_IS_FRAME, sec, frame);
-        // The success handler is subscribed after the request is sent, and on every call, so
-        // repeated shares add duplicate handlers.
+        // The success handler is subscribed after the request is sent; any earlier
+        // subscription is removed first so only one handler stays attached.
+        NetworkShareReplayManager.replay_share_ok -= Handlereplay_share_ok;
         NetworkShareReplayManager.replay_share_ok += Handlereplay_share_ok;
     }
 
     void Handlereplay_share_ok(string obj) {
         Debug.LogError(obj);
         manager.TryLoadReplay(obj);
+        NetworkShareReplayManager.replay_load_ok -= Handlereplay_load_ok;
         NetworkShareReplayManager.replay_load_ok += Handlereplay_load_ok; 
     }
 
@@ -35,6 +37,11 @@ public class ShareReplayManager : MonoBehaviour {
         } else
             Debug.LogError("Error");
 
+    }
+
+    void OnDestroy() {
+        NetworkShareReplayManager.replay_share_ok -= Handlereplay_share_ok;
+        NetworkShareReplayManager.replay_load_ok -= Handlereplay_load_ok;
     }
 
     public void GetReplay() {
