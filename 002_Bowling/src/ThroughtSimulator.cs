@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Client.Core;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// One tuning sample, written as a single text line of fields separated by ';'.
@@ -19,10 +20,9 @@ public class CurveData
 
     public static string serializeVector3(Vector3 vec)
     {
-        // Floats are formatted with the current culture. A culture that writes ',' as the decimal
-        // mark would break the ',' split in deserializeVector3, so writer and reader must share
-        // the culture.
-        return "(" + vec.x + "," + vec.y + "," + vec.z + ")";
+        // Floats are formatted with the invariant culture so the ',' split in deserializeVector3
+        // always sees '.' as the decimal mark; writer and reader must share that culture.
+        return "(" + vec.x.ToString(CultureInfo.InvariantCulture) + "," + vec.y.ToString(CultureInfo.InvariantCulture) + "," + vec.z.ToString(CultureInfo.InvariantCulture) + ")";
     }
 
     public static Vector3 deserializeVector3(string s)
@@ -31,9 +31,9 @@ public class CurveData
         s = s.Replace("(", string.Empty);
         s = s.Replace(")", string.Empty);
         string[] vals = s.Split(new char[] { ',' });
-        result.x = float.Parse(vals[0]);
-        result.y = float.Parse(vals[1]);
-        result.z = float.Parse(vals[2]);
+        result.x = float.Parse(vals[0], CultureInfo.InvariantCulture);
+        result.y = float.Parse(vals[1], CultureInfo.InvariantCulture);
+        result.z = float.Parse(vals[2], CultureInfo.InvariantCulture);
         return result;
     }
 
