@@ -114,11 +114,14 @@ namespace UISystem
         }
 
         /// <summary>
-        /// Works only after Size has been read once, since that is the only place _rectTransform is
-        /// cached; otherwise it just logs a warning.
+        /// Caches _rectTransform if needed; if this is not a RectTransform it just logs a warning.
         /// </summary>
         public void SetSize(Vector2 newSize)
         {
+            if (_rectTransform == null)
+            {
+                _rectTransform = this.transform as RectTransform;
+            }
             if (_rectTransform != null)
             {
                 _rectTransform.sizeDelta = newSize;
