@@ -61,12 +61,12 @@ namespace UISystem
 
         public override void ScrollToIndex(int index, bool isAnimated = false)
         {
-            if (_delegate == null || _dataSource == null)
+            if (_delegate == null || _dataSource == null || _cellCount <= 0)
             {
                 return;
             }
 
-            // Clamps into 0.._cellCount-1; with _cellCount of zero the second clamp gives -1.
+            // Clamps into 0.._cellCount-1; an empty grid has returned above.
             index = (index < 0) ? 0 : index;
             index = (index >= _cellCount) ? _cellCount - 1 : index;
 
