@@ -618,15 +618,11 @@ namespace UISystem
             }
 
 
-            // Visible cells at or after the insert point move up one index. An insert at or past
-            // the tail extends only the tail.
+            // Visible cells at or after the insert point move up one index. An insert after the
+            // head leaves head and tail as they are, since no cell is added here.
             if(index <= _headIndex)
             {
                 _headIndex++;
-                _tailIndex++;
-            }
-            else if(index > _headIndex && index >= _tailIndex)
-            {
                 _tailIndex++;
             }
             _headIndex = _headIndex > _cellCount - 1 ? _cellCount - 1 : _headIndex;
