@@ -332,7 +332,8 @@ namespace UISystem
             // The content's current size is captured before the anchors and pivot are reset, then
             // restored at the end. Re-anchoring to a single point per scrolled axis means
             // sizeDelta equals the real size on that axis.
-            var sizeDelta = _content.rect.size - _content.sizeDelta;
+            var contentSize = _content.rect.size;
+            var sizeDelta = contentSize - _content.sizeDelta;
             _content.sizeDelta = Vector2.zero;
             _content.anchoredPosition = Vector2.zero;
             // A direction of None leaves that axis stretched between anchors 0 and 1, so the
@@ -399,6 +400,16 @@ namespace UISystem
                         _verticalScrollBar.gameObject.SetActive(false);
                     }
                     break;
+            }
+
+            if (_scrollHorizontalDirection != HorizontalDirection.None)
+            {
+                sizeDelta.x = contentSize.x;
+            }
+
+            if (_scrollVerticalDirection != VerticalDirection.None)
+            {
+                sizeDelta.y = contentSize.y;
             }
 
             _content.sizeDelta = sizeDelta;
