@@ -68,8 +68,13 @@ public class UpdateAnimationPosition : MonoBehaviour
     public void playUntilRel(float t, bool secondPart)
     {
         playUntilRelease = true;
-        // Picks the clip from defaultType only, not the current ball's spin type.
+        // Picks the clip for the current ball's spin type, falling back to defaultType.
         var spinAnimName = animNameList[(int)defaultType];
+        var currentBall = ClientItemManager.getCurrentBall();
+        if (currentBall != null)
+        {
+            spinAnimName = animNameList[(int)currentBall.spinType];
+        }
         if (!secondPart)
         {
             vel = normalizedTimePlay - GetComponent<Animation>()[spinAnimName].normalizedTime;
