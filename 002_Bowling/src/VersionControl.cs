@@ -39,6 +39,7 @@ public class VersionControl : MonoBehaviour {
 		blur.SetActive (true);
 		string[] buttons = new string[] {"OK"};
 		Prime31.EtceteraAndroid.showAlert(SpriteTextHelper.GetTextFromXMLByKey ("version_control_title"), SpriteTextHelper.GetTextFromXMLByKey ("version_control_body"), "OK") ;
+		Prime31.EtceteraAndroidManager.alertButtonClickedEvent -= EtceteraAndroidManager_alertButtonClickedEvent;
 		Prime31.EtceteraAndroidManager.alertButtonClickedEvent += EtceteraAndroidManager_alertButtonClickedEvent;
 	}
 
