@@ -136,6 +136,12 @@ public class uGUIAvatarBlock : MonoBehaviour
 		Managers.FriendsManager.friendsRequestTo -= HandlefriendsRequestTo;
 	}
 
+	void OnDestroy()
+	{
+		Managers.NetworkAvatarManager.avaLoadComplit -= avaLoadComplit;
+		Managers.NetworkAvatarManager.avaLoadErrorMsg -= avaLoadErrorMsg;
+	}
+
 	/// <summary>
 	/// Subscribes before asking for the avatar so the reply is not missed; the handlers unsubscribe
 	/// when the matching ID arrives.
@@ -143,6 +149,8 @@ public class uGUIAvatarBlock : MonoBehaviour
 	public void LoadAvatar(int plID)
 	{
 
+		Managers.NetworkAvatarManager.avaLoadComplit -= avaLoadComplit;
+		Managers.NetworkAvatarManager.avaLoadErrorMsg -= avaLoadErrorMsg;
 		Managers.NetworkAvatarManager.avaLoadComplit += avaLoadComplit;
 		Managers.NetworkAvatarManager.avaLoadErrorMsg += avaLoadErrorMsg;
 
