@@ -325,7 +325,7 @@ namespace Client.ResourceSystem
                             Hash128 hash = remoteMetaData.GetAssetBundleHash(localBundleName);
                             Hash128 localHash = localMetaData.GetAssetBundleHash(localBundleName);
 
-                            if (hash != localHash)
+                            if (hash != localHash || !File.Exists(Path.Combine(ResourcePathUtils.PersistentAssetBundlesDirectory, localBundleName)))
                             {
                                 bundlesToDelete.Add(localBundleName);
                                 bundlesToLoad.Add(localBundleName);
