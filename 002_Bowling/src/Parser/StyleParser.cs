@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Xml;
 
@@ -50,11 +51,11 @@ namespace Parser {
 
 			item.level = int.Parse(xmlNode.Attributes["lvl"].Value);
 			item.st = (SpinType)int.Parse(xmlNode.Attributes["t"].Value);
-			// These floats use the current culture, unlike the shop parser's fixed en-US format.
-			item.cur_throw_lvl = float.Parse(xmlNode.Attributes["shots"].Value);
-			item.axisTilt = float.Parse(xmlNode.Attributes["axis_tilt"].Value);
-			item.axisRotation = float.Parse(xmlNode.Attributes["axis_rotation"].Value);
-			item.RPM = float.Parse(xmlNode.Attributes["rpm"].Value);
+			// These floats use the invariant culture, like the shop parser's fixed en-US format.
+			item.cur_throw_lvl = float.Parse(xmlNode.Attributes["shots"].Value, CultureInfo.InvariantCulture);
+			item.axisTilt = float.Parse(xmlNode.Attributes["axis_tilt"].Value, CultureInfo.InvariantCulture);
+			item.axisRotation = float.Parse(xmlNode.Attributes["axis_rotation"].Value, CultureInfo.InvariantCulture);
+			item.RPM = float.Parse(xmlNode.Attributes["rpm"].Value, CultureInfo.InvariantCulture);
 
 			// A spin type outside these four is dropped. A repeated level within a type throws and
 			// ends parsing.
