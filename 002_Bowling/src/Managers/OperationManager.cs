@@ -5,6 +5,7 @@ using Managers;
 using Parser;
 using Receiver;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Utils;
 namespace Managers
@@ -464,18 +465,18 @@ namespace Managers
                                 (int)((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3]);
                             // A wear reply may also carry a style update in keys 4 to 12. The
                             // presence of key 4 alone decides whether keys 5 to 12 are read.
-                            // Values go through ToString and then Parse, so any boxed type whose
-                            // text parses is accepted. float.Parse and int.Parse use the current
-                            // culture, so a decimal comma versus a dot matters.
+                            // Values go through ToString and then Parse, or a conversion for
+                            // floats, so any boxed type whose text parses is accepted. Floats use
+                            // the invariant culture, so a dot is the decimal mark on every device.
                             if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)4))
                                 ItemManager._Returned_UpdateStyle(
                                 int.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)4].ToString()),
-                                float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)5].ToString()),
-                                    float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)6].ToString()),
-                                    float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)7].ToString()),
-                                float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)8].ToString()),
-                                float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)9].ToString()),
-                                float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)10].ToString()),
+                                System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)5], CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)6], CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)7], CultureInfo.InvariantCulture),
+                                System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)8], CultureInfo.InvariantCulture),
+                                System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)9], CultureInfo.InvariantCulture),
+                                System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)10], CultureInfo.InvariantCulture),
                                 int.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)11].ToString()),
                                 bool.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)12].ToString()));
                         }
@@ -537,12 +538,12 @@ namespace Managers
                             // 3 are not read here.
                             ItemManager._Returned_UpdateStyle(
                                             int.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)4].ToString()),
-                                            float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)5].ToString()),
-                                                float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)6].ToString()),
-                                                float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)7].ToString()),
-                                            float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)8].ToString()),
-                                            float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)9].ToString()),
-                                            float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)10].ToString()),
+                                            System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)5], CultureInfo.InvariantCulture),
+                                                System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)6], CultureInfo.InvariantCulture),
+                                                System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)7], CultureInfo.InvariantCulture),
+                                            System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)8], CultureInfo.InvariantCulture),
+                                            System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)9], CultureInfo.InvariantCulture),
+                                            System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)10], CultureInfo.InvariantCulture),
                                             int.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)11].ToString()),
                                             bool.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)12].ToString()));
                         }
@@ -945,13 +946,13 @@ namespace Managers
                         if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)2))
                         {
                             Debug.LogError(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2]);
-                            // Gold is parsed from text, so an int, float or string in key 2 is
-                            // accepted if it parses under the current culture.
-                            _golden = float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2].ToString());
+                            // Gold is converted, so an int, float or string in key 2 is
+                            // accepted if it parses under the invariant culture.
+                            _golden = System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)2], CultureInfo.InvariantCulture);
                         }
                         if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)3))
                         {
-                            _silver = float.Parse(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3].ToString());
+                            _silver = System.Convert.ToSingle(((Dictionary<byte, object>)operationResponse.Parameters)[(byte)3], CultureInfo.InvariantCulture);
                         }
                         if (((Dictionary<byte, object>)operationResponse.Parameters).ContainsKey((byte)4))
                         {
