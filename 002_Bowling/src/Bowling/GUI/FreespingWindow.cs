@@ -254,9 +254,9 @@ namespace Bowling.GUI
 
                     if (ItemBuyHelper.m_StoreController.products.WithID(identifer) != null)
                     {
-                        // The price is formatted with no decimals and a space as the group
-                        // separator, e.g. "JPY 1 200".
-                        result = ItemBuyHelper.m_StoreController.products.WithID(identifer).metadata.isoCurrencyCode + " " + ItemBuyHelper.m_StoreController.products.WithID(identifer).metadata.localizedPrice.ToString(@"#,0", formatInfo);
+                        // The price keeps its decimals and has a space as the group
+                        // separator, e.g. "JPY 1 200" or "USD 0.99".
+                        result = ItemBuyHelper.m_StoreController.products.WithID(identifer).metadata.isoCurrencyCode + " " + ItemBuyHelper.m_StoreController.products.WithID(identifer).metadata.localizedPrice.ToString(@"#,0.###", formatInfo);
                     }
 
                 }
