@@ -191,7 +191,7 @@ namespace Bowling.GUI
 
 								try
 								{
-									simp.txt.text = ItemBuyHelper.m_StoreController.products.WithID(pack.google_link).metadata.isoCurrencyCode + " " + ItemBuyHelper.m_StoreController.products.WithID(pack.google_link).metadata.localizedPrice.ToString("#,0", f);
+									simp.txt.text = ItemBuyHelper.m_StoreController.products.WithID(pack.google_link).metadata.isoCurrencyCode + " " + ItemBuyHelper.m_StoreController.products.WithID(pack.google_link).metadata.localizedPrice.ToString("#,0.###", f);
 								}
 								catch
 								{
@@ -309,7 +309,7 @@ namespace Bowling.GUI
 										// configured USD price is shown instead.
 										if (ItemBuyHelper.m_StoreController.products.WithID(subpack.google_link).metadata.localizedPrice != 0)
 										{
-											comp.subpacks[num].price.text = ItemBuyHelper.m_StoreController.products.WithID(subpack.google_link).metadata.isoCurrencyCode + " " + ItemBuyHelper.m_StoreController.products.WithID(subpack.google_link).metadata.localizedPrice.ToString("#,0", f);
+											comp.subpacks[num].price.text = ItemBuyHelper.m_StoreController.products.WithID(subpack.google_link).metadata.isoCurrencyCode + " " + ItemBuyHelper.m_StoreController.products.WithID(subpack.google_link).metadata.localizedPrice.ToString("#,0.###", f);
 										}
 										else
 										{
