@@ -63,7 +63,11 @@ namespace Client.ResourceSystem
             if (bundle == null)
             {
                 ResourceBundleMap bundleMap = _bundleMetaData.GetBundleMapContained(path);
-                if (!HasOperationForTarget(bundleMap.Name))
+                if (bundleMap == null)
+                {
+                    _holderLogger.LogWarning("There is no bundle, that contain: {0}", path);
+                }
+                else if (!HasOperationForTarget(bundleMap.Name))
                 {
                     List<string> bundlesToLoad = new List<string>();
                     ResourceUtils.FillBundlesWithDependenciesRecursively(bundlesToLoad, bundleMap);
