@@ -40,12 +40,13 @@ namespace Client.ResourceSystem
 
         public DependencyRoadMap GetRoadMapFor(string resourceName, ResourceType resourceType, ResourceMetaData resourceMeta)
         {
-            // Returns null when no bundle holds the asset; the recursion below would then throw.
+            // Returns null when no bundle holds the asset; the road map then holds the asset alone.
             var bundleMap = resourceMeta.GetBundleMapContained(resourceName);
             var slicedMap = new Dictionary<string, int>();
             // Depth 1 leaves layer 0 for the asset itself. Passing false forces every bundle on
             // the path to be added.
-            FillBundlesSlicedWithDependenciesRecurcively(slicedMap, 1, bundleMap, false);
+            if (bundleMap != null)
+                FillBundlesSlicedWithDependenciesRecurcively(slicedMap, 1, bundleMap, false);
 
             var roadMap = new List<List<ResourceMeta>>();
             roadMap.Add(new List<ResourceMeta>());
