@@ -1755,7 +1755,7 @@ public class RunPsycsTest : MonoBehaviour
         }
         // Builds the lane line through (startX, 0) and (endX, endY) and finds where it crosses
         // start_line. For example, startX 0, endX 1, endY 18 gives slope 18 and intercept 0, and
-        // start_line -2 gives x ≈ -0.111. A vertical line gives slope 0 and x = 0.
+        // start_line -2 gives x ≈ -0.111. A vertical line gives slope 0 and keeps x = startX.
         Vector3 start = new Vector3(traj.startX, 0, ballRadius);
         Vector3 finish = new Vector3(traj.endX, traj.endY, ballRadius);
         // maxVelocitySound is taken as km/h: 35 / 3.6 gives about 9.72 m/s along the line.
@@ -1777,7 +1777,7 @@ public class RunPsycsTest : MonoBehaviour
         }
         else
         {
-            b_pos_x = 0;
+            b_pos_x = traj.startX;
         }
 
         Vector3 beginPosition = new Vector3(b_pos_x, start_line, ballRadius);
