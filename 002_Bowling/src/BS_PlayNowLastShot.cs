@@ -102,7 +102,7 @@ public class BS_PlayNowLastShot : MonoBehaviour, IBottomScreen
         bool state = false;
         for(int i=0;i<ClientSideManager.dailyCash.Length;i++)
         {
-            if (AreEqual(ClientSideManager.dailyCash[i].kegs, value))
+            if (ClientSideManager.dailyCash[i] != null && AreEqual(ClientSideManager.dailyCash[i].kegs, value))
             {
                 state = true;
                 setted = ClientSideManager.dailyCash[i];
