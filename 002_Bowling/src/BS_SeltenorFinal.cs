@@ -65,6 +65,8 @@ public class BS_SeltenorFinal : UnityEngine.MonoBehaviour, IBottomScreen
 		// every slot i needs a matching down_count entry.
 		for (int i = 0; i < ClientSideManager.dailyCash.Length; i++)
 		{
+			if (ClientSideManager.dailyCash[i] == null)
+				continue;
 			array[ClientSideManager.dailyCash[i].difficulty - 1] += HotSplitsInfo.statCached.down_count[i];
 			// Adds downs times the prize for that difficulty; num is not shown anywhere
 			// afterwards.
