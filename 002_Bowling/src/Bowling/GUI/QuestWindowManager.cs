@@ -62,6 +62,7 @@ namespace Bowling.GUI
 			// Records when the window was opened, then subscribes so that every quest update
 			// redraws the window.
 			openTime = DateTime.Now.ToBinary().ToString();	
+			QuestManager.questUpdated -=questUpdated;
 			QuestManager.questUpdated +=questUpdated;
 			// A quest_id of -1 means there is no active quest, so the window goes back right away.
 			if(QuestManager.active_quest.quest_id != -1)
