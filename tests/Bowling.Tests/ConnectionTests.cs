@@ -75,6 +75,25 @@ public class ConnectionTests : ClientGameTest
     }
 
     [Fact]
+    public void MasterDroppedBeforeItsJoinReplyFailsOverToTheRelay()
+    {
+        var config = ProjectConfiguration.Instance.ConfigurationData;
+        string relays = config.ServerRelays;
+        try
+        {
+            config.ServerRelays = "127.0.0.1:5056";
+            // The master at the configured address takes the connect but never answers the join; the relay is whole.
+            var master = new GameServer.GameServerStandIn(config.ServerAdress, 255, 0, 0) { Log = s => { } };
+            StartServer("127.0.0.1:5056");
+            StartGame(0);
+            Assert.True(RunUntil(() => master.Requests.Count > 0, ConnectFrames));
+            master.Connections.Single().Disconnect(StatusCode.TimeoutDisconnect);
+            Assert.True(RunUntil(() => Connector.IsConnected, ConnectFrames));
+        }
+        finally { config.ServerRelays = relays; }
+    }
+
+    [Fact]
     public void WrongApiVersionDisconnectsAndShowsTheUpdateScreens()
     {
         StartConnected();
