@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Common;
 using FSerialize;
@@ -112,5 +113,20 @@ public class ConfigTests : ClientGameTest
         server.OnOperationResponse(Reply(4, (1, CONF_WORK.CW_GET_URL), (2, "http://a/ava|http://a/rep"), (3, "")));
         Assert.Equal("http://a/ava", ConfigManager.SS_SERVER_URL_AVATAR);
         Assert.Equal(new[] { 10, 10 }, errors);
+    }
+
+    [Fact]
+    public void DotDecimalsFromTheServerReadTheSameOnACommaDecimalDevice()
+    {
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        var server = new PhotonBase(new GameObject("Connector").AddComponent<Connector>());
+
+        server.OnOperationResponse(Reply(4, (1, CONF_WORK.CW_GAME_COEF), (2, "0.01|0.05|500|12")));
+        Assert.Equal(0.01f, ConfigManager.REPAIR_PRICE_PERCENT_GOLD);
+        StyleParser.Init(); // as the server's config piece is parsed
+        StyleParser.Parse("<styles><style lvl=\"1\" t=\"0\" shots=\"10\" axis_tilt=\"5.5\" axis_rotation=\"20\" rpm=\"300\"/></styles>");
+        Assert.Equal(5.5f, StyleParser.style_dic[SpinType.STROKER][1].axisTilt);
     }
 }
