@@ -64,6 +64,17 @@ public class OfflineGameTests : GameTest
         Assert.True(saved.frames[3].frameModel.isFoul[0]);
     }
 
+    [Fact]
+    public void AFoulOnTheTenthFramesFirstBallIsShownAsAFoul()
+    {
+        Lane(out _);
+        Bowling.GUI.FramesManager top = TopScreen();
+        for (int f = 0; f < 9; f++) { Throw(info, 0); Throw(info, 0); }
+        Throw(info, 0, true); // the lane hands on no pins for a foul
+        info.updateTopScreenGUI(true); // as RunPsycsTest's throw end refreshes the top screen
+        Assert.Equal(Game.foulSign, top.ten.you.frames[9].frames[0].text);
+    }
+
     /// <summary>Serialized arrays as a scene holds them: never null, empty when nothing is assigned.</summary>
     static T Scene<T>(T c) where T : Component
     {
