@@ -66,6 +66,13 @@ public class ResourceSystemTests : GameTest
         Assert.True(File.Exists(Path.Combine(local, "ResourceMeta.mdt")));
         Assert.True(ResourceSystem.Instance.IsAssetExist("Cell.prefab"));
         Assert.False(ResourceSystem.Instance.IsAssetExist("other.prefab"));
+
+        // A bundle lost on the device (its save failed) is fetched again at the next init.
+        File.Delete(Path.Combine(local, "ui"));
+        inited.Clear();
+        ResourceSystem.Instance.Init(new ResourceInitData { URL = server });
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.True(File.Exists(Path.Combine(local, "ui")));
     }
 
     [Fact]
