@@ -44,6 +44,11 @@ public class FriendsTests : SocialGameTest
 
         Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.ADD_TO_FRIENDS_FROM), (2, new mdl_Request_To_Friend(42, "Me", 9, "Cid", 0).Serialize())));
         Assert.Equal(TypeOfFriend.SENT_REQUESTS, FriendsManager.GetPlayerType(9));
+        // A request sent or received again stands once, with the newest data.
+        Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.ADD_TO_FRIENDS_FROM), (2, new mdl_Request_To_Friend(42, "Me", 9, "Cy", 0).Serialize())));
+        Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.ADD_TO_FRIENDS_TO), (2, new mdl_Request_To_Friend(8, "Bo", 42, "Me", 0).Serialize())));
+        Assert.Equal("Cy", FriendsManager.FromMeRequestList[9].user_to_name);
+        Assert.Equal("Bo", FriendsManager.ToMeRequestList[8].user_from_name);
         Send(Reply(OperationCodes.CC_FRIENDS, (1, FriendsWorkType.SEND_STATUS), (2, 5), (3, PlayerStatus.STATUS_ONLINE)));
         Assert.Equal(PlayerStatus.STATUS_ONLINE, FriendsManager.GetFriend(5).status);
     }
