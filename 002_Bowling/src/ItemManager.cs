@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using FSerialize;
 using Models;
 using Managers;
 using UnityEngine;
 using Common;
+using Utils;
 
 /// <summary>
 /// Static client-side gateway for item, shop, pack, promo and service requests, and for applying
@@ -329,7 +329,7 @@ public class ItemManager
             {(byte) 1, ITEM_WORK.IW_SERVICE_USE_Drilling},
             {(byte) 2, inv_id},
             {(byte) 3, st},
-            {(byte) 4, $"{drl.x.ToString(CultureInfo.InvariantCulture)};{drl.y.ToString(CultureInfo.InvariantCulture)};{drl.z.ToString(CultureInfo.InvariantCulture)}"}
+            {(byte) 4, Utils_FastToString.GetStrFromVector3(drl)}
         };
 
         Connector.Sender(18, data, true);
@@ -355,8 +355,8 @@ public class ItemManager
             {(byte) 1, ITEM_WORK.IW_SERVICE_USE_ReleaseTuning},
             {(byte) 2, inv_id},
             {(byte) 3, st},
-            {(byte) 4, $"{argz.x.ToString(CultureInfo.InvariantCulture)};{argz.y.ToString(CultureInfo.InvariantCulture)};{argz.z.ToString(CultureInfo.InvariantCulture)}"},
-            {(byte) 5, $"{argy.x.ToString(CultureInfo.InvariantCulture)};{argy.y.ToString(CultureInfo.InvariantCulture)};{argy.z.ToString(CultureInfo.InvariantCulture)}"}
+            {(byte) 4, Utils_FastToString.GetStrFromVector3(argz)},
+            {(byte) 5, Utils_FastToString.GetStrFromVector3(argy)}
         };
 
         Connector.Sender(18, data, true);
