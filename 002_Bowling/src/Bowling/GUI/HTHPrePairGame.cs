@@ -167,7 +167,6 @@ namespace Bowling.GUI
                 AnimationBottom.SetActive(false);
                 price.gameObject.SetActive(false);
                 totalSumLabel.gameObject.SetActive(false);
-                delay = 0.1f;
             }
             else
             {
@@ -177,7 +176,6 @@ namespace Bowling.GUI
                 AnimationBottom.SetActive(true);
                 price.gameObject.SetActive(true);
                 totalSumLabel.gameObject.SetActive(true);
-                delay = 3f;
             }
         }
 
