@@ -130,7 +130,8 @@ public class PhotonBase : IPhotonPeerListener
         {
             _connector.ServerConnectionON(false);
         }
-        // Only Connect sets the status true. Every other code, listed or not, sets it false.
+        // Only Connect sets the status true, and only the disconnect codes set it false. Other
+        // codes, such as queue warnings, leave it as it is.
         switch (statusCode)
         {
             case StatusCode.Connect:
@@ -146,7 +147,6 @@ public class PhotonBase : IPhotonPeerListener
                 _Connection_Status = false;
                 break;
             default:
-                _Connection_Status = false;
                 break;
         }
 		// The flag is updated first so Connector.IsConnected reflects this change.

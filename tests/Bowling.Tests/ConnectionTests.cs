@@ -94,6 +94,19 @@ public class ConnectionTests : ClientGameTest
     }
 
     [Fact]
+    public void QueueWarningKeepsTheConnectionUp()
+    {
+        int disconnected = 0;
+        Connector.serverDisconnected += () => disconnected++;
+        StartConnected();
+        // The Photon client reports a full incoming queue on a live connection.
+        Connector.server.OnStatusChanged(StatusCode.QueueIncomingReliableWarning);
+        PlayerHost.Frames(5);
+        Assert.True(Connector.IsConnected);
+        Assert.Equal(0, disconnected);
+    }
+
+    [Fact]
     public void WrongApiVersionDisconnectsAndShowsTheUpdateScreens()
     {
         StartConnected();
