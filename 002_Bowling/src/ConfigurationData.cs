@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Lazily created holder of the single ConfigurationData; a saved copy in persistent storage wins
-/// over the bundled resource.
+/// over the bundled resource, which is used when that copy can't be read.
 /// </summary>
 public class ProjectConfiguration
 {
@@ -23,7 +23,7 @@ public class ProjectConfiguration
         {
             ConfigurationData = ConfigurationData.LoadData(pathToConfig);
         }
-        else
+        if (ConfigurationData == null)
         {
             // Resources.Load takes the name without extension, hence FILE_NAME rather than
             // FILE_NAME_WITH_EXTENSION.

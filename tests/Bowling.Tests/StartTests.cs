@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Client.Core;
@@ -36,6 +37,19 @@ public class StartTests : ClientGameTest
         // The engine's Start of ClientSideManager starts the connect sequence; Connector.Update follows it to the game server.
         Assert.True(RunUntil(() => Server.Connections.Any(c => c.AppName == "MySeltenorServer"), ConnectFrames));
         Assert.NotNull(ClientSideManager.dailyCash);
+    }
+
+    [Fact]
+    public void UnreadableSavedSettingsFallBackToTheBundledOnes()
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "config.xml"), "<ConfigurationData ServerAdress=");
+        SetStatic(typeof(ProjectConfiguration), "_instance", null);
+        try
+        {
+            StartConnected();
+        }
+        finally { SetStatic(typeof(ProjectConfiguration), "_instance", null); }
     }
 
     [Fact]
