@@ -61,13 +61,12 @@ public class ReconnectManager : MonoBehaviour {
 		reconnectCount++;
 
 		Debug.Log ("RECONNECT REQUEST RECIVED");
-		// The completion event fires before the request is stored, so its listeners see the
-		// previous request.
+		// The request is stored before the completion event fires, so its listeners see it.
+		request = req;
+		reconnectState = ReconnectState.RECONNECTING;
 		if (reconnectCount == reconnectSequenceEnd && reconnectComplite != null)
 			reconnectComplite ();
 
-		request = req;
-		reconnectState = ReconnectState.RECONNECTING;
 		OpenReconnectWnd();
 	}
 

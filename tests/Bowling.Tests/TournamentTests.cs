@@ -136,4 +136,19 @@ public class TournamentTests : OnlineGameTest
         Assert.Equal((Game_Code.G_TRY_RECONECT, true), (LastRequest(GAMES)[1], LastRequest(GAMES)[2]));
         Assert.Null(ReconnectManager.tourneyReconect);
     }
+
+    [Fact]
+    public void MatchToRejoinAsTheLastReconnectAnswerIsSeenWhenTheAnswersComplete()
+    {
+        SignIn();
+        new UnityEngine.GameObject("ReconnectManager").AddComponent<ReconnectManager>();
+        ReconnectManager.request = null;
+        int? roomSeen = null;
+        ReconnectManager.reconnectComplite += () => roomSeen = ReconnectManager.request?.room_id;
+        // After a drop: no tournament, no split game, then a match in room 5 to rejoin.
+        Send(Reply(TUR, (1, (int)Tur_Code.T_CAN_RECONNECT), (2, 0)));
+        Send(Reply((byte)SERIAL_NUMBERS.SPLIT_MONEY_WORK, (1, (int)SplitMoneyGame.SMD_NO_GAME_START)));
+        Send(Reply((byte)SERIAL_NUMBERS.GAMES, (1, (int)Game_Code.G_TRY_RECONECT), (2, 5), (3, new mdl_Reconnect_Request { room_id = 5 }.Serialize())));
+        Assert.Equal(5, roomSeen);
+    }
 }
