@@ -67,6 +67,22 @@ public class QuestsTests : SocialGameTest
     }
 
     [Fact]
+    public void ClosedQuestWindowNoLongerFollowsServerUpdates()
+    {
+        StartConnected(cached: new mdl_Player_Data { p_ID = 42 });
+        ServerQuest(5, QuestStatus.QUEST_STATUS_PREPARED);
+        var menu = SceneUI.Menu(UnityEngine.Object.FindObjectOfType<FloatingMenu>(), new[] { typeof(ProfileMain), typeof(QuestWindowManager), typeof(HTHFriends) });
+        FloatingMenu.isShow = true;
+        menu.showWindow(typeof(ProfileMain));
+        menu.showWindow(typeof(QuestWindowManager));
+        menu.showWindow(typeof(HTHFriends));
+        // The quest ends on the server while another window is shown: that window stays.
+        ServerQuest(5, QuestStatus.QUEST_STATUS_NONE);
+        Assert.IsType<HTHFriends>(menu.cWindow);
+        Assert.Equal(2, menu.history.Count);
+    }
+
+    [Fact]
     public void EmptyQuestKeepsThePreviousOneAndNoQuestSendsNothing()
     {
         StartConnected();

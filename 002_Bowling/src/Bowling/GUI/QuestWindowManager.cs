@@ -54,7 +54,7 @@ namespace Bowling.GUI
 
         public override void Hide()
         {
-
+			QuestManager.questUpdated -=questUpdated;
         }
 
         public override void Init()
