@@ -115,4 +115,30 @@ public class ResourceSystemTests : GameTest
         Assert.True(RunUntil(() => shared != null));
         Assert.False(shared.Value.IsEmpty());
     }
+
+    [Fact]
+    public void BundleLeftForLaterIsSkippedAtInitAndItsAssetCanBeAskedForAgainFromItsCallback()
+    {
+        string server = Path.Combine(DataFolder, "cdn");
+        Directory.CreateDirectory(server);
+        ResourceBundleMap Map(string name, bool onPurpose, params ResourceBundleMap[] deps) => new ResourceBundleMap
+        {
+            Name = name, Hash = "0123456789abcdef0123456789abcdef", Size = 1, LoadOnPurpose = onPurpose,
+            Assets = new[] { new ResourceData { BundleName = "assets/" + name + ".prefab", FileName = name + ".prefab", Size = 1 } },
+            Dependencies = deps
+        };
+        // The first bundle is loaded only when asked for; its dependency still loads at init.
+        new ResourceMetaData { Bundles = new[] { Map("later", true, Map("base", false)), Map("ui", false) } }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
+        foreach (var name in new[] { "later", "base", "ui", "AssetBundles" }) File.WriteAllBytes(Path.Combine(server, name), new byte[] { 1 });
+
+        ResourceSystem.Instance.Init(new ResourceInitData { URL = server });
+
+        Assert.True(RunUntil(() => inited.Count > 0));
+        Assert.Equal(new[] { true }, inited);
+        Resource? again = null;
+        ResourceSystem.Instance.LoadResourceAsync("later.prefab", ResourceType.GameObject,
+            r => ResourceSystem.Instance.LoadResourceAsync("later.prefab", ResourceType.GameObject, r2 => again = r2));
+        Assert.True(RunUntil(() => again != null));
+        Assert.False(again.Value.IsEmpty());
+    }
 }

@@ -23,11 +23,10 @@ namespace Client.ResourceSystem
             var roadMap = new List<List<ResourceMeta>>();
             foreach (var pair in slicedMap)
             {
-                // Adds at most one layer per entry. This relies on the dictionary being enumerated
-                // in insertion order and on depths growing by one at most; a larger gap would make
-                // the indexing below go out of range.
+                // Adds the missing layers up to this entry's depth; a depth skipped over (a
+                // top-level bundle left for later) stays an empty layer.
                 int diff = pair.Value - roadMap.Count + 1;
-                if (diff > 0)
+                for (; diff > 0; diff--)
                 {
                     roadMap.Add(new List<ResourceMeta>());
                 }

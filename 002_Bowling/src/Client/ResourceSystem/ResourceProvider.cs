@@ -245,13 +245,13 @@ namespace Client.ResourceSystem
             if (_callbacks.ContainsKey(op.Meta.Name))
             {
                 List<ResourceOperationCallback> callbacks = _callbacks[op.Meta.Name];
-                // The count is captured once, so callbacks added to this list during the loop are
-                // not invoked and are dropped by the Remove below.
+                // The list is taken out first, so a callback that asks for the same asset again
+                // starts a new list for its own load.
+                _callbacks.Remove(op.Meta.Name);
                 for (int i = 0, imax = callbacks.Count; i < imax; i++)
                 {
                     callbacks[i].Invoke(op.Resource);
                 }
-                _callbacks.Remove(op.Meta.Name);
             }
 
             this._onLoadPing.Invoke();
