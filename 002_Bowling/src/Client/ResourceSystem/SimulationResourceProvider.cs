@@ -60,11 +60,11 @@ namespace Client.ResourceSystem
             if (_callbacks.ContainsKey(assetName)) 
             {
                 List<ResourceOperationCallback> callbacks = _callbacks[assetName];
+                _callbacks.Remove(assetName);
                 for (int i = 0, imax = callbacks.Count; i < imax; i++)
                 {
                     callbacks[i].Invoke(r);
                 }
-                _callbacks.Remove(assetName);
             }
         }
     }
