@@ -68,4 +68,18 @@ public class ShopTests : SignedInGameTest
         PlayerHost.Frames(3);
         Assert.Equal(new object[] { ITEM_WORK.IW_EQIP, 6, ITEM_WORK.IW_DEEQIP, 6 }, Sent(18).TakeLast(2).SelectMany(r => new[] { r.Parameters[1], r.Parameters[2] }));
     }
+
+    [Fact]
+    public void GoldCardsOpenWithTheirBuyButtonBeforeTheInventoryHasCome()
+    {
+        StartSignedIn();   // the inventory is asked for; the player opens the cards before it comes
+        var menu = SceneUI.Menu(Object.FindObjectOfType<FloatingMenu>(), new[] { typeof(GoldenCardManager) });
+        FloatingMenu.isShow = true;
+        var cards = (GoldenCardManager)menu.getWindow(typeof(GoldenCardManager));
+        cards.btns = new List<UnityEngine.UI.Button>();   // the scene's card buttons and price labels: none here
+        cards.btnText = new List<UnityEngine.UI.Text>();
+        cards.btn.interactable = false;
+        menu.showWindow(typeof(GoldenCardManager));
+        Assert.True(cards.btn.interactable);
+    }
 }

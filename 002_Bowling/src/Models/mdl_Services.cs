@@ -15,14 +15,14 @@ namespace Models
         /// </summary>
         public mdl_Item_Service this[ServiceType index]
         {
-            // The indexer throws when the key is missing or when service is null; the constructor
-            // does not create the dictionary.
+            // The indexer throws when the key is missing.
             get { return service[index]; }
             set { service[index] = value; }
         }
 
         public mdl_Services()
         {
+            Init();
         }
 
         private void Init()
