@@ -8,7 +8,7 @@ namespace Managers
 {
     public class NetworkShareReplayManager : MonoBehaviour
     {
-        private string upload_url = "http://replays.bowling.example/replay_shared/upload.php";
+        private string upload_url = "https://replays.bowling.example/replay_shared/upload.php";
         private string show_url = "http://replays.bowling.example/replay_shared/show.php";
         private string getinfo_url = "http://replays.bowling.example/replay_shared/getinfo.php";
 
