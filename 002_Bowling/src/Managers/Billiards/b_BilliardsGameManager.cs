@@ -296,10 +296,12 @@ namespace Managers.Billiards
         {
             if (isGameResult != null)
             {
-                // Anything other than this player's id counts as a loss, including a draw. The
-                // draw and isFail arguments are not passed on, and the second argument is always
-                // false.
-                if (win_id != PlayerManager.PlayerIdentifier())
+                // A draw is reported as a draw; otherwise anything other than this player's id
+                // counts as a loss. The isFail argument is not passed on, and the second argument
+                // is always false.
+                if (draw)
+                    isGameResult(GameResult.DRAW, false);
+                else if (win_id != PlayerManager.PlayerIdentifier())
                     isGameResult(GameResult.LOOSE, false);
                 else
                     isGameResult(GameResult.WIN, false);
