@@ -150,7 +150,7 @@ namespace Jalmeria
 
 		public int TotalOil
 		{
-			get { return mPattern.FVPB * Crossed; }
+			get { return (mDirection == Direction.Forward ? mPattern.FVPB : mPattern.RVPB) * Crossed; }
 		}
 
 		#endregion

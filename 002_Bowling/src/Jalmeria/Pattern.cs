@@ -164,6 +164,12 @@ namespace Jalmeria
             set => mFVPB = value;
         }
 
+        public int RVPB
+        {
+            get => mRVPB;
+            set => mRVPB = value;
+        }
+
         public MachineAndModel LaneMachine
         {
             get => mLaneMachine;
