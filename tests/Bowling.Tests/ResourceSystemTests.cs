@@ -117,7 +117,7 @@ public class ResourceSystemTests : GameTest
     }
 
     [Fact]
-    public void BundleLeftForLaterIsSkippedAtInitAndItsAssetCanBeAskedForAgainFromItsCallback()
+    public void BundleLeftForLaterAndABundleReachedTwiceLoadAndAnAssetCanBeAskedForAgainFromItsCallback()
     {
         string server = Path.Combine(DataFolder, "cdn");
         Directory.CreateDirectory(server);
@@ -127,9 +127,11 @@ public class ResourceSystemTests : GameTest
             Assets = new[] { new ResourceData { BundleName = "assets/" + name + ".prefab", FileName = name + ".prefab", Size = 1 } },
             Dependencies = deps
         };
-        // The first bundle is loaded only when asked for; its dependency still loads at init.
-        new ResourceMetaData { Bundles = new[] { Map("later", true, Map("base", false)), Map("ui", false) } }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
-        foreach (var name in new[] { "later", "base", "ui", "AssetBundles" }) File.WriteAllBytes(Path.Combine(server, name), new byte[] { 1 });
+        // The first bundle is loaded only when asked for; its dependency still loads at init. The ui bundle
+        // reaches base twice, directly and through skin.
+        new ResourceMetaData { Bundles = new[] { Map("later", true, Map("base", false)),
+            Map("ui", false, Map("base", false), Map("skin", false, Map("base", false), Map("font", false))) } }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
+        foreach (var name in new[] { "later", "base", "ui", "skin", "font", "AssetBundles" }) File.WriteAllBytes(Path.Combine(server, name), new byte[] { 1 });
 
         ResourceSystem.Instance.Init(new ResourceInitData { URL = server });
 
@@ -140,5 +142,6 @@ public class ResourceSystemTests : GameTest
             r => ResourceSystem.Instance.LoadResourceAsync("later.prefab", ResourceType.GameObject, r2 => again = r2));
         Assert.True(RunUntil(() => again != null));
         Assert.False(again.Value.IsEmpty());
+        Assert.False(ResourceSystem.Instance.LoadResource("ui.prefab", ResourceType.GameObject).IsEmpty());
     }
 }

@@ -53,8 +53,10 @@ namespace Client.ResourceSystem
             //order roadmap
             foreach (var pair in slicedMap)
             {
+                // A dependency reached twice is skipped but still moves the depth on, so more than
+                // one layer can be missing.
                 int diff = pair.Value - roadMap.Count + 1;
-                if (diff > 0)
+                for (; diff > 0; diff--)
                 {
                     roadMap.Add(new List<ResourceMeta>());
                 }
