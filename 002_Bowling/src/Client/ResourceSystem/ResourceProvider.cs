@@ -201,9 +201,11 @@ namespace Client.ResourceSystem
 
         ResourceState IResourceOperationDataProvider.GetAssetState(ResourceMeta assetMeta)
         {
-            // Only bundles are tracked in the runtime map, so any other asset type always reports
-            // NotLoaded.
-            return assetMeta.Type == ResourceType.AssetBundle ? _runtimeMap.GetResourceState(assetMeta.Name) : ResourceState.NotLoaded;
+            // Only bundles are tracked in the runtime map. Any other asset type reports NotLoaded,
+            // or LoadInProgress while the bundle that holds it has not loaded yet, so its load waits.
+            string containedBundleName = _resourceMeta.GetBundleNameContained(assetMeta.Name);
+            return assetMeta.Type == ResourceType.AssetBundle ? _runtimeMap.GetResourceState(assetMeta.Name)
+                : string.IsNullOrEmpty(containedBundleName) || _runtimeMap.GetResourceState(containedBundleName) == ResourceState.Loaded ? ResourceState.NotLoaded : ResourceState.LoadInProgress;
         }
 
         /// <summary>
