@@ -366,7 +366,8 @@ public class H2HManager : MonoBehaviour {
 
     /// <summary>
     /// The pending count drops even when the data is null, so a failed download still lets the turn
-    /// and session proceed.
+    /// and session proceed. A failed download drops its queued override flag and ball id, which follow
+    /// those of the replays still queued, so later replays keep their own.
     /// </summary>
     private void replayDataRecived(byte[] arr)
     {
@@ -378,6 +379,11 @@ public class H2HManager : MonoBehaviour {
             }
             replayData.Add(arr);
         }        
+        else if (replayOverridePins.Count > (replayData == null ? 0 : replayData.Count))
+        {
+            replayOverridePins.RemoveAt(replayData == null ? 0 : replayData.Count);
+            replayOverrideBalls.RemoveAt(replayData == null ? 0 : replayData.Count);
+        }
 
         replaysToPlay--;
     }
