@@ -379,10 +379,10 @@ public class H2HManager : MonoBehaviour {
             }
             replayData.Add(arr);
         }        
-        else if (replayOverridePins.Count > (replayData == null ? 0 : replayData.Count))
+        else if (replayOverridePins.Count > replayData.Count)
         {
-            replayOverridePins.RemoveAt(replayData == null ? 0 : replayData.Count);
-            replayOverrideBalls.RemoveAt(replayData == null ? 0 : replayData.Count);
+            replayOverridePins.RemoveAt(replayData.Count);
+            replayOverrideBalls.RemoveAt(replayData.Count);
         }
 
         replaysToPlay--;

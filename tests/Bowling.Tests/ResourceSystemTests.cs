@@ -15,6 +15,14 @@ public class ResourceSystemTests : GameTest
         ResourceSystem.Instance.OnLoadOperationPing += pings.Add;
     }
 
+    /// <summary>A bundle of the manifest holding one asset, name.prefab.</summary>
+    static ResourceBundleMap Map(string name, bool onPurpose, params ResourceBundleMap[] deps) => new ResourceBundleMap
+    {
+        Name = name, Hash = "0123456789abcdef0123456789abcdef", Size = 1, LoadOnPurpose = onPurpose,
+        Assets = new[] { new ResourceData { BundleName = "assets/" + name + ".prefab", FileName = name + ".prefab", Size = 1 } },
+        Dependencies = deps
+    };
+
     [Fact]
     public void InitCopiesTheShippedManifestToPersistentStorageAndReportsInited()
     {
@@ -97,13 +105,7 @@ public class ResourceSystemTests : GameTest
     {
         string server = Path.Combine(DataFolder, "cdn");
         Directory.CreateDirectory(server);
-        ResourceBundleMap Map(string name, params ResourceBundleMap[] deps) => new ResourceBundleMap
-        {
-            Name = name, Hash = "0123456789abcdef0123456789abcdef", Size = 1,
-            Assets = new[] { new ResourceData { BundleName = "assets/" + name + ".prefab", FileName = name + ".prefab", Size = 1 } },
-            Dependencies = deps
-        };
-        new ResourceMetaData { Bundles = new[] { Map("a", Map("shared")), Map("b", Map("shared")) } }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
+        new ResourceMetaData { Bundles = new[] { Map("a", false, Map("shared", false)), Map("b", false, Map("shared", false)) } }.SaveData(Path.Combine(server, "ResourceMeta.mdt"));
         foreach (var name in new[] { "a", "b", "shared", "AssetBundles" }) File.WriteAllBytes(Path.Combine(server, name), new byte[] { 1 });
 
         ResourceSystem.Instance.Init(new ResourceInitData { URL = server });
@@ -121,12 +123,6 @@ public class ResourceSystemTests : GameTest
     {
         string server = Path.Combine(DataFolder, "cdn");
         Directory.CreateDirectory(server);
-        ResourceBundleMap Map(string name, bool onPurpose, params ResourceBundleMap[] deps) => new ResourceBundleMap
-        {
-            Name = name, Hash = "0123456789abcdef0123456789abcdef", Size = 1, LoadOnPurpose = onPurpose,
-            Assets = new[] { new ResourceData { BundleName = "assets/" + name + ".prefab", FileName = name + ".prefab", Size = 1 } },
-            Dependencies = deps
-        };
         // The first bundle is loaded only when asked for; its dependency still loads at init. The ui bundle
         // reaches base twice, directly and through skin.
         new ResourceMetaData { Bundles = new[] { Map("later", true, Map("base", false)),

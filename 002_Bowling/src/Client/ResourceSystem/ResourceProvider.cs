@@ -203,9 +203,10 @@ namespace Client.ResourceSystem
         {
             // Only bundles are tracked in the runtime map. Any other asset type reports NotLoaded,
             // or LoadInProgress while the bundle that holds it has not loaded yet, so its load waits.
+            if (assetMeta.Type == ResourceType.AssetBundle)
+                return _runtimeMap.GetResourceState(assetMeta.Name);
             string containedBundleName = _resourceMeta.GetBundleNameContained(assetMeta.Name);
-            return assetMeta.Type == ResourceType.AssetBundle ? _runtimeMap.GetResourceState(assetMeta.Name)
-                : string.IsNullOrEmpty(containedBundleName) || _runtimeMap.GetResourceState(containedBundleName) == ResourceState.Loaded ? ResourceState.NotLoaded : ResourceState.LoadInProgress;
+            return string.IsNullOrEmpty(containedBundleName) || _runtimeMap.GetResourceState(containedBundleName) == ResourceState.Loaded ? ResourceState.NotLoaded : ResourceState.LoadInProgress;
         }
 
         /// <summary>
